@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour; only the base task's start and end flags.
+/// </summary>
+public class KAITaskSupply : KAITask
+{
+}

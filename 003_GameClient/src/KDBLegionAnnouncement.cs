@@ -1,0 +1,4 @@
+//公会公告
+public class KDBLegionAnnouncement
+{
+}

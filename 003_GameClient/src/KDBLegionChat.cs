@@ -1,0 +1,4 @@
+//军团频道
+public class KDBLegionChat
+{
+}

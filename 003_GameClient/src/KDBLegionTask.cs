@@ -1,0 +1,4 @@
+//公会任务
+public class KDBLegionTask
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using GameClient;
+using CSProtocol;
+
+/// <summary>
+/// 建筑订单UI
+/// </summary>
+public class KGuiBuildingOrder : KGui3DFollowTarget
+{
+
+}

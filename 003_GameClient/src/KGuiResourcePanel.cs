@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Reads ore and gold from the user data every frame, so the labels never need to be pushed.
+/// </summary>
+public class KGuiResourcePanel : MonoBehaviour
+{
+    public UILabel m_oreLabel;
+    public UILabel m_goldLabel;
+
+    void Update()
+    {
+        KDBUserInfo dbPNode = KGameManager.Get().m_dbUserInfo;
+        m_oreLabel.text = dbPNode.m_ore.EncryptVar.ToString();  
+        m_goldLabel.text = dbPNode.m_gold.EncryptVar.ToString();
+    }
+}

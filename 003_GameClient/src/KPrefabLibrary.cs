@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class KPrefabLibrary : MonoBehaviour {
+	public string m_prefabLibraryName;
+	public GameObject[] m_prefabs;
+	
+	public GameObject GetRandomPrefab() {
+		int r = Random.Range(0, m_prefabs.Length);
+		return m_prefabs[r];
+	}
+	
+	public GameObject GetSpecificPrefab(int _idx) {
+		return m_prefabs[_idx];
+	}
+}
