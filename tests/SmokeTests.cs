@@ -1,0 +1,10 @@
+using Xunit;
+
+public class SmokeTests
+{
+    [Fact]
+    public void ElnoRaMessageExists()
+    {
+        Assert.NotNull(new ElnoRa.RequestMessage());
+    }
+}
