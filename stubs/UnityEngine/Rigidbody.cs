@@ -73,6 +73,11 @@ namespace UnityEngine
 		public void WakeUp() { }
 		public bool IsSleeping() { return !isKinematic && velocity.sqrMagnitude < 1e-6f && angularVelocity.sqrMagnitude < 1e-6f; }
 
+		internal int m_Steps;
+
+		/// <summary>The engine's fixed step calls this on every live rigidbody.</summary>
+		void FixedUpdate() { PhysicsStep.Step(this, Time.deltaTime); }
+
 		internal void Integrate(float dt)
 		{
 			Vector3 accel = m_Accel, angAccel = m_AngAccel;
@@ -104,34 +109,41 @@ namespace UnityEngine
 		public Vector3 relativeTorque { get; set; }
 	}
 
-	/// <summary>One physics step: integrate the rigidbodies, then send the trigger/collision messages.</summary>
+	/// <summary>Each rigidbody's physics step (run from its FixedUpdate): integrate, then send the trigger/collision
+	/// messages of its colliders. A contact pair belongs to the body that found it first, which also ends it.</summary>
 	internal static class PhysicsStep
 	{
-		sealed class Contact { public Collider a, b; public bool trigger; public int stamp; }
+		sealed class Contact { public Collider a, b; public Rigidbody owner; public bool trigger; public int stamp; }
 
 		static readonly Dictionary<long, Contact> s_contacts = new Dictionary<long, Contact>();
-		static int s_stamp;
+		// the live colliders, listed once per physics step (a body stepping twice starts a new step)
+		static List<Collider> s_colliders;
+		static readonly HashSet<Rigidbody> s_stepped = new HashSet<Rigidbody>();
 
-		internal static void Step(float dt)
+		static List<Collider> Colliders(Rigidbody rb)
 		{
-			s_stamp++;
-			List<Rigidbody> bodies = new List<Rigidbody>();
-			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
+			if (s_colliders == null || !s_stepped.Add(rb))
 			{
-				Rigidbody rb = o as Rigidbody;
-				if (rb != null && rb.gameObject != null && rb.gameObject.activeInHierarchy) bodies.Add(rb);
+				s_stepped.Clear(); s_stepped.Add(rb);
+				s_colliders = Physics.LiveColliders(Physics.AllLayers);
 			}
-			if (bodies.Count == 0 && s_contacts.Count == 0) return;
-			List<Collider> all = Physics.LiveColliders(Physics.AllLayers);
-			foreach (Rigidbody rb in bodies)
+			return s_colliders;
+		}
+
+		static bool Alive(Collider c) { return c != null && c.enabled && c.gameObject != null && c.gameObject.activeInHierarchy; }
+
+		internal static void Step(Rigidbody rb, float dt)
+		{
+			int stamp = ++rb.m_Steps;
+			Vector3 before = rb.transform.position;
+			rb.Integrate(dt);
+			List<Collider> all = Colliders(rb);
+			List<Collider> own = new List<Collider>();
+			if (rb.detectCollisions)
+				foreach (Collider c in all) if (Alive(c) && c.attachedRigidbody == rb) own.Add(c);
+			if (own.Count > 0)
 			{
-				Vector3 before = rb.transform.position;
-				rb.Integrate(dt);
-				if (!rb.detectCollisions) continue;
-				List<Collider> own = new List<Collider>();
-				foreach (Collider c in all) if (c.attachedRigidbody == rb) own.Add(c);
-				if (own.Count == 0) continue;
-				// a fast, non-kinematic body: sweep the travelled segment for the first solid collider
+				// a moving, non-kinematic body: sweep the travelled segment for the first solid collider
 				Vector3 moved = rb.transform.position - before;
 				if (!rb.isKinematic && moved.sqrMagnitude > 1e-8f)
 				{
@@ -139,14 +151,14 @@ namespace UnityEngine
 					RaycastHit best = new RaycastHit(); bool hitAny = false;
 					foreach (Collider c in all)
 					{
-						if (c.isTrigger || own.Contains(c) || c.attachedRigidbody == rb || Ignored(own[0], c)) continue;
+						if (!Alive(c) || c.isTrigger || own.Contains(c) || c.attachedRigidbody == rb || Ignored(own[0], c)) continue;
 						RaycastHit h;
 						if (c.CastShape(ray, 0f, moved.magnitude, out h) && (!hitAny || h.distance < best.distance)) { best = h; hitAny = true; }
 					}
 					if (hitAny)
 					{
 						rb.transform.position = best.point;
-						Touch(own[0], best.collider, false, rb.velocity, best.point, best.normal);
+						Touch(rb, stamp, own[0], best.collider, false, rb.velocity, best.point, best.normal);
 					}
 				}
 				foreach (Collider mine in own)
@@ -154,26 +166,29 @@ namespace UnityEngine
 					Bounds mb = mine.bounds;
 					foreach (Collider other in all)
 					{
-						if (other == mine || other.attachedRigidbody == rb || Ignored(mine, other)) continue;
+						if (other == mine || !Alive(other) || other.attachedRigidbody == rb || Ignored(mine, other)) continue;
 						if (!mb.Intersects(other.bounds) || !Overlap(mine, other)) continue;
 						bool trigger = mine.isTrigger || other.isTrigger;
-						if (!trigger)
-						{
-							Rigidbody orb = other.attachedRigidbody;
-							if (rb.isKinematic && (orb == null || orb.isKinematic)) continue;
-						}
-						Vector3 rel = rb.velocity - (other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector3.zero);
-						Vector3 p = other.ClosestPoint(mine.bounds.center);
-						Touch(mine, other, trigger, rel, p, (mine.bounds.center - p).normalized);
+						Rigidbody orb = other.attachedRigidbody;
+						if (!trigger && rb.isKinematic && (orb == null || orb.isKinematic)) continue;
+						Vector3 rel = rb.velocity - (orb != null ? orb.velocity : Vector3.zero);
+						Vector3 p = other.ClosestPoint(mb.center);
+						Touch(rb, stamp, mine, other, trigger, rel, p, (mb.center - p).normalized);
 					}
 				}
 			}
 			List<long> gone = new List<long>();
-			foreach (KeyValuePair<long, Contact> kv in s_contacts) if (kv.Value.stamp != s_stamp) gone.Add(kv.Key);
+			foreach (KeyValuePair<long, Contact> kv in s_contacts)
+			{
+				Contact c = kv.Value;
+				if (c.owner == null || c.a == null || c.b == null) { gone.Add(kv.Key); continue; }  // destroyed: no exit message, as Unity
+				if (c.owner == rb && c.stamp != stamp) gone.Add(kv.Key);
+			}
 			foreach (long k in gone)
 			{
 				Contact c = s_contacts[k];
 				s_contacts.Remove(k);
+				if (c.owner == null || c.a == null || c.b == null) continue;
 				if (c.trigger) { Send(c.a, "OnTriggerExit", c.b); Send(c.b, "OnTriggerExit", c.a); }
 				else { Send(c.a, "OnCollisionExit", MakeCollision(c.b, Vector3.zero, Vector3.zero, Vector3.zero, c.a)); Send(c.b, "OnCollisionExit", MakeCollision(c.a, Vector3.zero, Vector3.zero, Vector3.zero, c.b)); }
 			}
@@ -194,12 +209,17 @@ namespace UnityEngine
 			return (p - q).sqrMagnitude <= 1e-4f;
 		}
 
-		static void Touch(Collider a, Collider b, bool trigger, Vector3 rel, Vector3 point, Vector3 normal)
+		static void Touch(Rigidbody rb, int stamp, Collider a, Collider b, bool trigger, Vector3 rel, Vector3 point, Vector3 normal)
 		{
 			long key = Physics.PairKey(a, b);
 			Contact c;
-			if (s_contacts.TryGetValue(key, out c)) { c.stamp = s_stamp; return; }
-			s_contacts[key] = new Contact { a = a, b = b, trigger = trigger, stamp = s_stamp };
+			if (s_contacts.TryGetValue(key, out c))
+			{
+				if (c.owner == rb) c.stamp = stamp;
+				else if (c.owner == null || c.owner.gameObject == null || !c.owner.gameObject.activeInHierarchy) { c.owner = rb; c.stamp = stamp; }
+				return;
+			}
+			s_contacts[key] = new Contact { a = a, b = b, owner = rb, trigger = trigger, stamp = stamp };
 			if (trigger) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
 			else { Send(a, "OnCollisionEnter", MakeCollision(b, rel, point, normal, a)); Send(b, "OnCollisionEnter", MakeCollision(a, -rel, point, -normal, b)); }
 		}
