@@ -256,7 +256,7 @@ namespace UnityEngine
         }
 
         /// <summary>The frame loop: ~FramesPerSecond frames per real second; a background thread queues input lines,
-        /// executed at frame starts. Ends on `quit`, Application.Quit(), or end of input once commands and waits are done.</summary>
+        /// executed at frame starts, one per frame (blank and # lines skipped). Ends on `quit`, Application.Quit(), or end of input once commands and waits are done.</summary>
         public static void Run(TextReader input, TextWriter output)
         {
             if (output != null) Output = output;
@@ -281,12 +281,16 @@ namespace UnityEngine
             float wait = 0;
             while (!s_quit)
             {
-                while (!s_quit && wait <= 0)
+                if (wait <= 0)
                 {
+                    // one command per frame, so each command sees the frame that followed the previous one
                     string line = null;
-                    lock (lines) if (lines.Count > 0) line = lines.Dequeue();
-                    if (line == null) break;
-                    wait = Execute(line);
+                    do
+                    {
+                        line = null;
+                        lock (lines) if (lines.Count > 0) line = lines.Dequeue();
+                    } while (line != null && IsBlank(line));
+                    if (line != null) wait = Execute(line);
                 }
                 bool done;
                 lock (lines) done = eof && lines.Count == 0;
@@ -320,6 +324,12 @@ namespace UnityEngine
             try { action(tokens.GetRange(1, tokens.Count - 1).ToArray()); }
             catch (Exception e) { Print(tokens[0] + ": " + (e is System.Reflection.TargetInvocationException && e.InnerException != null ? e.InnerException : e)); }
             return s_waitRequest;
+        }
+
+        static bool IsBlank(string line)
+        {
+            string t = line.Trim();
+            return t.Length == 0 || t[0] == '#';
         }
 
         static List<string> Tokenize(string line)

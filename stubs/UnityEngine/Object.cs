@@ -82,7 +82,7 @@ namespace UnityEngine
             if (typeof(GameObject).IsAssignableFrom(type))
             {
                 foreach (GameObject go in Engine.s_objects)
-                    if (!go.m_destroyed) found.Add(go);
+                    if (!go.m_destroyed && go.activeInHierarchy) found.Add(go);
             }
             else
             {
