@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Rigidbody and ConstantForce with simple integration (forces, gravity,
-// drag, no collision response), plus trigger and collision messages (OnTriggerEnter/Exit, OnCollisionEnter/Exit)
+// drag; a moving body stops at the first solid collider on its path, no bounce), plus trigger and collision messages (OnTriggerEnter/Exit, OnCollisionEnter/Exit)
 // from overlaps of colliders attached to rigidbodies with the other live colliders.
 using System;
 using System.Collections.Generic;
@@ -158,6 +158,9 @@ namespace UnityEngine
 					if (hitAny)
 					{
 						rb.transform.position = best.point;
+						// no bounce: the body stops going into the surface
+						float into = Vector3.Dot(rb.velocity, best.normal);
+						if (into < 0f) rb.velocity -= best.normal * into;
 						Touch(rb, stamp, own[0], best.collider, false, rb.velocity, best.point, best.normal);
 					}
 				}
