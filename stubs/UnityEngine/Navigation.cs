@@ -124,6 +124,9 @@ namespace UnityEngine
 		}
 		public bool FindClosestEdge(out NavMeshHit hit) { hit = new NavMeshHit { position = transform.position, normal = Vector3.up }; return false; }
 
+		/// <summary>A disabled agent leaves the nav mesh and loses its path, as Unity.</summary>
+		void OnDisable() { ResetPath(); m_Stopped = false; }
+
 		static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
 
 		/// <summary>One frame of movement: straight toward the destination, speed ramped by acceleration, braking to arrive.</summary>
