@@ -1,6 +1,6 @@
 // Stand-in for NGUI 2.x (Tasharen Entertainment's UI add-on for Unity): the widgets UIWidget, UILabel,
 // UISprite and UITexture. No drawing; they hold the state the game sets (text, sprite name, texture,
-// colour, depth) and describe it to the console's screen print.
+// colour, depth) and describe it to the console's screen print (a tint other than white as #rrggbb).
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -14,6 +14,19 @@ public abstract class UIWidget : MonoBehaviour
 
 	/// <summary>A fully transparent widget shows nothing.</summary>
 	protected bool isVisible { get { return mColor.a > 0f; } }
+
+	/// <summary>" #rrggbb" (or " #rrggbbaa" when translucent) for a tinted widget, "" for plain white.</summary>
+	protected string colorSuffix
+	{
+		get
+		{
+			if (mColor.r >= 1f && mColor.g >= 1f && mColor.b >= 1f && mColor.a >= 1f) return "";
+			string hex = " #" + Hex(mColor.r) + Hex(mColor.g) + Hex(mColor.b);
+			return mColor.a < 1f ? hex + Hex(mColor.a) : hex;
+		}
+	}
+
+	static string Hex(float v) { return ((int)(Mathf.Clamp01(v) * 255f + 0.5f)).ToString("x2"); }
 }
 
 public class UILabel : UIWidget
@@ -50,7 +63,7 @@ public class UILabel : UIWidget
 	public override string DescribeOnScreen()
 	{
 		if (mText.Length == 0 || !isVisible) return null;
-		return "\"" + Printed(mText) + "\"";
+		return "\"" + Printed(mText) + "\"" + colorSuffix;
 	}
 }
 
@@ -63,7 +76,7 @@ public class UISprite : UIWidget
 	public override string DescribeOnScreen()
 	{
 		if (mSpriteName.Length == 0 || !isVisible) return null;
-		return "sprite:" + mSpriteName;
+		return "sprite:" + mSpriteName + colorSuffix;
 	}
 }
 
@@ -76,6 +89,6 @@ public class UITexture : UIWidget
 	public override string DescribeOnScreen()
 	{
 		if (mTexture == null || !isVisible) return null;
-		return "texture:" + mTexture.name;
+		return "texture:" + mTexture.name + colorSuffix;
 	}
 }
