@@ -47,5 +47,4 @@ public struct KEncryptInt
         x ^= x << 5;
         return x;
     }
-
 }
