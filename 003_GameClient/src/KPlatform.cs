@@ -1,0 +1,125 @@
+using UnityEngine;
+using ElnoRa;
+
+/// <summary>
+/// The build's platform settings (inspector values) and the platform glue around login, accounts
+/// and purchases. ePC logs in with the device GUID or the saved password
+/// (KLoginState.OnLoginWithGuid); ePlatformRelease goes through KLoginState.OnAOSLogin and eUC
+/// through the UC sign-in (OnUCLogin). No billing service is linked, so a payment request always
+/// answers unpaid.
+/// </summary>
+public class KPlatform : MonoBehaviour
+{
+    public enum EPlatform
+    {
+        ePC = 0,
+        ePlatformRelease,
+        eUC,
+    }
+
+    public EPlatform    m_ePlatform = EPlatform.ePC;
+    public int          m_version = 1;
+    // Appended to the local settings database name, so builds can keep apart files.
+    public string       m_userCfgSuffix = "";
+    public string       m_defaultIP = "127.0.0.1";
+    public string       m_defaultPort = "12809";
+    // Queried once at start for the server list and latest version; empty means none.
+    public string       m_updateURL = "";
+
+    public void InitPlatform()
+    {
+        Debug.Log("KPlatform.InitPlatform() - " + m_ePlatform.ToString() + " version " + m_version.ToString());
+    }
+
+    /// <summary>
+    /// The login button.
+    /// </summary>
+    public void OnSubmitLogin()
+    {
+        KLoginState loginState = KGameManager.Get().m_loginState;
+        switch (m_ePlatform)
+        {
+            case EPlatform.ePlatformRelease:
+                loginState.OnAOSLogin();
+                break;
+            case EPlatform.eUC:
+                loginState.OnUCLogin();
+                break;
+            default:
+                loginState.OnLoginWithGuid();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// A new user has picked a server after the login button opened the server list.
+    /// </summary>
+    public void OnBeginAutoLogin()
+    {
+        KLoginState loginState = KGameManager.Get().m_loginState;
+        loginState.m_autoLogging = false;
+        if (m_ePlatform == EPlatform.eUC)
+        {
+            loginState.OnLoginWithUC();
+        }
+        else
+        {
+            loginState.OnLoginWithGuid();
+        }
+    }
+
+    // The login state has already shown the error; no platform account to reset.
+    public void OnLoginFailed()
+    {
+    }
+
+    public void OnLoginSuccess(DBResponseMessage _responseMsg)
+    {
+        Debug.Log("KPlatform.OnLoginSuccess() - " + m_ePlatform.ToString());
+    }
+
+    // No platform account to bind the new in-game name to.
+    public void CreateUserSucceed()
+    {
+    }
+
+    public void CreateUserFailed()
+    {
+    }
+
+    // No platform session to end; the entry state disconnects itself.
+    public void Logout()
+    {
+    }
+
+    public void OnOpenProfilePanel()
+    {
+    }
+
+    /// <summary>
+    /// Lets the store fill in the platform's prices (it only does so on Android).
+    /// </summary>
+    public void UpdateIAPUI()
+    {
+        KGameManager.GetGuiStorePanel().UpdateIAPUI();
+    }
+
+    /// <summary>
+    /// No billing service: the request answers unpaid, and the store shows its failure hint.
+    /// </summary>
+    public void OnSubmitPay(int _buyIdx)
+    {
+        Debug.Log("KPlatform.OnSubmitPay() - no billing service, item " + _buyIdx.ToString() + " not paid");
+        KGameManager.GetGuiStorePanel().BuyGoldInvoke(false, 0, 0, 0);
+    }
+
+    /// <summary>
+    /// After the server credited a purchase: type 0 is gold, any other type diamonds.
+    /// </summary>
+    public void OnPurchaseHint(int _typeID, int _buyGold, int _bonusGold)
+    {
+        string msgID = (_typeID == 0) ? "ePurchaseGoldOK" : "ePurchaseDiamondOK";
+        string hint = string.Format(KLocalizeManager.GetLocalizeText(msgID), _buyGold, _bonusGold);
+        KGameManager.Get().m_hintService.ShowHUDHint(hint, Color.yellow, 3.0f);
+    }
+}
