@@ -19,6 +19,8 @@ public class KCombatState : KGameState
         eBaseOnHQDestroyed = 1,
 
         eBaseOnScore = 2,
+
+        eNotOverYet = eUndetermined,
     }
 
     public enum EPlayMode : int
@@ -31,6 +33,7 @@ public class KCombatState : KGameState
         eFriendChallengeMode = 5,
         eLegionBattle = 6,
         eOfflineGame = 7,
+        eCaptureMode = 8,
     }
 
     private KMsgHandler0 m_msgOnOpenStorePanel;

@@ -28,6 +28,7 @@ public class KDBBuilding : MonoBehaviour
 		eProducingPower,     // 正在产能量块
 		eProducingAmmo,      // 正在产弹药
 		eResearching,        // 正在技术研究
+		eInitial,
 	}
 	public EState m_eState = EState.eIdle;
 

@@ -8,6 +8,7 @@ public class KDBLegionMember
 		eMilitaryPost_Soldier,      //普通成员
 		eMilitaryPost_Staff,        //参谋 
 		eMilitaryPost_Commander,    //军团长
+		eIdentity_NoLegion = eMilitaryPost_Soldier,
 	}
 	public EIdentity m_eIdentity;      //军职
 	

@@ -8,6 +8,7 @@ public class KDBCandidate
 		eWaitForApprove,//候选人等待审批
 		eApprove,       //候选人审批通过
 		eRefuse,     //候选人审批被拒绝
+		eNothing = eWaitForApprove,
 	}
 	public string m_guid;
 	public string m_userName;

@@ -14,6 +14,7 @@ public class KDBTechnology {
         eUnResearch = 0,	/// 未研究
         eResearching,		/// 研究中
         eAlreadyResearch,	/// 已研究
+        eDone = eAlreadyResearch,
     }
 
     // 以下属性是从数据库表中读出来的,表示静态属性

@@ -12,7 +12,9 @@ public class KDBUnit {
 	{
 		eLock = 0,			// 无法解锁
 		eUnlockForever,	 	// 解锁，购买后永久使用
-		eUnlockByTime		// 解锁，购买后在一定时间内使用
+		eUnlockByTime,		// 解锁，购买后在一定时间内使用
+		OSS = eLock,
+		eNone = eLock,
 	}
 
     public ELockType m_eLockType;
@@ -172,6 +174,9 @@ public class KDBUnit {
         eMoustLaserInterceptorCpt = (1 << 1),	/// 激光拦截器标志
         eMountPlasmaStealthCpt = (1 << 2),		/// 等离子隐身仪标志
     }
+
+    // Bit indices of the EMountFlag values.
+    public enum EMount { eLaserSight = 0, eLaserInterceptor = 1, ePlasmaStealth = 2 }
 	
 	public void UpdateFinalParameter(KDBRank _rank)
 	{

@@ -549,7 +549,7 @@ public class KEntryState : KGameState
         m_headIconSprite.spriteName = "headIcon" + m_dbUserInfo.m_headIconIdx.ToString();
         m_nameLabel.text = m_dbUserInfo.m_userName;
         m_rankLabel.text = KLocalizeManager.GetLocalizeText("eRank_" + m_dbUserInfo.m_rank);		
-        m_rankIcon.spriteName = m_dbUserInfo.GetRankSpriteID(null);
+        m_rankIcon.spriteName = m_dbUserInfo.GetRankSpriteID((KPlayerInfo)null);
         UpdateExpUI();
         m_goldLabel.text = m_dbUserInfo.m_gold.EncryptVar.ToString();
         m_oreLabel.text = m_dbUserInfo.m_ore.EncryptVar.ToString();
@@ -1698,7 +1698,7 @@ public class KEntryState : KGameState
         {
             m_dbUserInfo.m_rank = userNextRank.m_rankName;
             m_rankLabel.text = KLocalizeManager.GetLocalizeText("eRank_" + m_dbUserInfo.m_rank);
-            m_rankIcon.spriteName = m_dbUserInfo.GetRankSpriteID(null);
+            m_rankIcon.spriteName = m_dbUserInfo.GetRankSpriteID((KPlayerInfo)null);
 
             // Rank and next rank are read again after m_rank changes, so these now describe the
             // new rank. The lines below repeat UpdateExpUI.

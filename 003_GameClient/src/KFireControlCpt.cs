@@ -1,4 +1,5 @@
 using UnityEngine;
+using Network = GameClient.Network;
 
 public class KFireControlCpt : KUnitComponent
 {

@@ -10,6 +10,9 @@ public class KGameManager : MonoBehaviour
 {
     public KPlatform m_platform;
 
+    // Navigation flag of the player's direct move commands (KNavigationCpt.SetDestination).
+    public static int s_unitNavNormalMode = (int)KWaypoint.EFlag.eCanOverride;
+
     /// <summary>
     /// Set in Awake with no guard against a second instance; a later KGameManager in a loaded scene
     /// would take over m_self.

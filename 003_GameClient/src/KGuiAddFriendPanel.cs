@@ -1,5 +1,4 @@
 using UnityEngine;
-using UDBase.Common;
 
 #pragma warning disable 0414
 public class KGuiAddFriendPanel : MonoBehaviour

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CSProtocol;
 
 /// <summary>
 /// 建筑信息面板相关建筑信息

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GameClient;
-using CSProtocol;
 
 /// <summary>
 /// 建筑菜单UI

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameClient;
-using CSProtocol;
 
 /// <summary>
 /// 建筑订单UI

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using GameClient;
-using CSProtocol;
 
 /// <summary>
 /// 建筑生产相关建筑信息

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+// Duplicate of the [Serializable] KGuiBuildingProduction in KGuiBuildingProduction.cs (CS0101): left out of the build.
+#if false
 /// <summary>
 /// Row binding a building type name to its production sub-panel; the type name is the lookup key in
 /// the panel's map.
@@ -13,6 +15,7 @@ public class KGuiBuildingProduction
     public String m_buildingIconName;
     public GameObject m_productionGO;
 }
+#endif
 /// <summary>
 /// Production panel for ammo buildings. Refinery and power plant buildings are delegated to their
 /// own sub-panels instead of the ammo list.

@@ -209,7 +209,7 @@ public class KGuiCombatUser : MonoBehaviour
                     // ammo. Only the first failing check sets the state.
                     if(dbInfo.GetRankLevel(dbInfo.m_rank) < dbUnit.m_requireRankLevel)
 						kvp.Value.m_ePurchaseState = KGuiUnitBuyInfo.EPurchaseState.eRequireRank;
-					else if(dbUnit.m_eLockType == KDBUserInfo.EConsumeType.eCT_Shop)
+					else if(dbUnit.m_eLockType == KDBUnit.ELockType.eLock)
 						kvp.Value.m_ePurchaseState = KGuiUnitBuyInfo.EPurchaseState.eNeedUnlock;
 					else
 					{

@@ -100,7 +100,7 @@ public class KGuiHeadInfo : KGui3DFollowTarget
         m_nameLabel.text = _unit.m_playerName;
         // Only human players show a rank icon; m_showRankIcon stops later lock changes from
         // turning it back on for others.
-        if (_unit.m_pi.m_ePlayerRole == EPlayerRole.ePlayer)
+        if (_unit.m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.ePlayer)
         {
             m_rankSprite.spriteName = KGameManager.Get().m_dbUserInfo.GetRankSpriteID(_unit.m_pi);
             m_showRankIcon = true;

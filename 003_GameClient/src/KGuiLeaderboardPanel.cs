@@ -117,7 +117,7 @@ public class KGuiLeaderboardPanel : MonoBehaviour
         // filled row.
         KGuiLeaderboardItem guiItem = m_guiLeaderboardItemList[_idx];
         if (KGameManager.Get().m_dbUserInfo.m_hasName)
-            GameClient.NetworkHelper.RequestFriend(guiItem.m_playerNameLabel.text);
+            GameClient.NetworkHelper.RequestFriend(guiItem.m_playerNameLabel.text, string.Empty);
         // The name is added even when no request is sent because the user has no name yet.
         KGameManager.Get().m_dbUserInfo.m_combatRequestFriendList.Add(guiItem.m_playerNameLabel.text);
     }

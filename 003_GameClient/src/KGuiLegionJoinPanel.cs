@@ -187,10 +187,10 @@ public class KGuiLegionJoinPanel : MonoBehaviour
 			m_selHireItem.m_dbHireInfo.m_alreadyApplyFor = true;
 			m_selHireItem.UpdateHireItem(m_selHireItem.m_dbHireInfo);
 			KGameManager.Get().m_hintService.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eRequestJoinLegion_OK), 
-								Color.yellow, 1.0f, showBg:false);
+								Color.yellow, 1.0f);
 			break;
 		case EServerResponse.eApplyJoinLegion_Error:
-			KGameManager.Get().m_hintService.ShowHUDHint(_eSR.ToString(), Color.red, 1f, showBg:false);
+			KGameManager.Get().m_hintService.ShowHUDHint(_eSR.ToString(), Color.red, 1f);
 			break;
 		}
 	}

@@ -23,7 +23,7 @@ public class KGuiLegionManagePanel : MonoBehaviour
 
 		// Only one of appoint or dismiss is offered, chosen by whether the member has the no-guild
 		// identity.
-		if (_dbMember.m_eIdentity == EIdentity.eIdentity_NoLegion)
+		if (_dbMember.m_eIdentity == KDBLegionMember.EIdentity.eIdentity_NoLegion)
 		{
 			m_appointBtn.SetActive(true);
 			m_dismissBtn.SetActive(false);

@@ -30,7 +30,7 @@ public class KGuiLegionMemberItem : MonoBehaviour
 		m_failureLabel.text = _member.m_failure.ToString();
 		// The manage button depends on the viewing player's own identity, not on the listed
 		// member.
-		if ((int)KGameManager.Get().m_dbUserInfo.m_myLegion.m_myself.m_eIdentity != (int)EIdentity.eIdentity_NoLegion)
+		if ((int)KGameManager.Get().m_dbUserInfo.m_myLegion.m_myself.m_eIdentity != (int)KDBLegionMember.EIdentity.eIdentity_NoLegion)
 		{
 			m_managerBtn.isEnabled = true;
 		}

@@ -38,6 +38,7 @@ public class KGuiMapItem : MonoBehaviour {
 		eFinished = 0,
 		eUnlock,
 		eLock,
+		eFinish = eFinished,
 	}
 	
 	public EState m_eState = EState.eLock;

@@ -28,7 +28,7 @@ public class KGuiMiniRoomInfo : MonoBehaviour {
 		KPlayerInfo[] playerInfoList = KGameManager.Get().m_playerListTrans.GetComponentsInChildren<KPlayerInfo>();
 		for(int i = 0; i != playerInfoList.Length; ++i)
 		{
-			if(playerInfoList[i].m_eState == KPlayerInfo.EPlayerState.eLive)
+			if(playerInfoList[i].m_eState != KPlayerInfo.EState.eCountdownDestory)
 			{
 				if(playerInfoList[i].m_facID == combatState.m_localPI.m_facID)
 					++friendTeamSize;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameClient;
 using UnityEngine;
-using PVPConCom;
 using Object = UnityEngine.Object;
 using NetworkView = GameClient.NetworkView;
 using Network = GameClient.Network;

@@ -9,6 +9,7 @@ public class KGuiSlot : MonoBehaviour
     {
         eFreeSlot,
         ePaySlot,
+        eRankSlot = eFreeSlot,
     }
 
     public ESlotType m_eSlotType;

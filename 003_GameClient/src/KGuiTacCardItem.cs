@@ -1,5 +1,4 @@
 using UnityEngine;
-using UDBase.Common;
 
 public class KGuiTacCardItem : MonoBehaviour
 {

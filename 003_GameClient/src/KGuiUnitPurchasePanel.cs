@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UDBase.Common;
 
 [Serializable]
 public class KGuiUnitHandselAmmoItem

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UDBase.Common;
 
 /// <summary>
 /// VIP upgrade panel: shows the current level and time left, and buys higher levels with diamonds.

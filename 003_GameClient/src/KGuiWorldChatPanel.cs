@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameClient;
-using CSProtocol;
 using System.Collections.Generic;
 
 /// <summary>

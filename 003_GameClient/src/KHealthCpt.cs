@@ -1,4 +1,6 @@
 using UnityEngine;
+using Network = GameClient.Network;
+using RPCMode = GameClient.RPCMode;
 
 public class KHealthCpt : KUnitComponent
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using RPCMode = GameClient.RPCMode;
 
 /// <summary>
 /// Launcher that picks an ammo entry, checks range and aim, fires bursts and syncs the trigger and

@@ -9,7 +9,7 @@ using System.IO;
 /// </summary>
 public class KLocalizeManager : MonoBehaviour {
 
-    public enum ELanguage { eChinese = 0, eEnglish };
+    public enum ELanguage { eChinese = 0, eEnglish, eCN = eChinese };
     /// <summary>
     /// Each name is matched to the ID column of the Localize table through ToString, so renaming a
     /// member breaks its lookup unless the database row is renamed too.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using RPCMode = GameClient.RPCMode;
 
 /// <summary>
 /// Networked version of the air navigation: queued waypoints, speed-boost waypoints and state sync

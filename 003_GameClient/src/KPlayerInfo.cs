@@ -48,6 +48,8 @@ public class KPlayerInfo : MonoBehaviour {
 		eMobileUnit,
 		eDefensiveUnit,
 		eHQUnit,
+		ePlayer = eMobileUnit,
+		eNone = eMobileUnit,
 	};
 	
 	public enum EState {
@@ -55,6 +57,9 @@ public class KPlayerInfo : MonoBehaviour {
 		eWaitForRespawn,
 		eWaitForProduce,
 		eCountdownDestory,
+		Valid = eIdle,
+		eInRoom = eIdle,
+		eNormal = eIdle,
 	};
 	
 	void Awake() {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UDBase.Common;
 
 /// <summary>
 /// Data holder for one server list row, filled by other scripts.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using RTS;
-using KProtocol;
 
 /// <summary>
 /// Overview camera: turns with A/D keys or a horizontal swipe, and glides to a building's observe

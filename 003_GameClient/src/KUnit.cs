@@ -12,6 +12,8 @@ public class KUnit : MonoBehaviour
   {
     eAlive,
     eCountdownDestory,
+    eIdle = eAlive,
+    eUS_Alive = eAlive,
   }
 
   public EUnitType m_eUnitType = EUnitType.eSurfaceUnit;
