@@ -13,12 +13,12 @@ namespace GameServer
 {
 	public class InfoPage
 	{
-		private readonly GameServer m_server;
+		private readonly Server m_server;
 		private readonly TcpListener m_listener;
 		private Thread m_thread;
 		private volatile bool m_running;
 
-		public InfoPage(GameServer _server, int _port)
+		public InfoPage(Server _server, int _port)
 		{
 			m_server = _server;
 			m_listener = new TcpListener(IPAddress.Loopback, _port);
@@ -94,7 +94,7 @@ namespace GameServer
 				}
 				catch (Exception e)
 				{
-					GameServer.Log("info page: {0}", e.Message);
+					Server.Log("info page: {0}", e.Message);
 				}
 				finally
 				{

@@ -6,7 +6,7 @@ using GameClient;
 
 namespace GameServer
 {
-	public partial class GameServer
+	public partial class Server
 	{
 		// Request types of NetworkHelper on channel 72.
 		public const byte RQ_LOGINSIDGAME = 25;

@@ -14,7 +14,7 @@ namespace GameServer
 		public static int Main(string[] _args)
 		{
 			ServerSettings _settings = ServerSettings.Parse(_args);
-			GameServer _server = new GameServer(_settings);
+			Server _server = new Server(_settings);
 			_server.Start();
 			Console.WriteLine("Game server stand-in on 127.0.0.1:{0}, server info at {1}", _server.Port, _server.InfoUrl);
 			Console.WriteLine("Press Ctrl+C to stop.");

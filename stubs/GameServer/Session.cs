@@ -59,7 +59,7 @@ namespace GameServer
 			int _cLen = 0;
 			// Heartbeats are header only, whatever their length fields say (SocketClient reads
 			// them that way too).
-			if (_frame.m_channel != GameServer.CHANNEL_HEARTBEAT)
+			if (_frame.m_channel != Server.CHANNEL_HEARTBEAT)
 			{
 				_hLen = BitConverter.ToInt32(_header, 4);
 				_cLen = BitConverter.ToInt32(_header, 8);
@@ -81,7 +81,7 @@ namespace GameServer
 
 	public class Session
 	{
-		private readonly GameServer m_server;
+		private readonly Server m_server;
 		private readonly TcpClient m_client;
 		private readonly NetworkStream m_stream;
 		private readonly object m_sendLock = new object();
@@ -89,11 +89,11 @@ namespace GameServer
 		private volatile bool m_closed;
 
 		/// <summary>
-		/// The account logged in on this connection, or null. Guarded by GameServer.m_sync.
+		/// The account logged in on this connection, or null. Guarded by Server.m_sync.
 		/// </summary>
 		public Account m_account;
 
-		public Session(GameServer _server, TcpClient _client)
+		public Session(Server _server, TcpClient _client)
 		{
 			m_server = _server;
 			m_client = _client;
@@ -133,7 +133,7 @@ namespace GameServer
 						catch (Exception e)
 						{
 							// A handler error loses that reply only; the connection stays.
-							GameServer.Log("request ({0},{1}) failed: {2}", _frame.m_channel, _frame.m_type, e);
+							Server.Log("request ({0},{1}) failed: {2}", _frame.m_channel, _frame.m_type, e);
 						}
 					}
 				}
@@ -142,7 +142,7 @@ namespace GameServer
 			{
 				if (!m_closed)
 				{
-					GameServer.Log("connection dropped: {0}", e.Message);
+					Server.Log("connection dropped: {0}", e.Message);
 				}
 			}
 			Close();
@@ -173,7 +173,7 @@ namespace GameServer
 			}
 			catch (Exception e)
 			{
-				GameServer.Log("send failed: {0}", e.Message);
+				Server.Log("send failed: {0}", e.Message);
 				Close();
 			}
 		}

@@ -14,7 +14,7 @@ namespace GameServer
 	/// </summary>
 	public delegate void RequestHandler(Request _request);
 
-	public partial class GameServer
+	public partial class Server
 	{
 		public const byte CHANNEL_DB = 72;
 		public const byte CHANNEL_RELAY = 65;
@@ -35,7 +35,7 @@ namespace GameServer
 		public readonly GameData m_data;
 		public readonly AccountStore m_accounts;
 
-		public GameServer(ServerSettings _settings)
+		public Server(ServerSettings _settings)
 		{
 			m_settings = _settings;
 			m_data = GameData.Load(_settings.m_dataFile);
@@ -163,11 +163,11 @@ namespace GameServer
 	/// </summary>
 	public class Request
 	{
-		public readonly GameServer m_server;
+		public readonly Server m_server;
 		public readonly Session m_session;
 		public readonly Frame m_frame;
 
-		public Request(GameServer _server, Session _session, Frame _frame)
+		public Request(Server _server, Session _session, Frame _frame)
 		{
 			m_server = _server;
 			m_session = _session;
