@@ -47,13 +47,14 @@ namespace GameServer
 		public const string DEFAULT_FILE = "GameData.json";
 
 		/// <summary>
-		/// Reads the file given, or GameData.json beside this program.
+		/// Reads the file given, or GameData.json beside this program (the application folder, so
+		/// that it is found also when the assembly is shadow-copied, as test runners do).
 		/// </summary>
 		public static GameData Load(string _file)
 		{
 			if (string.IsNullOrEmpty(_file))
 			{
-				_file = Path.Combine(Path.GetDirectoryName(typeof(GameData).Assembly.Location), DEFAULT_FILE);
+				_file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, DEFAULT_FILE);
 			}
 			return Parse(File.ReadAllText(_file));
 		}
