@@ -1,5 +1,5 @@
 using UnityEngine;
-using RPCMessage;
+using ElnoRa;
 
 /// <summary>
 /// Order sets the numbers from 0; inserting a member moves every later value.

@@ -12,5 +12,8 @@ internal class RPCMode
     public const int Others = 1;
     public const int Server = 0;
     public const int Single = 3;
+    public const int ServerBuffered = 0;
+    public const int OthersBuffered = 1;
+    public const int AllBuffered = 2;
 }
 }

@@ -497,7 +497,9 @@ namespace GameClient
                     // the full 16-byte header is in `buffer`.
                     while (bytesRead < HEADER_PACKET_LENGTH)
                     {
-                        bytesRead += client.Receive(buffer, bytesRead, HEADER_PACKET_LENGTH - bytesRead, SocketFlags.None);
+                        int count = client.Receive(buffer, bytesRead, HEADER_PACKET_LENGTH - bytesRead, SocketFlags.None);
+                        if (count <= 0) throw new SocketException((int)SocketError.ConnectionReset);
+                        bytesRead += count;
                     }
 
                     // When analyzeHeader returns null, no body is read for this frame and the loop
