@@ -91,16 +91,28 @@ public static class Scenes
 			KGuiPrefab _row = new KGuiPrefab();
 			string _name = _panel.Key;
 			System.Type _type = _panel.Value;
-			_row.m_prefab = Engine.Prefab(() => { GameObject _go = new GameObject(_name); _go.AddComponent(_type); return _go; });
+			_row.m_prefab = Engine.Prefab(() => {
+				GameObject _go = new GameObject(_name);
+				Component _component = null;
+				Engine.Build(() => _component = _go.AddComponent(_type));
+				System.Reflection.FieldInfo _uiField = _type.GetField("m_uiGO");
+				if (_uiField != null)
+					Tidy(_go, (GameObject)_uiField.GetValue(_component), false);
+				return _go;
+			});
 			_row.m_parentTrans = _uiRoot.transform;
 			_guiPrefabs.Add(_row);
 		}
 		_mgr.m_guiPrefabList = _guiPrefabs.ToArray();
 
-		_mgr.m_loginState = BuildLoginState(State<KLoginState>(_root, "LoginState", KGameState.EGameState.eLoginState, MainSceneLoaded));
-		_mgr.m_entryState = State<KEntryState>(_root, "EntryState", KGameState.EGameState.eEntryState, ConstructionSceneLoaded);
-		_mgr.m_constructState = State<KConstructState>(_root, "ConstructState", KGameState.EGameState.eConstructState, MainSceneLoaded);
-		_mgr.m_combatState = State<KCombatState>(_root, "CombatState", KGameState.EGameState.eCombatState, MainSceneLoaded);
+		Engine.Build(() => {
+			_mgr.m_loginState = BuildLoginState(State<KLoginState>(_root, "LoginState", KGameState.EGameState.eLoginState, MainSceneLoaded));
+			_mgr.m_entryState = State<KEntryState>(_root, "EntryState", KGameState.EGameState.eEntryState, ConstructionSceneLoaded);
+			_mgr.m_constructState = State<KConstructState>(_root, "ConstructState", KGameState.EGameState.eConstructState, MainSceneLoaded);
+			_mgr.m_combatState = State<KCombatState>(_root, "CombatState", KGameState.EGameState.eCombatState, MainSceneLoaded);
+		});
+		foreach (KGameState _state in new KGameState[] { _mgr.m_loginState, _mgr.m_entryState, _mgr.m_constructState, _mgr.m_combatState })
+			Tidy(_state.gameObject, _state.m_ui, false);
 		_mgr.m_entryState.m_mapList = new KMapItem[s_maps.Length];
 		for (int i = 0; i != s_maps.Length; ++i)
 		{
@@ -136,8 +148,7 @@ public static class Scenes
 		_state.enabled = false;
 		_state.m_eGameState = _eState;
 		_state.m_onTargetSceneLoadedMsg = _sceneMsg;
-		_state.m_ui = Child(_root, _name + "UI");
-		_state.m_ui.SetActive(false);
+		_state.m_ui = Child(_state.gameObject, "UI");
 		return _state;
 	}
 
@@ -218,6 +229,21 @@ public static class Scenes
 		foreach (GameObject _panel in new GameObject[] { _hint.m_hint, _hint.m_hintBusy, _hint.m_hintError, _hint.m_hintQuestion })
 			_panel.SetActive(false);
 		return _hint;
+	}
+
+	/// <summary>
+	/// Moves what the engine made up for _owner's empty fields under its UI object, which the game
+	/// shows and hides.
+	/// </summary>
+	static void Tidy(GameObject _owner, GameObject _ui, bool _active)
+	{
+		List<Transform> _children = new List<Transform>();
+		foreach (Transform _child in _owner.transform)
+			if (_child != _ui.transform)
+				_children.Add(_child);
+		foreach (Transform _child in _children)
+			_child.parent = _ui.transform;
+		_ui.SetActive(_active);
 	}
 
 	public static GameObject Child(GameObject _parent, string _name)

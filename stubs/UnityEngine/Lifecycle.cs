@@ -751,6 +751,9 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(ft)) return ft.IsInstanceOfType(g.m_transform) ? g.m_transform : null;
             Component comp = AddComponent(g, ft);
             foreach (Component gc in g.m_components) s_fillDepth[gc] = depth;
+            // A game component made up for an empty field waits, inactive, until the game shows it:
+            // the scene's own data for it is absent.
+            if (!IsStub(ft)) g.SetActive(false);
             return comp;
         }
     }
