@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const string Boot = "boot";
 
@@ -81,8 +81,49 @@ public static class Scenes
 			_mgr.m_dbUserInfo.m_initUnitList.Add(_unit);
 		}
 
+		_mgr.m_dbUserInfo.m_dbBuildingPrefab = Engine.Prefab(() => new GameObject("DBBuilding").AddComponent<KDBBuilding>().gameObject);
+		_mgr.m_dbUserInfo.m_dbBuildingGrp = Child(_root, "DBBuildings").transform;
+
 		Child(_root, "NetworkService").AddComponent<KNetworkService>();
 		_mgr.m_hintService = BuildHintService(_root);
+
+		Engine.Build(() => {
+			_mgr.m_loginState = BuildLoginState(State<KLoginState>(_root, "LoginState", KGameState.EGameState.eLoginState, MainSceneLoaded));
+			_mgr.m_entryState = State<KEntryState>(_root, "EntryState", KGameState.EGameState.eEntryState, ConstructionSceneLoaded);
+			_mgr.m_constructState = State<KConstructState>(_root, "ConstructState", KGameState.EGameState.eConstructState, MainSceneLoaded);
+			_mgr.m_combatState = State<KCombatState>(_root, "CombatState", KGameState.EGameState.eCombatState, MainSceneLoaded);
+		});
+		foreach (KGameState _state in new KGameState[] { _mgr.m_loginState, _mgr.m_entryState, _mgr.m_constructState, _mgr.m_combatState })
+			Tidy(_state.gameObject, _state.m_ui, false);
+
+		_mgr.m_entryState.m_mapList = new KMapItem[s_maps.Length];
+		for (int i = 0; i != s_maps.Length; ++i)
+		{
+			_mgr.m_entryState.m_mapList[i] = new KMapItem();
+			_mgr.m_entryState.m_mapList[i].m_mapID = s_maps[i];
+			_mgr.m_entryState.m_mapList[i].m_mapName = s_maps[i];
+		}
+
+		// The lobby's gift pack shows its attachments in four slots.
+		KGuiGiftPanel _giftPanel = _mgr.m_entryState.m_guiGiftPanel;
+		_giftPanel.m_guiGiftItemList = new KGuiGiftItem[4];
+		for (int i = 0; i != _giftPanel.m_guiGiftItemList.Length; ++i)
+			_giftPanel.m_guiGiftItemList[i] = Child(_giftPanel.gameObject, "Gift" + i).AddComponent<KGuiGiftItem>();
+		// The friend list's rows.
+		s_panelSetUps["RelationPanel"] = _go => {
+			KGuiRelationPanel _relation = _go.GetComponent<KGuiRelationPanel>();
+			_relation.m_personItemPrefab = Engine.Prefab(() => {
+				GameObject _item = new GameObject("PersonItem");
+				_item.AddComponent<KGuiPersonItem>();
+				return _item;
+			});
+		};
+
+		BuildLobby(_mgr);
+		BuildSocial(_mgr);
+		BuildConstruction(_mgr);
+		BuildCombat(_mgr);
+		BuildRooms(_mgr);
 
 		GameObject _uiRoot = Child(_root, "UI");
 		List<KGuiPrefab> _guiPrefabs = new List<KGuiPrefab>();
@@ -94,7 +135,12 @@ public static class Scenes
 			_row.m_prefab = Engine.Prefab(() => {
 				GameObject _go = new GameObject(_name);
 				Component _component = null;
-				Engine.Build(() => _component = _go.AddComponent(_type));
+				Engine.Build(() => {
+					_component = _go.AddComponent(_type);
+					System.Action<GameObject> _setUp;
+					if (s_panelSetUps.TryGetValue(_name, out _setUp))
+						_setUp(_go);
+				});
 				System.Reflection.FieldInfo _uiField = _type.GetField("m_uiGO");
 				if (_uiField != null)
 					Tidy(_go, (GameObject)_uiField.GetValue(_component), false);
@@ -105,24 +151,20 @@ public static class Scenes
 		}
 		_mgr.m_guiPrefabList = _guiPrefabs.ToArray();
 
-		Engine.Build(() => {
-			_mgr.m_loginState = BuildLoginState(State<KLoginState>(_root, "LoginState", KGameState.EGameState.eLoginState, MainSceneLoaded));
-			_mgr.m_entryState = State<KEntryState>(_root, "EntryState", KGameState.EGameState.eEntryState, ConstructionSceneLoaded);
-			_mgr.m_constructState = State<KConstructState>(_root, "ConstructState", KGameState.EGameState.eConstructState, MainSceneLoaded);
-			_mgr.m_combatState = State<KCombatState>(_root, "CombatState", KGameState.EGameState.eCombatState, MainSceneLoaded);
-		});
-		foreach (KGameState _state in new KGameState[] { _mgr.m_loginState, _mgr.m_entryState, _mgr.m_constructState, _mgr.m_combatState })
-			Tidy(_state.gameObject, _state.m_ui, false);
-		_mgr.m_entryState.m_mapList = new KMapItem[s_maps.Length];
-		for (int i = 0; i != s_maps.Length; ++i)
-		{
-			_mgr.m_entryState.m_mapList[i] = new KMapItem();
-			_mgr.m_entryState.m_mapList[i].m_mapID = s_maps[i];
-			_mgr.m_entryState.m_mapList[i].m_mapName = s_maps[i];
-		}
 		_mgr.m_gameStateList = new KGameState[] { _mgr.m_loginState, _mgr.m_entryState, _mgr.m_constructState, _mgr.m_combatState };
 		_mgr.m_actGameState = _mgr.m_loginState;
 	}
+
+	// The parts of the scenes that belong to each part of the game, in their own files
+	// (Scenes.<Part>.cs): the state's screen objects and what their panels hold. Each may add a
+	// set-up for a GUI prefab to s_panelSetUps; it runs on the new panel before the engine fills the
+	// rest of its fields.
+	static partial void BuildLobby(KGameManager _mgr);
+	static partial void BuildSocial(KGameManager _mgr);
+	static partial void BuildConstruction(KGameManager _mgr);
+	static partial void BuildCombat(KGameManager _mgr);
+	static partial void BuildRooms(KGameManager _mgr);
+	static readonly Dictionary<string, System.Action<GameObject>> s_panelSetUps = new Dictionary<string, System.Action<GameObject>>();
 
 	static readonly KeyValuePair<string, System.Type>[] s_panels = {
 		Panel<KGuiTutorialPanel>("CombatTutorialPanel"), Panel<KGuiTutorialPanel>("FirstBattleTutorialPanel"),
@@ -195,7 +237,8 @@ public static class Scenes
 
 		_state.m_startInfoPanel = Child(_ui, "StartInfoPanel");
 		_state.m_startInfoLabel = Label(_state.m_startInfoPanel, "Text", "");
-		_state.m_visitWebsiteBtn = Child(_state.m_startInfoPanel, "VisitWebsite");
+		_state.m_visitWebsiteBtn = Call(_state.m_startInfoPanel, "VisitWebsite", _state.gameObject, "OpenStartInfoURL");
+		Call(_state.m_startInfoPanel, "Close", _state.gameObject, "OnCloseStartInfoPanel");
 
 		_state.m_offlineGamePanel = Child(_ui, "OfflineGamePanel");
 		_state.m_offlineExpLabel = Label(_state.m_offlineGamePanel, "Exp", "");
@@ -204,6 +247,8 @@ public static class Scenes
 		Button(_state.m_offlineGamePanel, "Back", "OnCloseOfflineGamePanel");
 
 		_state.m_upgradePanel = Child(_ui, "UpgradePanel");
+		Call(_state.m_upgradePanel, "Download", _state.gameObject, "OpenUpdateURL");
+		Call(_state.m_upgradePanel, "Close", _state.gameObject, "CloseUpgradePanel");
 		_state.m_upgradePanel.SetActive(false);
 		_state.m_serverPanel.SetActive(false);
 		return _state;
@@ -270,6 +315,21 @@ public static class Scenes
 		_go.AddComponent<BoxCollider>();
 		_go.AddComponent<UIButton>();
 		_go.AddComponent<KGuiEvent>().m_msgOnClick = _msg;
+		return _go;
+	}
+
+	/// <summary>
+	/// A button that calls a method of a game object (NGUI's UIButtonMessage), where the screens do not
+	/// go through a message.
+	/// </summary>
+	public static GameObject Call(GameObject _parent, string _name, GameObject _target, string _method)
+	{
+		GameObject _go = Child(_parent, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		UIButtonMessage _msg = _go.AddComponent<UIButtonMessage>();
+		_msg.target = _target;
+		_msg.functionName = _method;
 		return _go;
 	}
 

@@ -73,9 +73,19 @@ public class KPlatform : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// The account the server logged in becomes the current user: its id and name, kept in the
+    /// local account list of this server (a name given with a password is a named account).
+    /// </summary>
     public void OnLoginSuccess(DBResponseMessage _responseMsg)
     {
         Debug.Log("KPlatform.OnLoginSuccess() - " + m_ePlatform.ToString());
+        KDBUserInfo _dbUserInfo = KGameManager.Get().m_dbUserInfo;
+        _dbUserInfo.m_userID = _responseMsg.userinfo.userid;
+        _dbUserInfo.m_userName = _responseMsg.userinfo.username;
+        _dbUserInfo.SetUserConfigName(KGameManager.Get().m_curSelectServer, _dbUserInfo.m_userID, _dbUserInfo.m_userName);
+        if (KGameManager.Get().m_loginState.m_loggingWithPassword)
+            _dbUserInfo.SetHasNameState(true);
     }
 
     // No platform account to bind the new in-game name to.

@@ -41,7 +41,19 @@ namespace GameServer
 			m_data = GameData.Load(_settings.m_dataFile);
 			m_accounts = new AccountStore(m_data);
 			RegisterLoginHandlers();
+			RegisterLobbyHandlers();
+			RegisterSocialHandlers();
+			RegisterBuildingHandlers();
+			RegisterBattleHandlers();
+			RegisterRoomHandlers();
 		}
+
+		// The handlers of each part of the game, in their own files (a part not written yet has none).
+		partial void RegisterLobbyHandlers();
+		partial void RegisterSocialHandlers();
+		partial void RegisterBuildingHandlers();
+		partial void RegisterBattleHandlers();
+		partial void RegisterRoomHandlers();
 
 		public int Port { get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; } }
 		public int HttpPort { get { return m_infoPage.Port; } }

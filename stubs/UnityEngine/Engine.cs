@@ -191,6 +191,8 @@ namespace UnityEngine
         /// <summary>Clears all objects, scenes and engine state (tests).</summary>
         public static void Reset()
         {
+            foreach (GameObject go in s_objects.ToArray())
+                if (!go.m_destroyed && go.transform.parent == null) Object.DestroyImmediate(go);
             foreach (GameObject go in s_objects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
             s_objects.Clear();
             s_components.Clear();
