@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using ElnoRa;
 using GameClient;
 
 namespace GameServer
@@ -101,6 +102,38 @@ namespace GameServer
 		public Session[] Sessions
 		{
 			get { lock (m_sessions) { return m_sessions.ToArray(); } }
+		}
+
+		/// <summary>
+		/// The session the account is logged in on, or null while it is offline.
+		/// </summary>
+		public Session SessionOf(Account _account)
+		{
+			foreach (Session _session in Sessions)
+				if (_session.m_account == _account)
+					return _session;
+			return null;
+		}
+
+		/// <summary>
+		/// A server push (TIMERTASK, result "OK"): buildingbase[0] carries the category in productivity
+		/// and what _fill puts in it (MessageInvoker.RecieveTimerTask reads it). False when the account is
+		/// offline, so the caller can keep it for the next login.
+		/// </summary>
+		public bool Push(Account _account, ETaskCategory _category, Action<DBBuildingBase> _fill)
+		{
+			Session _session = SessionOf(_account);
+			if (_session == null)
+				return false;
+			DBResponseMessage _push = new DBResponseMessage();
+			_push.result = "OK";
+			DBBuildingBase _base = new DBBuildingBase();
+			_base.productivity = (int)_category;
+			if (_fill != null)
+				_fill(_base);
+			_push.buildingbase.Add(_base);
+			_session.Send(CHANNEL_DB, DataTransfer.TIMERTASK, _push);
+			return true;
 		}
 
 		private void AcceptRun()
