@@ -19,14 +19,18 @@ public sealed class GameSession : IDisposable
 	public readonly StringWriter m_output = new StringWriter();
 	readonly string m_dataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-	public GameSession(bool _startServer = true)
+	public GameSession(bool _startServer = true, Action<GameServer.Server> _prepareServer = null)
 	{
 		Engine.Reset();
+		// Replies and errors the last session's socket threads left in the process-wide queue.
+		GameClient.MessageMgr.getInstace().GetAllMessage();
 		Engine.Output = m_output;
 		Engine.PersistentDataPath = m_dataFolder;
 		Engine.ResourcesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 		m_server = new GameServer.Server(new GameServer.ServerSettings { m_port = 0, m_httpPort = 0 });
 		m_server.Start();
+		if (_prepareServer != null)
+			_prepareServer(m_server);
 		PlayerSettings _settings = new PlayerSettings();
 		_settings.m_serverPort = (_startServer ? m_server.Port : FreePort()).ToString();
 		_settings.m_infoURL = m_server.InfoUrl;
@@ -36,6 +40,9 @@ public sealed class GameSession : IDisposable
 		if (!_startServer)
 			m_server.Stop();
 		Until(() => Application.loadedLevelName == "0loginScene" && KGameManager.Get() != null);
+		// The start notice of the server-info page opens over the login screen.
+		if (_startServer)
+			Until(() => KGameManager.Get().m_loginState.m_startInfoPanel.activeSelf);
 	}
 
 	static int FreePort()
@@ -84,14 +91,19 @@ public sealed class GameSession : IDisposable
 	/// <summary>Logs in as a new player and waits for the lobby.</summary>
 	public void EnterLobby()
 	{
+		Do("click StartInfoPanel/Close");
 		Do("click Login");
 		Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_entryState && !KGameManager.Get().m_hintService.m_hintBusy.activeSelf);
 	}
 
 	public void Dispose()
 	{
+		// What the end of the program would leave behind: no connection, no peers.
 		GameClient.NetworkHelper.Close();
 		GameClient.Network.resetNetwork();
+		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
+		GameClient.Network.PingState = GameClient.Network.PING_STATE.Ping_Normal;
+		Thread.Sleep(100);
 		Engine.Reset();
 		m_server.Stop();
 		try { Directory.Delete(m_dataFolder, true); } catch (IOException) { }

@@ -13,5 +13,5 @@ public class UIInput : MonoBehaviour
 	public string text { get { return mText; } set { mText = value ?? ""; if (label != null) label.text = mText; } }
 	public bool selected { get { return mSelected; } set { mSelected = value; } }
 
-	public override string DescribeOnScreen() { return "input:" + UILabel.Printed(mText); }
+	public override string DescribeOnScreen() { return label != null ? null : "input:" + UILabel.Printed(mText); }
 }
