@@ -55,6 +55,8 @@ namespace GameServer
 		partial void RegisterBuildingHandlers();
 		partial void RegisterBattleHandlers();
 		partial void RegisterRoomHandlers();
+		// A lost connection leaves the rooms it hosted or played in (RoomHandlers.cs).
+		partial void OnRoomSessionClosed(Session _session);
 
 		public int Port { get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; } }
 		public int HttpPort { get { return m_infoPage.Port; } }
@@ -166,6 +168,7 @@ namespace GameServer
 			}
 			lock (m_sync)
 			{
+				OnRoomSessionClosed(_session);
 				if (_session.m_account != null && _session.m_account.m_session == _session)
 				{
 					_session.m_account.m_session = null;
