@@ -275,6 +275,8 @@ INSERT INTO Localize (ID, CHN, ENG) VALUES
 ('eMap_RocketIsland', '火箭岛', 'Rocket Island'),
 ('eMap_OilIsland', '石油岛', 'Oil Island'),
 ('eMap_OverlordIsland', '霸主岛', 'Overlord Island'),
+('eMap_Map01', '地图一', 'Map 01'),
+('eMap_Map02', '地图二', 'Map 02'),
 ('eCreateCorp_EmptyLegionName', '请输入军团名称', 'Please enter a legion name'),
 ('eCreateCorp_ContainSpace', '军团名称不能包含空格', 'The legion name may not contain spaces'),
 ('eCreateCorp_OK', '军团创建成功', 'Legion founded'),
