@@ -104,8 +104,13 @@ public static partial class Scenes
 	static void BuildRoomNetworking(KGameManager _mgr)
 	{
 		KCombatState _combat = _mgr.m_combatState;
-		if (_combat.GetComponent<NetworkView>() == null)
-			_combat.gameObject.AddComponent<NetworkView>().tid = CombatStateViewID;
+		// The combat state's RPCs (SyncCreatePlayerInfo, SyncPlayerInfo...) find it by this id on every
+		// peer; a view left at tid 0 would share the id of every view not yet given one.
+		NetworkView _view = _combat.GetComponent<NetworkView>();
+		if (_view == null)
+			_view = _combat.gameObject.AddComponent<NetworkView>();
+		if (_view.tid == 0)
+			_view.tid = CombatStateViewID;
 		if (_mgr.m_playerListTrans == null)
 			_mgr.m_playerListTrans = Child(_mgr.gameObject, "PlayerList").transform;
 		if (_combat.m_playerInfoPrefab == null || _combat.m_playerInfoPrefab.GetComponent<KPlayerInfo>() == null)
