@@ -60,6 +60,7 @@ namespace GameServer
 			{
 				Account _account = Create(null);
 				SetName(_account, _seed.Key, GameClient.MD5.GetMd5Str(_seed.Value));
+				_data.m_accountExp.TryGetValue(_seed.Key, out _account.m_exp);
 			}
 		}
 

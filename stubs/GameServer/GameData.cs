@@ -35,6 +35,8 @@ namespace GameServer
 		public int m_version = 1, m_buyRatio = 100, m_aiNums, m_maxPlayers = 8, m_waitingTime;
 		public NewUserRow m_newUser = new NewUserRow();
 		public List<KeyValuePair<string, string>> m_accounts = new List<KeyValuePair<string, string>>();
+		/// <summary>Experience a seeded account starts with (optional "exp" of an account row).</summary>
+		public Dictionary<string, int> m_accountExp = new Dictionary<string, int>();
 		public List<BuildingRow> m_buildings = new List<BuildingRow>();
 		public List<LevelRow> m_levels = new List<LevelRow>();
 		public List<TechRow> m_techs = new List<TechRow>();
@@ -97,7 +99,10 @@ namespace GameServer
 					m_x = Float(_b, "x"), m_y = Float(_b, "y"), m_z = Float(_b, "z"), m_angle = Float(_b, "angle") });
 
 			foreach (JsonData _a in Rows(_root, "accounts"))
+			{
 				_data.m_accounts.Add(new KeyValuePair<string, string>(Str(_a, "name"), Str(_a, "password")));
+				_data.m_accountExp[Str(_a, "name")] = Int(_a, "exp");
+			}
 			foreach (JsonData _r in Rows(_root, "buildings"))
 				_data.m_buildings.Add(new BuildingRow { m_id = Str(_r, "id"), m_name = Str(_r, "name"), m_memo = Str(_r, "memo"),
 					m_model = Str(_r, "model"), m_type = Int(_r, "type"), m_initLevel = Int(_r, "initlevel", 1), m_totalLevels = Int(_r, "levels", 1) });

@@ -31,6 +31,9 @@ namespace UnityEngine
         public static Vector2 LastTouchPosition;
         /// <summary>NGUI's UICamera.fallThrough: receives events when a tap hits nothing.</summary>
         public static GameObject FallThrough;
+        /// <summary>NGUI's UICamera.eventReceiverMask: the layers whose colliders `tap` can hit; the rest of the
+        /// world is left to the fall-through object, as NGUI leaves it.</summary>
+        public static int UIEventMask = ~(1 << 2);
 
         public static float FramesPerSecond = 30f;
         public static float MaxDeltaTime = 0.1f;
@@ -214,6 +217,7 @@ namespace UnityEngine
             TouchID = -1;
             LastTouchPosition = new Vector2(0, 0);
             FallThrough = null;
+            UIEventMask = ~(1 << 2);
             Time.Reset();
             Input.Reset();
             Screen.Reset();
@@ -476,7 +480,7 @@ namespace UnityEngine
             if (cam != null)
             {
                 RaycastHit hit;
-                if (Physics.Raycast(cam.ScreenPointToRay(p), out hit, float.PositiveInfinity) && hit.collider != null)
+                if (Physics.Raycast(cam.ScreenPointToRay(p), out hit, float.PositiveInfinity, UIEventMask) && hit.collider != null)
                     target = hit.collider.gameObject;
             }
             if (target == null) target = FallThrough;
