@@ -209,6 +209,7 @@ public static partial class Scenes
 			_panel.m_notEnoughPowerGO = Label(_go, "NotEnoughPower", "Not enough power").gameObject;
 			_panel.m_requireBuildHQGO = Label(_go, "RequireHQ", "Build the HQ first").gameObject;
 			_panel.m_prepareForBuildBtnGO = Button(_go, "Build", "OnPrepareForBuild");
+			Hide(_panel.m_alreadyBuildHQGO, _panel.m_notEnoughOreGO, _panel.m_notEnoughPowerGO, _panel.m_requireBuildHQGO, _panel.m_prepareForBuildBtnGO);
 		};
 
 		s_panelSetUps["BuildingInfoPanel"] = _go => {
@@ -258,6 +259,9 @@ public static partial class Scenes
 			_panel.m_producingPowerGO = Label(_go, "ProducingPower", "Producing power").gameObject;
 			_panel.m_producingAmmoGO = Label(_go, "ProducingAmmo", "Producing ammunition").gameObject;
 			_panel.m_researchingGO = Label(_go, "Researching", "Researching").gameObject;
+			Hide(_panel.m_btnUpgradeGO, _panel.m_finishUpgradingBtn, _panel.m_topLevelGO, _panel.m_notEnoughOre, _panel.m_notEnoughPower,
+				_panel.m_requireRankGO, _panel.m_requireHQLevel, _panel.m_producingOreGO, _panel.m_producingPowerGO, _panel.m_producingAmmoGO,
+				_panel.m_researchingGO);
 			Button(_go, "Close", "OnCloseBuildingUpgradePanel");
 		};
 
@@ -298,6 +302,11 @@ public static partial class Scenes
 			_panel.m_onlyOneTechCanSimultaneouslyResearchLabel = Label(_go, "Busy", "One research at a time").gameObject;
 			_panel.m_alreadyResearchLabel = Label(_go, "AlreadyResearched", "Already researched").gameObject;
 			_panel.m_upgradingGO = Label(_go, "Upgrading", "Upgrading").gameObject;
+			Hide(_panel.m_researchBtn, _panel.m_finishResearchBtn, _panel.m_notEnoughOreLabel, _panel.m_notEnoughPowerLabel,
+				_panel.m_notMeetTheRequirementsOfRankLabel, _panel.m_onlyOneTechCanSimultaneouslyResearchLabel, _panel.m_alreadyResearchLabel,
+				_panel.m_upgradingGO, _panel.m_guiTechInfoGO);
+			foreach (KGuiTechInfo _info in _panel.m_techInfoList)
+				Hide(_info.m_techOKGO, _info.m_InProgressGO);
 			Button(_go, "Close", "OnCloseBuildingResearchPanel");
 		};
 
@@ -338,6 +347,7 @@ public static partial class Scenes
 				_item.m_oreConsumeLabel = Label(_btn, "Ore", "");
 				_item.m_ammoSprite = Child(_btn, "Icon").AddComponent<UISprite>();
 				_item.m_InProgressGO = Label(_btn, "InProgress", "In progress").gameObject;
+				_item.m_InProgressGO.SetActive(false);
 				_panel.m_guiProductItemInfoList[i] = _item;
 			}
 			_panel.m_gbp = new KGuiBuildingProduction[3];
@@ -358,14 +368,17 @@ public static partial class Scenes
 			_panel.m_produceCountLabel = Label(_panel.m_ammoInfoListGO, "Yield", "");
 			_panel.m_consumeTimeLabel = Label(_panel.m_ammoInfoListGO, "Time", "");
 			_panel.m_requireTechLabel = Label(_panel.m_ammoInfoListGO, "RequiredTech", "");
-			_panel.m_produceBtnGO = Button(_go, "ProduceAmmo", "OnProduceAmmo");
-			_panel.m_producingGO = Button(_go, "SpeedUp", "FinishProduce");
+			_panel.m_produceBtnGO = Button(_factory, "Produce", "OnProduceAmmo");
+			_panel.m_producingGO = Button(_factory, "SpeedUp", "FinishProduce");
 			_panel.m_speedupAmmoCostGoldLabel = Label(_panel.m_producingGO, "Label", "");
-			_panel.m_mustResearchGO = Label(_go, "RequireTech", "Research the technology first").gameObject;
-			_panel.m_notEnoughOreGO = Label(_go, "NotEnoughOre", "Not enough ore").gameObject;
-			_panel.m_notEnoughPowerGO = Label(_go, "NotEnoughPower", "Not enough power").gameObject;
-			_panel.m_OnlyOneAmmoCanSimultaneouslyProduceGO = Label(_go, "Busy", "One product at a time").gameObject;
-			_panel.m_upgradingGO = Label(_go, "Upgrading", "Upgrading").gameObject;
+			_panel.m_mustResearchGO = Label(_factory, "RequireTech", "Research the technology first").gameObject;
+			_panel.m_notEnoughOreGO = Label(_factory, "NotEnoughOre", "Not enough ore").gameObject;
+			_panel.m_notEnoughPowerGO = Label(_factory, "NotEnoughPower", "Not enough power").gameObject;
+			_panel.m_OnlyOneAmmoCanSimultaneouslyProduceGO = Label(_factory, "Busy", "One product at a time").gameObject;
+			_panel.m_upgradingGO = Label(_factory, "Upgrading", "Upgrading").gameObject;
+			Hide(_panel.m_produceBtnGO, _panel.m_producingGO, _panel.m_mustResearchGO, _panel.m_notEnoughOreGO, _panel.m_notEnoughPowerGO,
+				_panel.m_OnlyOneAmmoCanSimultaneouslyProduceGO, _panel.m_upgradingGO, _ore.m_btnProduce, _ore.m_producingGO, _ore.m_upgradingGO,
+				_power.m_btnProduce, _power.m_producingGO, _power.m_upgradingGO);
 			Button(_go, "Close", "OnCloseBuildingProductionPanel");
 		};
 
@@ -392,6 +405,12 @@ public static partial class Scenes
 				Button(_go, "Close", "OnCloseStorePanel");
 			};
 		}
+	}
+
+	static void Hide(params GameObject[] _gos)
+	{
+		foreach (GameObject _go in _gos)
+			_go.SetActive(false);
 	}
 
 	/// <summary>

@@ -57,9 +57,9 @@ public class KBuilding: MonoBehaviour
 		m_selfTrans = transform;
 		m_dbUserInfo = KGameManager.Get().m_dbUserInfo;
 		m_constructState = KGameManager.Get().m_constructState;
-		// Registered under the GameObject name, so two buildings with the same name would collide
-		// in this map; AcceptClick also matches on the name.
-		m_constructState.m_mapBaseBuilding.Add(name, this);
+		// Registered under the GameObject name; a later building of the same name (a placement
+		// cancelled and made again) takes the entry over. AcceptClick also matches on the name.
+		m_constructState.m_mapBaseBuilding[name] = this;
 		m_msgAcceptClick = new KMsgHandler2<string, bool>(AcceptClick);
 		m_msgAcceptClick.SubscribeMsg("AcceptClick", -1); 
 	}
