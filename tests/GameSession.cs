@@ -35,6 +35,11 @@ public sealed class GameSession : IDisposable
 		Engine.LoadScene(Scenes.Boot);
 		if (!_startServer)
 			m_server.Stop();
+		// The closed connection's threads report their end a moment later; that report belongs to this
+		// session, not to the next one in the same process.
+		Thread.Sleep(200);
+		GameClient.MessageMgr.getInstace().GetAllMessage();
+		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
 		Until(() => Application.loadedLevelName == "0loginScene" && KGameManager.Get() != null);
 	}
 
@@ -94,6 +99,11 @@ public sealed class GameSession : IDisposable
 		GameClient.Network.resetNetwork();
 		Engine.Reset();
 		m_server.Stop();
+		// The closed connection's threads report their end a moment later; that report belongs to this
+		// session, not to the next one in the same process.
+		Thread.Sleep(200);
+		GameClient.MessageMgr.getInstace().GetAllMessage();
+		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
 		try { Directory.Delete(m_dataFolder, true); } catch (IOException) { }
 	}
 }
