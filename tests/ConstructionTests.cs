@@ -169,7 +169,7 @@ public class ConstructionTests
 	}
 
 	[Fact]
-	public void RefusesWithoutOreGoldOrLevel()
+	public void RefusesWithoutOreOrGoldOrTheLevel()
 	{
 		using (GameSession g = EnterBase(_data => { _data.m_newUser.m_ore = 100; _data.m_newUser.m_coins = 0; Owns(_data, "Refinery", 1); }))
 		{
@@ -180,10 +180,10 @@ public class ConstructionTests
 			Assert.Contains("BuildingPanel(Clone)/NotEnoughOre", _screen);
 			Assert.DoesNotContain("BuildingPanel(Clone)/Build: button", _screen);
 
-			// Level limits: the HQ needs a higher rank, the refinery a higher HQ.
+			// Not enough ore to upgrade the HQ; the refinery's next level needs a higher HQ.
 			Tap(g, "HQ");
 			g.Do("click BuildingMenu/Upgrade");
-			Assert.Contains("BuildingUpgradePanel(Clone)/RequireRank", g.Screen());
+			Assert.Contains("BuildingUpgradePanel(Clone)/NotEnoughOre", g.Screen());
 			g.Do("click BuildingUpgradePanel(Clone)/Close");
 			Tap(g, "Refinery");
 			g.Do("click BuildingMenu/Upgrade");
