@@ -108,7 +108,6 @@ public sealed class GameSession : IDisposable
 		GameClient.Network.resetNetwork();
 		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
 		GameClient.Network.PingState = GameClient.Network.PING_STATE.Ping_Normal;
-		Thread.Sleep(100);
 		Engine.Reset();
 		m_server.Stop();
 		// The closed connection's threads report their end a moment later; that report belongs to this
