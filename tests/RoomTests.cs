@@ -125,19 +125,6 @@ public class RoomTests
 	static string Guid0() { return NetworkHelper.myguid; }
 
 	/// <summary>
-	/// A new game; a peer left in a room by an earlier game of this process, or that game's
-	/// disconnect report, would keep the login from connecting.
-	/// </summary>
-	static GameSession NewSession()
-	{
-		Network.peerType = NetworkPeerType.Disconnected;
-		// The earlier game's socket threads report its close; that is not this game's.
-		Thread.Sleep(300);
-		MessageMgr.getInstace().GetAllMessage();
-		return new GameSession();
-	}
-
-	/// <summary>
 	/// The second player asks the host to let it in, as Network.Connect does, and takes the host's
 	/// answer: the view-id block, the host's player info and its own faction.
 	/// </summary>
@@ -154,7 +141,7 @@ public class RoomTests
 	[Fact]
 	public void QuickMatchJoinsTheFirstPlayersRoomChatsAndLaunches()
 	{
-		using (GameSession g = NewSession())
+		using (GameSession g = new GameSession())
 		{
 			g.m_server.m_data.m_waitingTime = 6;
 			g.EnterLobby();
@@ -197,7 +184,7 @@ public class RoomTests
 	[Fact]
 	public void FriendRoomAppearsIsJoinedAndItsHostLeaving()
 	{
-		using (GameSession g = NewSession())
+		using (GameSession g = new GameSession())
 		{
 			g.EnterLobby();
 			g.Do("click Battle");
@@ -240,7 +227,7 @@ public class RoomTests
 	[Fact]
 	public void RpcArgumentsOfEveryKindReachTheOtherPlayerUnchangedAndALostPlayerIsDropped()
 	{
-		using (GameSession g = NewSession())
+		using (GameSession g = new GameSession())
 		{
 			g.EnterLobby();
 			g.Do("click Battle");
