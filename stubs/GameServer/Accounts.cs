@@ -70,6 +70,14 @@ namespace GameServer
 			return _account;
 		}
 
+		/// <summary>
+		/// Every account, in no order.
+		/// </summary>
+		public IEnumerable<Account> All
+		{
+			get { return m_byGuid.Values; }
+		}
+
 		public Account ByName(string _name)
 		{
 			Account _account;

@@ -43,6 +43,8 @@ namespace GameServer
 		public List<UnitRow> m_units = new List<UnitRow>();
 		public List<TaskRow> m_tasks = new List<TaskRow>();
 		public List<GiftPackRow> m_giftPacks = new List<GiftPackRow>();
+		/// <summary>The whole file, for the sections a part of the server reads itself.</summary>
+		public JsonData m_root;
 
 		public const string DEFAULT_FILE = "GameData.json";
 
@@ -63,6 +65,7 @@ namespace GameServer
 		{
 			JsonData _root = JsonMapper.ToObject(_json);
 			GameData _data = new GameData();
+			_data.m_root = _root;
 
 			JsonData _info = _root["info"];
 			_data.m_title = Str(_info, "title");
