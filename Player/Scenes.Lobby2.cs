@@ -49,12 +49,14 @@ public static partial class Scenes
 		Call(_entry.m_giftCodePanel, "Submit", _entry.gameObject, "OnSubmitGiftCode");
 		Refreshing(Call(_entry.m_giftCodePanel, "Close", _entry.gameObject, "OnCloseGiftCodePanel"));
 
-		s_panelSetUps["MailPanel"] = BuildMailPanel;
-		s_panelSetUps["TaskPanel"] = _go => BuildTaskPanel(_go, _entry);
-		s_panelSetUps["LotteryPanel"] = BuildLotteryPanel;
-		s_panelSetUps["Leaderboard"] = BuildLeaderboard;
+		// These panels are saved hidden: the lobby shows them when opened (a mail pushed while the
+		// mail panel was never opened only counts on its badge).
+		s_panelSetUps["MailPanel"] = _go => { BuildMailPanel(_go); _go.SetActive(false); };
+		s_panelSetUps["TaskPanel"] = _go => { BuildTaskPanel(_go, _entry); _go.SetActive(false); };
+		s_panelSetUps["LotteryPanel"] = _go => { BuildLotteryPanel(_go); _go.SetActive(false); };
+		s_panelSetUps["Leaderboard"] = _go => { BuildLeaderboard(_go); _go.SetActive(false); };
+		s_panelSetUps["HelpPanel"] = _go => { BuildHelpPanel(_go); _go.SetActive(false); };
 		s_panelSetUps["PlayerSetting"] = BuildPlayerSetting;
-		s_panelSetUps["HelpPanel"] = BuildHelpPanel;
 	}
 
 	static void BuildMailPanel(GameObject _go)

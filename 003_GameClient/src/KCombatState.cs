@@ -3044,7 +3044,8 @@ public class KCombatState : KGameState
 
     void UserLotteryInvoke(bool _isOK, string _ammoID, int _ammoCount)
     {
-        if (_ammoID.Length == 0)
+        // Lobby draws are the lottery panel's; only a draw in battle is credited here.
+        if (!this.enabled || _ammoID.Length == 0)
         {
             return;
         }
