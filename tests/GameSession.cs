@@ -94,6 +94,11 @@ public sealed class GameSession : IDisposable
 		GameClient.Network.resetNetwork();
 		Engine.Reset();
 		m_server.Stop();
+		// The closed connection's notices must not reach the next session: it starts disconnected
+		// with nothing queued, as a new game does.
+		Thread.Sleep(100);
+		GameClient.MessageMgr.getInstace().GetAllMessage();
+		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
 		try { Directory.Delete(m_dataFolder, true); } catch (IOException) { }
 	}
 }

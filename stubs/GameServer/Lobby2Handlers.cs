@@ -50,7 +50,7 @@ namespace GameServer
 		/// <summary>AddDouble marks itself with treeid 71 (BuyDouble, never called, sends 1).</summary>
 		public const int ADD_DOUBLE_FLAG = 71;
 		/// <summary>KDBUserInfo.EUserState bits of the starter grants; only the server sets them.</summary>
-		public const int STATE_GIVE_ORE = 0x40, STATE_GIVE_GOLD1 = 0x80, STATE_GIVE_GOLD2 = 0x08000000;
+		public const int STATE_GIVE_ORE = 0x40, STATE_GIVE_GOLD1 = 0x80, STATE_GIVE_GOLD2 = 0x08000000, STATE_COMBAT_TUTORIAL = 0x100;
 		/// <summary>Timer mail carries a category below 10 (MessageInvoker.RecieveTimerTask).</summary>
 		public const int MAIL_CATEGORY = 1;
 		/// <summary>Rows the leaderboard shows (KGuiLeaderboardPanel has 20 plus the player's own).</summary>
@@ -212,12 +212,14 @@ namespace GameServer
 				else
 				{
 					_ok = TakeOwed(_record, "C", null, _coins);
-					if (!_ok && (_account.m_newStatus & STATE_GIVE_GOLD1) == 0 && _coins == Number(_grants, "gold1"))
+					// The first gold comes with the combat tutorial, the second with the construction one.
+					bool _combatDone = (_account.m_newStatus & STATE_COMBAT_TUTORIAL) != 0;
+					if (!_ok && !_combatDone && (_account.m_newStatus & STATE_GIVE_GOLD1) == 0 && _coins == Number(_grants, "gold1"))
 					{
 						_account.m_newStatus |= STATE_GIVE_GOLD1;
 						_ok = true;
 					}
-					else if (!_ok && (_account.m_newStatus & STATE_GIVE_GOLD2) == 0 && _coins == Number(_grants, "gold2"))
+					else if (!_ok && _combatDone && (_account.m_newStatus & STATE_GIVE_GOLD2) == 0 && _coins == Number(_grants, "gold2"))
 					{
 						_account.m_newStatus |= STATE_GIVE_GOLD2;
 						_ok = true;
