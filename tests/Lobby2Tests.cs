@@ -16,11 +16,14 @@ public class Lobby2Tests
 			return _g.m_server.m_accounts.ByGuid(User.m_userID);
 	}
 
-	static void Relogin(GameSession _g)
+	static void Relogin(GameSession _g, Action _whileLoggedOut = null)
 	{
-		_g.Do("click Settings");
-		_g.Do("click Logout");
+		// The settings panel's logout (the construction tutorial may hide the lobby's buttons).
+		new KMsg("LoginOut").Emit(-1);
 		_g.Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_loginState);
+		if (_whileLoggedOut != null)
+			lock (_g.m_server.m_sync)
+				_whileLoggedOut();
 		_g.EnterLobby();
 	}
 
@@ -80,18 +83,14 @@ public class Lobby2Tests
 			g.Do("click GiftPanel/Take");
 			g.Until(() => _account.m_ore == 4000);
 			User.SetUserConfigOfflineExp(KGameManager.Get().m_curSelectServer, User.m_userID, 150);
-			lock (g.m_server.m_sync)
-				_account.m_newStatus &= ~(int)KDBUserInfo.EUserState.eFinishConstructTutorial;
 			// Construction tutorial not done: ore and the second gold grant, flags written back.
-			Relogin(g);
+			Relogin(g, () => _account.m_newStatus &= ~(int)KDBUserInfo.EUserState.eFinishConstructTutorial);
 			g.Until(() => _account.m_ore == 34000 && _account.m_coins == 204 && User.m_ore.EncryptVar == 34000);
 			g.Until(() => User.CheckState(KDBUserInfo.EUserState.eGiveOre) && User.CheckState(KDBUserInfo.EUserState.eGiveGold2)
-				&& (_account.m_newStatus & (int)KDBUserInfo.EUserState.eGiveGold2) != 0);
+				&& _account.m_newStatus == User.m_tutorialState);
 
 			// Tutorials done: the offline experience is recorded.
-			lock (g.m_server.m_sync)
-				_account.m_newStatus |= (int)KDBUserInfo.EUserState.eFinishConstructTutorial;
-			Relogin(g);
+			Relogin(g, () => _account.m_newStatus |= (int)KDBUserInfo.EUserState.eFinishConstructTutorial);
 			g.Until(() => _account.m_exp == 150 && User.m_exp == 150);
 			Assert.Equal(0, User.GetUserConfigOfflineExp(KGameManager.Get().m_curSelectServer, User.m_userID));
 		}
