@@ -96,8 +96,13 @@ public sealed class GameSession : IDisposable
 		m_server.Stop();
 		// The closed connection's notices must not reach the next session: it starts disconnected
 		// with nothing queued, as a new game does.
-		Thread.Sleep(100);
-		GameClient.MessageMgr.getInstace().GetAllMessage();
+		DateTime _quiet = DateTime.UtcNow.AddMilliseconds(300), _end = DateTime.UtcNow.AddSeconds(2);
+		while (DateTime.UtcNow < _quiet && DateTime.UtcNow < _end)
+		{
+			Thread.Sleep(20);
+			if (GameClient.MessageMgr.getInstace().GetAllMessage() != null)
+				_quiet = DateTime.UtcNow.AddMilliseconds(300);
+		}
 		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
 		try { Directory.Delete(m_dataFolder, true); } catch (IOException) { }
 	}
