@@ -137,19 +137,6 @@ public static partial class Scenes
 		return false;
 	}
 
-	/// <summary>
-	/// A button sending _msg with one integer (KGuiEvent1 + KGuiInt).
-	/// </summary>
-	static GameObject Button1(GameObject _parent, string _name, string _msg, int _value)
-	{
-		GameObject _go = Child(_parent, _name);
-		_go.AddComponent<BoxCollider>();
-		_go.AddComponent<UIButton>();
-		_go.AddComponent<KGuiInt>().m_param1 = _value;
-		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
-		return _go;
-	}
-
 	static KGuiPlayerRoomInfo[] RoomSlotRows(GameObject _parent, string _name)
 	{
 		KGuiPlayerRoomInfo[] _rows = new KGuiPlayerRoomInfo[RoomSlots];

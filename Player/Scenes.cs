@@ -120,6 +120,7 @@ public static partial class Scenes
 		};
 
 		BuildLobby(_mgr);
+		BuildLobby2(_mgr);
 		BuildSocial(_mgr);
 		BuildConstruction(_mgr);
 		BuildCombat(_mgr);
@@ -160,6 +161,7 @@ public static partial class Scenes
 	// set-up for a GUI prefab to s_panelSetUps; it runs on the new panel before the engine fills the
 	// rest of its fields.
 	static partial void BuildLobby(KGameManager _mgr);
+	static partial void BuildLobby2(KGameManager _mgr);
 	static partial void BuildSocial(KGameManager _mgr);
 	static partial void BuildConstruction(KGameManager _mgr);
 	static partial void BuildCombat(KGameManager _mgr);
@@ -330,6 +332,19 @@ public static partial class Scenes
 		UIButtonMessage _msg = _go.AddComponent<UIButtonMessage>();
 		_msg.target = _target;
 		_msg.functionName = _method;
+		return _go;
+	}
+
+	/// <summary>
+	/// A button sending _msg with one integer (KGuiEvent1 with KGuiInt).
+	/// </summary>
+	public static GameObject Button1(GameObject _parent, string _name, string _msg, int _value)
+	{
+		GameObject _go = Child(_parent, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		_go.AddComponent<KGuiInt>().m_param1 = _value;
+		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
 		return _go;
 	}
 

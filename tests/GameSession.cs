@@ -110,10 +110,15 @@ public sealed class GameSession : IDisposable
 		GameClient.Network.PingState = GameClient.Network.PING_STATE.Ping_Normal;
 		Engine.Reset();
 		m_server.Stop();
-		// The closed connection's threads report their end a moment later; that report belongs to this
-		// session, not to the next one in the same process.
-		Thread.Sleep(200);
-		GameClient.MessageMgr.getInstace().GetAllMessage();
+		// The closed connection's notices must not reach the next session: it starts disconnected
+		// with nothing queued, as a new game does.
+		DateTime _quiet = DateTime.UtcNow.AddMilliseconds(300), _end = DateTime.UtcNow.AddSeconds(2);
+		while (DateTime.UtcNow < _quiet && DateTime.UtcNow < _end)
+		{
+			Thread.Sleep(20);
+			if (GameClient.MessageMgr.getInstace().GetAllMessage() != null)
+				_quiet = DateTime.UtcNow.AddMilliseconds(300);
+		}
 		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
 		try { Directory.Delete(m_dataFolder, true); } catch (IOException) { }
 	}
