@@ -34,6 +34,14 @@ namespace GameServer
 		public Dictionary<string, int> m_ammo = new Dictionary<string, int>();
 		public List<OwnedBuilding> m_buildings = new List<OwnedBuilding>();
 		public HashSet<string> m_researched = new HashSet<string>();
+		/// <summary>End of each unit rented for a time ("T").</summary>
+		public Dictionary<string, DateTime> m_unitUntil = new Dictionary<string, DateTime>();
+		/// <summary>Bought pay slots, as "unit id:slot" (slot 7-12, as BuySlot sends it).</summary>
+		public HashSet<string> m_paidSlots = new HashSet<string>();
+		/// <summary>Mounted technologies: "unit id:slot" (slot 0-11) to the technology's name.</summary>
+		public Dictionary<string, string> m_mounted = new Dictionary<string, string>();
+		/// <summary>End of the VIP level bought; the level drops to "N" after it.</summary>
+		public DateTime m_vipUntil;
 		/// <summary>The connection this account is logged in on, or null.</summary>
 		public Session m_session;
 
@@ -60,6 +68,14 @@ namespace GameServer
 			{
 				Account _account = Create(null);
 				SetName(_account, _seed.Key, GameClient.MD5.GetMd5Str(_seed.Value));
+				SeedRow _extra;
+				if (_data.m_seeds.TryGetValue(_seed.Key, out _extra))
+				{
+					if (_extra.m_coins >= 0) _account.m_coins = _extra.m_coins;
+					if (_extra.m_diamonds >= 0) _account.m_diamonds = _extra.m_diamonds;
+					if (_extra.m_exp >= 0) _account.m_exp = _extra.m_exp;
+					_account.m_researched.UnionWith(_extra.m_researched);
+				}
 			}
 		}
 

@@ -15,6 +15,9 @@ namespace GameServer
 	public class AttachmentRow { public string m_type, m_code, m_desc; public int m_num; }
 	public class TaskRow { public string m_id, m_name, m_memo; public int m_total, m_validDays; public bool m_limited; public List<AttachmentRow> m_attachments = new List<AttachmentRow>(); }
 	public class GiftPackRow { public string m_id, m_title, m_desc; public List<AttachmentRow> m_attachments = new List<AttachmentRow>(); }
+	public class VipRow { public string m_id; public int m_level, m_diamonds, m_seconds; }
+	/// <summary>What a seeded account has beyond the new-user values (-1: the new-user value).</summary>
+	public class SeedRow { public int m_coins = -1, m_diamonds = -1, m_exp = -1; public List<string> m_researched = new List<string>(); }
 	public class PlacedBuilding { public string m_name; public int m_level; public float m_x, m_y, m_z, m_angle; }
 
 	/// <summary>
@@ -43,6 +46,8 @@ namespace GameServer
 		public List<UnitRow> m_units = new List<UnitRow>();
 		public List<TaskRow> m_tasks = new List<TaskRow>();
 		public List<GiftPackRow> m_giftPacks = new List<GiftPackRow>();
+		public List<VipRow> m_vip = new List<VipRow>();
+		public Dictionary<string, SeedRow> m_seeds = new Dictionary<string, SeedRow>();
 
 		public const string DEFAULT_FILE = "GameData.json";
 
@@ -97,7 +102,15 @@ namespace GameServer
 					m_x = Float(_b, "x"), m_y = Float(_b, "y"), m_z = Float(_b, "z"), m_angle = Float(_b, "angle") });
 
 			foreach (JsonData _a in Rows(_root, "accounts"))
+			{
 				_data.m_accounts.Add(new KeyValuePair<string, string>(Str(_a, "name"), Str(_a, "password")));
+				SeedRow _seed = new SeedRow { m_coins = Int(_a, "coins", -1), m_diamonds = Int(_a, "diamonds", -1), m_exp = Int(_a, "exp", -1) };
+				foreach (JsonData _t in Rows(_a, "researched"))
+					_seed.m_researched.Add(_t.ToString());
+				_data.m_seeds[Str(_a, "name")] = _seed;
+			}
+			foreach (JsonData _r in Rows(_root, "vip"))
+				_data.m_vip.Add(new VipRow { m_id = Str(_r, "id"), m_level = Int(_r, "level"), m_diamonds = Int(_r, "diamonds"), m_seconds = Int(_r, "seconds") });
 			foreach (JsonData _r in Rows(_root, "buildings"))
 				_data.m_buildings.Add(new BuildingRow { m_id = Str(_r, "id"), m_name = Str(_r, "name"), m_memo = Str(_r, "memo"),
 					m_model = Str(_r, "model"), m_type = Int(_r, "type"), m_initLevel = Int(_r, "initlevel", 1), m_totalLevels = Int(_r, "levels", 1) });

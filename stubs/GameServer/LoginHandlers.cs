@@ -264,9 +264,10 @@ namespace GameServer
 				string _lock;
 				if (_account.m_units.TryGetValue(_u.m_id, out _lock))
 				{
-					_reply.userunit.Add(new DBUserUnit { unitcode = _u.m_id, isactive = _lock, unitprice = _u.m_price });
+					_reply.userunit.Add(new DBUserUnit { unitcode = _u.m_id, isactive = _lock, unitprice = _u.m_price, unitnum = UnitSecondsLeft(_account, _u.m_id) });
 				}
 			}
+			AddUnitExtras(_account, _reply);
 			foreach (TaskRow _t in m_data.m_tasks)
 			{
 				BatchInfo _task = new BatchInfo { tasktypeid = _t.m_id, taskname = _t.m_name, taskmemo = _t.m_memo, totlenums = _t.m_total,
@@ -293,7 +294,7 @@ namespace GameServer
 				energyvalue = _account.m_power, oreprice = _account.m_ore, coins = _account.m_coins, diamonds = _account.m_diamonds,
 				experience = _account.m_exp, power = _account.m_victories, slots = _account.m_defeats,
 				singlenums = _account.m_freeSp, buynums = _account.m_boughtSp, doublenum = _account.m_exp2,
-				newstatus = _account.m_newStatus, whitecard = _account.m_whiteCard, viplevel = _account.m_vipLevel, viptime = _account.m_vipTime,
+				newstatus = _account.m_newStatus, whitecard = _account.m_whiteCard, viplevel = RefreshTimed(_account), viptime = _account.m_vipTime,
 				renames = _account.m_renames, registertimer = _account.m_registerTime,
 				lasttime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), isfree = true, isover = false };
 		}
