@@ -1,0 +1,335 @@
+// The lobby's screens (KEntryState) that the scenes would hold, first half: the profile panel, the
+// garage (unit list, unit view with its mount slots, the unit purchase panel), the equipment panel,
+// the store with its VIP page, and the inspector data they read (VIP table, permanent unit prices).
+// The button messages are the ones the game's code subscribes.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	// Technologies the equipment panel offers (their names are the server's tech names).
+	static readonly string[] s_techNames = { "ESA", "CA", "DUA", "EMRA", "AL", "AR", "AF", "AS", "AE", "MS" };
+	// Ammunition the store sells (server's ammo names) and the head tab each one is on.
+	static readonly string[] s_storeAmmo = { "AP30", "HEAT120", "HEG155" };
+	// Gold offers for real money: gold, price in dollars.
+	static readonly int[] s_goldOffers = { 60, 300, 980 };
+	static readonly float[] s_goldPrices = { 0.99f, 4.99f, 14.99f };
+	// KDBUserInfo.m_dbVIPList: diamonds per level 0-5 (the server's data file has the same prices).
+	static readonly int[] s_vipDiamonds = { 0, 30, 80, 150, 300, 500 };
+	public const int HeadIconCount = 6;
+	public const int PermanentUnitRatio = 10;
+
+	static partial void BuildLobby(KGameManager _mgr)
+	{
+		KEntryState _entry = _mgr.m_entryState;
+
+		// A unit bought for good costs ten times its price (the server asks the same).
+		foreach (KInitUnitParam _unit in _mgr.m_dbUserInfo.m_initUnitList)
+			_unit.m_costPermanent = _unit.m_costGold * PermanentUnitRatio;
+
+		_mgr.m_dbUserInfo.m_dbVIPList = new KDBVip[s_vipDiamonds.Length];
+		for (int i = 0; i != s_vipDiamonds.Length; ++i)
+		{
+			KDBVip _vip = new KDBVip();
+			_vip.m_costDiamond = s_vipDiamonds[i];
+			_vip.m_canSwitchFaction = i > 0;
+			_vip.m_fastRespawnCnt = i >= 2 ? i * 2 : 0;
+			_vip.m_teleportCnt = i >= 2 ? i - 1 : 0;
+			_mgr.m_dbUserInfo.m_dbVIPList[i] = _vip;
+		}
+
+		Button(_entry.m_topPanel, "OpenProfiles", "OnOpenProfilesPanel");
+		Button(_entry.m_topPanel, "OpenStore", "OnOpenStorePanel");
+		BuildProfiles(_entry);
+		BuildGarage(_mgr, _entry);
+
+		s_panelSetUps["UnitPurchasePanel"] = SetUpUnitPurchase;
+		s_panelSetUps["EquipmentPanel"] = SetUpEquipment;
+		s_panelSetUps["1StorePanel"] = SetUpStore;
+	}
+
+	/// <summary>
+	/// The profile panel: head icons, the name and the passwords, hidden until opened.
+	/// </summary>
+	static void BuildProfiles(KEntryState _entry)
+	{
+		GameObject _panel = _entry.m_profilesPanel;
+		foreach (Component _c in new Component[] { _entry.m_profileHeadIconSprite, _entry.m_selectHeadIcon, _entry.m_uiInput })
+			_c.transform.parent = _panel.transform;
+		foreach (GameObject _go in new GameObject[] { _entry.m_btnModifyAccount, _entry.m_modifyAccountFlag, _entry.m_renameGO, _entry.m_password1GO, _entry.m_password2GO })
+			_go.transform.parent = _panel.transform;
+
+		// The name is typed into m_uiInput, shown by m_renameLabel; the passwords likewise.
+		_entry.m_renameLabel.transform.parent = _entry.m_uiInput.transform;
+		_entry.m_uiInput.label = _entry.m_renameLabel;
+		_entry.m_password1GO.AddComponent<UIInput>().label = _entry.m_password1Label;
+		_entry.m_password1Label.transform.parent = _entry.m_password1GO.transform;
+		_entry.m_password2GO.AddComponent<UIInput>().label = _entry.m_password2Label;
+		_entry.m_password2Label.transform.parent = _entry.m_password2GO.transform;
+		_entry.m_uiInput.gameObject.name = "NameInput";
+		_entry.m_password1GO.name = "Password1";
+		_entry.m_password2GO.name = "Password2";
+		_entry.m_btnModifyAccount.name = "ModifyAccount";
+		MakeButton(_entry.m_btnModifyAccount, "OnModifyAccount");
+
+		_entry.m_guiIconItemGrp = new KGuiIconItem[HeadIconCount];
+		GameObject _icons = Child(_panel, "HeadIcons");
+		for (int i = 0; i != HeadIconCount; ++i)
+		{
+			GameObject _icon = ParamButton(_icons, "Icon" + (i + 1), "OnSelectHeadIcon", i + 1);
+			_entry.m_guiIconItemGrp[i] = _icon.AddComponent<KGuiIconItem>();
+			_entry.m_guiIconItemGrp[i].m_iconBK = _icon.AddComponent<UISprite>();
+		}
+		Button(_panel, "ChangeIcon", "OnChangeHeadIcon");
+		Button(_panel, "Submit", "OnRenameUser");
+		AlsoSend(Button(_panel, "Close", "OnCloseProfilesPanel"), "UpdateResource");
+		_panel.SetActive(false);
+	}
+
+	/// <summary>
+	/// The unit list (factory page), the unit view with its twelve mount slots (six by rank, six to
+	/// buy) and the way back.
+	/// </summary>
+	static void BuildGarage(KGameManager _mgr, KEntryState _entry)
+	{
+		// Both pages are on the bottom panel, which the other panels hide.
+		_entry.m_uiFactoryTabMgr.transform.parent = _entry.m_bottomPanel.transform;
+		_entry.m_uiUnitPropertyTabMgr.transform.parent = _entry.m_bottomPanel.transform;
+		GameObject _units = _entry.m_uiFactoryTabMgr.gameObject;
+		foreach (KInitUnitParam _unit in _mgr.m_dbUserInfo.m_initUnitList)
+			ParamButton(_units, "Unit_" + _unit.m_unitName, "OnInspectVehicle", _unit.m_unitName);
+
+		GameObject _view = _entry.m_uiUnitPropertyTabMgr.gameObject;
+		Button(_view, "BackToUnits", "OnBackToUnitGrp");
+		KGuiCptSlotList _slotList = _entry.m_guiCptSlotList;
+		_slotList.transform.parent = _view.transform;
+		_slotList.gameObject.name = "Slots";
+		_slotList.m_guiSlot = new KGuiSlot[12];
+		for (int i = 0; i != _slotList.m_guiSlot.Length; ++i)
+		{
+			GameObject _go = ParamButton(_slotList.gameObject, "Slot" + (i + 1), "OnOpenEquipmentPanel", i);
+			KGuiSlot _slot = _go.AddComponent<KGuiSlot>();
+			_slot.m_eSlotType = i < 6 ? KGuiSlot.ESlotType.eRankSlot : KGuiSlot.ESlotType.ePaySlot;
+			_slot.m_btnCollider = _go.GetComponent<BoxCollider>();
+			_slot.m_spriteLock = "slotLocked";
+			_slot.m_spriteUnlock = "slotOpen";
+			_slot.m_slotSprite = _go.AddComponent<UISprite>();
+			_slot.m_slotDescLabel = Label(_go, "Name", "");
+			_slot.m_mountDescGO = Label(_go, "Mount", "mount").gameObject;
+			_slot.m_rankDesc = Label(_go, "RankDesc", "requires");
+			_slot.m_rankLabel = Label(_go, "Rank", "");
+			_slot.m_rankSprite = Child(_go, "RankIcon").AddComponent<UISprite>();
+			if (_slot.m_eSlotType == KGuiSlot.ESlotType.ePaySlot)
+				_slot.m_buySlotBtn = ParamButton(_go, "BuySlot", "OnBuySlot", i + 1);
+		}
+		_slotList.gameObject.SetActive(true);
+		_entry.m_guiAmmoList.transform.parent = _view.transform;
+	}
+
+	/// <summary>
+	/// The rent/buy dialog: period tabs, buy (or recharge when the gold is short), close.
+	/// </summary>
+	static void SetUpUnitPurchase(GameObject _go)
+	{
+		KGuiUnitPurchasePanel _panel = _go.GetComponent<KGuiUnitPurchasePanel>();
+		string[,] _periods = { { "7Days", "OnClick7Day" }, { "30Days", "OnClick30Day" }, { "90Days", "OnClick90Day" },
+			{ "180Days", "OnClick180Day" }, { "360Days", "OnClick360Day" }, { "Forever", "OnClickPermanentBuy" } };
+		for (int i = 0; i != _periods.GetLength(0); ++i)
+			Button(_go, _periods[i, 0], _periods[i, 1]);
+		_panel.m_btnPurchaseUnit = Button(_go, "Buy", "OnBuyUnit");
+		_panel.m_btnRechargeGold = Button(_go, "Recharge", "OpenStoreWithGoldPage");
+		AlsoSend(Button(_go, "Close", "OnCloseUnitPurchasePanel"), "UpdateResource");
+		_panel.m_guiUnitHandselAmmoList = new KGuiUnitHandselAmmoItem[3];
+		for (int i = 0; i != _panel.m_guiUnitHandselAmmoList.Length; ++i)
+		{
+			KGuiUnitHandselAmmoItem _item = new KGuiUnitHandselAmmoItem();
+			_item.m_ammoNameLabel = Label(_go, "BonusAmmo" + i, "");
+			_item.m_handselCntLabel = Label(_go, "BonusCount" + i, "");
+			_panel.m_guiUnitHandselAmmoList[i] = _item;
+		}
+	}
+
+	/// <summary>
+	/// One row per technology with its mount and unmount buttons and the state labels.
+	/// </summary>
+	static void SetUpEquipment(GameObject _go)
+	{
+		KGuiEquipmentPanel _panel = _go.GetComponent<KGuiEquipmentPanel>();
+		_panel.m_guiEquipments = new KGuiEquipment[s_techNames.Length];
+		for (int i = 0; i != s_techNames.Length; ++i)
+		{
+			string _name = s_techNames[i];
+			KGuiEquipment _equip = Child(_go, "Tech_" + _name).AddComponent<KGuiEquipment>();
+			GameObject _row = _equip.gameObject;
+			_equip.m_equipName = _name;
+			_equip.m_equipIcon = _row.AddComponent<UISprite>();
+			_equip.m_equipIcon.spriteName = "tech_" + _name;
+			_equip.m_equipLabel = Label(_row, "Name", _name);
+			_equip.m_btnMount = ParamButton(_row, "Mount", "OnMountComponent", _name);
+			_equip.m_btnUnmount = ParamButton(_row, "Unmount", "OnUnmountComponent", _name);
+			_equip.m_requireLabel = Label(_row, "Require", "research required").gameObject;
+			_equip.m_otherMountLabel = Label(_row, "OtherSlot", "mounted in another slot").gameObject;
+			_equip.m_notMatchUnitLabel = Label(_row, "NotForUnit", "not for this unit").gameObject;
+			_equip.m_okSprite = Label(_row, "On", "ON").gameObject;
+			_equip.m_bonusLabel = Label(_row, "Bonus", "");
+			foreach (GameObject _state in new GameObject[] { _equip.m_btnMount, _equip.m_btnUnmount, _equip.m_requireLabel, _equip.m_otherMountLabel, _equip.m_notMatchUnitLabel, _equip.m_okSprite })
+				_state.SetActive(false);
+			_panel.m_guiEquipments[i] = _equip;
+		}
+		AlsoSend(Button(_go, "Close", "OnCloseEquipmentPanel"), "UpdateResource");
+	}
+
+	/// <summary>
+	/// The store: head tabs (gold, misc, ammunition) over their pages, and the VIP page.
+	/// </summary>
+	static void SetUpStore(GameObject _go)
+	{
+		KGuiStore _store = _go.GetComponent<KGuiStore>();
+		_store.m_storeUI = Child(_go, "Store");
+		_store.m_vipUI = Child(_go, "Vip");
+		GameObject _ui = _store.m_storeUI;
+		AlsoSend(Button(_ui, "Close", "OnCloseStorePanel"), "UpdateResource");
+		_store.m_hudText = Child(_go, "StoreHint").AddComponent<HUDText>();
+		_store.m_oreCntLabel = Label(_ui, "Ore", "");
+		_store.m_vipSprite = Child(_ui, "VipLevel").AddComponent<UISprite>();
+		_store.m_enableVIPGO = Call(_ui, "EnableVIP", _go, "InitGuiStoreWithVIPPage");
+		_store.m_upgradeVIPGO = Call(_ui, "UpgradeVIP", _go, "InitGuiStoreWithVIPPage");
+
+		// Head tabs; an ammunition entry names the tab it is on (m_tabIdx).
+		_store.m_headTabMgr = Child(_ui, "HeadTabs").AddComponent<KGuiTabManager>();
+		string[] _tabs = { "Gold", "Misc", "Ammo" };
+		_store.m_headBtnList = new KGuiTab[_tabs.Length];
+		GameObject[] _pages = new GameObject[_tabs.Length];
+		for (int i = 0; i != _tabs.Length; ++i)
+		{
+			_pages[i] = Child(_ui, _tabs[i] + "Page");
+			GameObject _tabGO = Child(_store.m_headTabMgr.gameObject, "Tab_" + _tabs[i]);
+			_tabGO.AddComponent<BoxCollider>();
+			_tabGO.AddComponent<UIButton>();
+			KGuiTab _tab = _tabGO.AddComponent<KGuiTab>();
+			_tab.m_tabMgr = _store.m_headTabMgr;
+			_tab.m_activeGOList = new GameObject[] { _pages[i] };
+			_store.m_headBtnList[i] = _tab;
+		}
+
+		// Gold for real money.
+		_store.m_guiBuyGoldItemList = new KGuiBuyGoldItem[s_goldOffers.Length];
+		for (int i = 0; i != s_goldOffers.Length; ++i)
+		{
+			GameObject _offer = ParamButton(_pages[0], "Gold" + (i + 1), "OnPurchaseGold", i);
+			KGuiBuyGoldItem _item = _offer.AddComponent<KGuiBuyGoldItem>();
+			_item.m_goldCountLabel = Label(_offer, "Gold", "+" + s_goldOffers[i]);
+			_item.m_priceLabel = Label(_offer, "Price", "$" + s_goldPrices[i].ToString(System.Globalization.CultureInfo.InvariantCulture));
+			_item.m_dollar = s_goldPrices[i];
+			_item.m_btn = _offer.GetComponent<UIButton>();
+		}
+
+		// Ore for gold, single-player tickets, double-exp cards: one frame with a slider each.
+		GameObject _misc = _pages[1];
+		Button(_misc, "SelectOre", "OnSelectOreItem");
+		Button(_misc, "SelectSpCard", "OnSelectSpCardItem");
+		Button(_misc, "SelectExp2", "OnSelectExp2Item");
+		_store.m_spCardCntLabel = Label(_misc, "SpCards", "");
+		_store.m_exp2CntLabel = Label(_misc, "Exp2Cards", "");
+		_store.m_miscFrameGO = Child(_misc, "Frame");
+		_store.m_itemCntLabel = Label(_store.m_miscFrameGO, "Get", "");
+		_store.m_costGoldLabel = Label(_store.m_miscFrameGO, "Cost", "");
+		_store.m_oreItemGO = Child(_store.m_miscFrameGO, "OreItem");
+		_store.m_buyOreSlider = Slider(_store.m_oreItemGO, "Amount", _go, "OnOreSliderChange");
+		Button(_store.m_oreItemGO, "BuyOre", "OnRequestBuyOreItem");
+		_store.m_spCardItemGO = Child(_store.m_miscFrameGO, "SpCardItem");
+		_store.m_buySpCardSlider = Slider(_store.m_spCardItemGO, "Amount", _go, "OnSpCardSliderChange");
+		Button(_store.m_spCardItemGO, "BuySpCard", "OnRequestBuySpCardItem");
+		_store.m_exp2ItemGO = Child(_store.m_miscFrameGO, "Exp2Item");
+		_store.m_buyExp2Slider = Slider(_store.m_exp2ItemGO, "Amount", _go, "OnExp2SliderChange");
+		Button(_store.m_exp2ItemGO, "BuyExp2", "OnRequestBuyExp2Item");
+		_store.m_miscFrameGO.SetActive(false);
+
+		// Ammunition for ore.
+		GameObject _ammo = _pages[2];
+		_store.m_guiBuyAmmoItemList = new KGuiBuyAmmoItem[s_storeAmmo.Length];
+		for (int i = 0; i != s_storeAmmo.Length; ++i)
+		{
+			GameObject _row = ParamButton(_ammo, "Ammo_" + s_storeAmmo[i], "OnSelectAmmoItem", s_storeAmmo[i]);
+			KGuiBuyAmmoItem _item = _row.AddComponent<KGuiBuyAmmoItem>();
+			_item.m_ammoName = s_storeAmmo[i];
+			_item.m_tabIdx = 2;
+			_item.m_labelQuantity = Label(_row, "Have", "");
+			_item.m_labelUnitPrice = Label(_row, "UnitPrice", "");
+			_item.m_ammoInfo = Child(_row, "Selected");
+			_item.m_ammoInfo.SetActive(false);
+			_store.m_guiBuyAmmoItemList[i] = _item;
+		}
+		_store.m_ammoInfoGO = Child(_ammo, "AmmoInfo");
+		_store.m_damageLabel = Label(_store.m_ammoInfoGO, "Damage", "");
+		_store.m_buyAmmoCntLabel = Label(_store.m_ammoInfoGO, "Get", "");
+		_store.m_oreConsumeCntLabel = Label(_store.m_ammoInfoGO, "Cost", "");
+		_store.m_ammoCountSlider = Slider(_store.m_ammoInfoGO, "Amount", _go, "OnSliderChange");
+		_store.m_buyBtnGO = Button(_store.m_ammoInfoGO, "BuyAmmo", "OnBuyAmmoItem");
+		_store.m_ammoInfoGO.SetActive(false);
+		foreach (GameObject _page in _pages)
+			_page.SetActive(false);
+
+		// The VIP page.
+		GameObject _vipUI = _store.m_vipUI;
+		KGuiVipPanel _vipPanel = _vipUI.AddComponent<KGuiVipPanel>();
+		_vipPanel.m_vipSprite = Child(_vipUI, "VipLevel").AddComponent<UISprite>();
+		_vipPanel.m_noVIPGO = Label(_vipUI, "NoVip", "no VIP").gameObject;
+		_vipPanel.m_validClockLabel = Label(_vipUI, "ValidFor", "");
+		_vipPanel.m_diamondLabel = Label(_vipUI, "Diamonds", "");
+		_vipPanel.m_upgradeBtnList = new GameObject[s_vipDiamonds.Length - 1];
+		for (int i = 0; i != _vipPanel.m_upgradeBtnList.Length; ++i)
+			_vipPanel.m_upgradeBtnList[i] = ParamButton(_vipUI, "BuyVIP" + (i + 1), "OnBuyVIP", i + 1);
+		Call(_vipUI, "Back", _go, "InitGuiStore");
+		AlsoSend(Button(_vipUI, "Close", "OnCloseStorePanel"), "UpdateResource");
+		_vipUI.SetActive(false);
+	}
+
+	/// <summary>
+	/// A second message on a button's click. Closing a panel also sends "UpdateResource", which
+	/// redraws the lobby's ore and gold (no code of the game sends it).
+	/// </summary>
+	static GameObject AlsoSend(GameObject _button, string _msg)
+	{
+		_button.AddComponent<KGuiEvent>().m_msgOnClick = _msg;
+		return _button;
+	}
+
+	/// <summary>Makes an existing object a button sending _msg.</summary>
+	static void MakeButton(GameObject _go, string _msg)
+	{
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		_go.AddComponent<KGuiEvent>().m_msgOnClick = _msg;
+	}
+
+	/// <summary>A button sending _msg with one int (KGuiEvent1 + KGuiInt).</summary>
+	static GameObject ParamButton(GameObject _parent, string _name, string _msg, int _param)
+	{
+		GameObject _go = Child(_parent, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		_go.AddComponent<KGuiInt>().m_param1 = _param;
+		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
+		return _go;
+	}
+
+	/// <summary>A button sending _msg with one string (KGuiEvent1 + KGuiString).</summary>
+	static GameObject ParamButton(GameObject _parent, string _name, string _msg, string _param)
+	{
+		GameObject _go = Child(_parent, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		_go.AddComponent<KGuiString>().m_param1 = _param;
+		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
+		return _go;
+	}
+
+	/// <summary>A slider reporting its value to _receiver's _function (NGUI's UISlider event).</summary>
+	static UISlider Slider(GameObject _parent, string _name, GameObject _receiver, string _function)
+	{
+		UISlider _slider = Child(_parent, _name).AddComponent<UISlider>();
+		_slider.eventReceiver = _receiver;
+		_slider.functionName = _function;
+		return _slider;
+	}
+}
