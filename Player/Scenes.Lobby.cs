@@ -96,10 +96,22 @@ public static partial class Scenes
 		_entry.m_uiUnitPropertyTabMgr.transform.parent = _entry.m_bottomPanel.transform;
 		GameObject _units = _entry.m_uiFactoryTabMgr.gameObject;
 		foreach (KInitUnitParam _unit in _mgr.m_dbUserInfo.m_initUnitList)
-			ParamButton(_units, "Unit_" + _unit.m_unitName, "OnInspectVehicle", _unit.m_unitName);
+		{
+			// Each entry shows its lock: price, rank required or time left.
+			GameObject _entryGO = ParamButton(_units, "Unit_" + _unit.m_unitName, "OnInspectVehicle", _unit.m_unitName);
+			KGuiUnitLockItem _lock = _entryGO.AddComponent<KGuiUnitLockItem>();
+			_lock.m_unitName = _unit.m_unitName;
+			_lock.m_lockUIGO = Label(_entryGO, "Locked", "locked, gold:").gameObject;
+			_lock.m_costGold = Label(_lock.m_lockUIGO, "Price", "");
+			_lock.m_unlockByTimeGO = Label(_entryGO, "Rented", "rented, left:").gameObject;
+			_lock.m_unlockTimerLabel = Label(_lock.m_unlockByTimeGO, "TimeLeft", "");
+			_lock.m_requireGO = Label(_entryGO, "RankRequired", "rank required:").gameObject;
+			_lock.m_rankLabel = Label(_lock.m_requireGO, "Rank", "");
+			_lock.HideGuiLockItem();
+		}
 
 		GameObject _view = _entry.m_uiUnitPropertyTabMgr.gameObject;
-		Button(_view, "BackToUnits", "OnBackToUnitGrp");
+		AlsoSend(Button(_view, "BackToUnits", "OnBackToUnitGrp"), "UpdateResource");
 		KGuiCptSlotList _slotList = _entry.m_guiCptSlotList;
 		_slotList.transform.parent = _view.transform;
 		_slotList.gameObject.name = "Slots";
@@ -120,6 +132,7 @@ public static partial class Scenes
 			_slot.m_rankSprite = Child(_go, "RankIcon").AddComponent<UISprite>();
 			if (_slot.m_eSlotType == KGuiSlot.ESlotType.ePaySlot)
 				_slot.m_buySlotBtn = ParamButton(_go, "BuySlot", "OnBuySlot", i + 1);
+			_slotList.m_guiSlot[i] = _slot;
 		}
 		_slotList.gameObject.SetActive(true);
 		_entry.m_guiAmmoList.transform.parent = _view.transform;
@@ -154,6 +167,8 @@ public static partial class Scenes
 	static void SetUpEquipment(GameObject _go)
 	{
 		KGuiEquipmentPanel _panel = _go.GetComponent<KGuiEquipmentPanel>();
+		// Hidden until a slot is clicked (the lobby opens it with SetGuiEquipmentPanel).
+		_go.SetActive(false);
 		_panel.m_guiEquipments = new KGuiEquipment[s_techNames.Length];
 		for (int i = 0; i != s_techNames.Length; ++i)
 		{
