@@ -94,6 +94,11 @@ public sealed class GameSession : IDisposable
 		GameClient.Network.resetNetwork();
 		Engine.Reset();
 		m_server.Stop();
+		// The closed connection's error comes from the network thread a moment later; neither it
+		// nor the logged-in peer state may reach the next session's game.
+		Thread.Sleep(100);
+		GameClient.MessageMgr.getInstace().GetAllMessage();
+		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
 		try { Directory.Delete(m_dataFolder, true); } catch (IOException) { }
 	}
 }

@@ -109,6 +109,8 @@ namespace GameServer
 			_account.m_newStatus = _new.m_newStatus;
 			_account.m_whiteCard = _new.m_whiteCard;
 			_account.m_exp2 = _new.m_exp2;
+			_account.m_exp = _new.m_exp;
+			_account.m_researched.UnionWith(_new.m_researched);
 			_account.m_vipLevel = _new.m_vipLevel;
 			_account.m_headIcon = _new.m_headIcon;
 			_account.m_registerTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");

@@ -25,7 +25,8 @@ namespace GameServer
 	/// </summary>
 	public class NewUserRow
 	{
-		public int m_coins, m_ore, m_diamonds, m_power, m_freeSp, m_newStatus, m_whiteCard, m_exp2;
+		public int m_coins, m_ore, m_diamonds, m_power, m_freeSp, m_newStatus, m_whiteCard, m_exp2, m_exp;
+		public List<string> m_researched = new List<string>();
 		public string m_vipLevel = "N", m_headIcon = "N";
 		public List<string> m_units = new List<string>();
 		public Dictionary<string, int> m_ammo = new Dictionary<string, int>();
@@ -91,6 +92,9 @@ namespace GameServer
 			_newUser.m_newStatus = Int(_nu, "newstatus");
 			_newUser.m_whiteCard = Int(_nu, "whitecard");
 			_newUser.m_exp2 = Int(_nu, "exp2");
+			_newUser.m_exp = Int(_nu, "exp");
+			foreach (JsonData _t in Rows(_nu, "researched"))
+				_newUser.m_researched.Add(_t.ToString());
 			_newUser.m_vipLevel = Str(_nu, "viplevel", "N");
 			_newUser.m_headIcon = Str(_nu, "headicon", "N");
 			foreach (JsonData _u in Rows(_nu, "units"))
