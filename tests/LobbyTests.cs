@@ -126,8 +126,8 @@ public class LobbyTests
 		}
 		using (GameSession g = Lobby(false))
 		{
-			g.Do("click Unit_Hornet");
 			Assert.Contains("Unit_Hornet/RankRequired", g.Screen());
+			g.Do("click Unit_Hornet");
 			Assert.DoesNotContain("m_uiGO/7Days", g.Screen());
 		}
 	}
@@ -142,6 +142,7 @@ public class LobbyTests
 			g.Do("click Tech_ESA/Mount");
 			g.Until(() => User.GetUnitByName("BadBoy").m_slots[0] != null && NotBusy());
 			Assert.Equal("ESA", Account(g).m_mounted["1:0"]);
+			g.Do("wait 0.6");
 			Assert.Contains("Tech_ESA/Unmount", g.Screen());
 			g.Do("click Tech_ESA/Unmount");
 			g.Until(() => User.GetUnitByName("BadBoy").m_slots[0] == null && NotBusy());
