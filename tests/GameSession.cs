@@ -22,6 +22,10 @@ public sealed class GameSession : IDisposable
 	public GameSession(bool _startServer = true)
 	{
 		Engine.Reset();
+		// A fresh client: no peer state or replies left by an earlier test's connection.
+		GameClient.NetworkHelper.Close();
+		GameClient.MessageMgr.getInstace().GetAllMessage();
+		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
 		Engine.Output = m_output;
 		Engine.PersistentDataPath = m_dataFolder;
 		Engine.ResourcesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
