@@ -21,7 +21,6 @@ public static partial class Scenes
 	public static readonly Vector3 BaseCameraPosition = new Vector3(500, 120, 380);
 	public static readonly Vector3 BaseCentre = new Vector3(500, 0, 500);
 
-	static readonly string[] s_techNames = { "ESA", "CA", "DUA", "EMRA", "AL", "AR", "AF", "AS", "AE", "MS" };
 	// Ammunition the factory makes, with the technology each needs first.
 	static readonly string[,] s_products = { { "AP30", "" }, { "HEAT120", "AL" }, { "HEG155", "AR" } };
 
@@ -381,30 +380,6 @@ public static partial class Scenes
 				_power.m_btnProduce, _power.m_producingGO, _power.m_upgradingGO);
 			Button(_go, "Close", "OnCloseBuildingProductionPanel");
 		};
-
-		// The store's gold page, where a speed-up too dear for the player's gold leads (the store's
-		// own part may give it more).
-		if (!s_panelSetUps.ContainsKey("1StorePanel"))
-		{
-			s_panelSetUps["1StorePanel"] = _go => {
-				KGuiStore _store = _go.GetComponent<KGuiStore>();
-				_store.m_headTabMgr = Child(_go, "Pages").AddComponent<KGuiTabManager>();
-				_store.m_headBtnList = new KGuiTab[2];
-				string[] _pages = { "GoldPage", "OrePage" };
-				for (int i = 0; i != _pages.Length; ++i)
-				{
-					GameObject _tab = Child(_store.m_headTabMgr.gameObject, _pages[i] + "Tab");
-					_tab.AddComponent<BoxCollider>();
-					_store.m_headBtnList[i] = _tab.AddComponent<KGuiTab>();
-					_store.m_headBtnList[i].m_tabMgr = _store.m_headTabMgr;
-					GameObject _page = Child(_go, _pages[i]);
-					Label(_page, "Title", _pages[i] == "GoldPage" ? "Gold" : "Ore");
-					_page.SetActive(false);
-					_store.m_headBtnList[i].m_activeGOList = new GameObject[] { _page };
-				}
-				Button(_go, "Close", "OnCloseStorePanel");
-			};
-		}
 	}
 
 	static void Hide(params GameObject[] _gos)

@@ -22,6 +22,10 @@ public static partial class Scenes
 		{ "4", "Hornet", "300", "2", "eAircraftUnit" },
 	};
 
+	// The technologies (their names are the server's tech names), as the research and equipment
+	// panels list them.
+	static readonly string[] s_techNames = { "ESA", "CA", "DUA", "EMRA", "AL", "AR", "AF", "AS", "AE", "MS" };
+
 	static readonly string[] s_maps = { "Map01", "Map02" };
 
 	public static void Register(PlayerSettings _settings)

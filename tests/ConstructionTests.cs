@@ -196,7 +196,7 @@ public class ConstructionTests
 			g.Do("click RefineryPage/Produce");
 			Until(g, "RefineryPage/SpeedUp: button");
 			g.Do("click RefineryPage/SpeedUp");
-			Until(g, "GoldPage/Title");
+			Until(g, "GoldPage/Gold1");
 			Assert.Equal("O", Player(g).m_buildings.Find(b => b.m_name == "Refinery").m_status);
 		}
 	}

@@ -34,6 +34,14 @@ namespace GameServer
 		public Dictionary<string, int> m_ammo = new Dictionary<string, int>();
 		public List<OwnedBuilding> m_buildings = new List<OwnedBuilding>();
 		public HashSet<string> m_researched = new HashSet<string>();
+		/// <summary>End of each unit rented for a time ("T").</summary>
+		public Dictionary<string, DateTime> m_unitUntil = new Dictionary<string, DateTime>();
+		/// <summary>Bought pay slots, as "unit id:slot" (slot 7-12, as BuySlot sends it).</summary>
+		public HashSet<string> m_paidSlots = new HashSet<string>();
+		/// <summary>Mounted technologies: "unit id:slot" (slot 0-11) to the technology's name.</summary>
+		public Dictionary<string, string> m_mounted = new Dictionary<string, string>();
+		/// <summary>End of the VIP level bought; the level drops to "N" after it.</summary>
+		public DateTime m_vipUntil;
 		/// <summary>The connection this account is logged in on, or null.</summary>
 		public Session m_session;
 
@@ -60,7 +68,14 @@ namespace GameServer
 			{
 				Account _account = Create(null);
 				SetName(_account, _seed.Key, GameClient.MD5.GetMd5Str(_seed.Value));
-				_data.m_accountExp.TryGetValue(_seed.Key, out _account.m_exp);
+				SeedRow _extra;
+				if (_data.m_seeds.TryGetValue(_seed.Key, out _extra))
+				{
+					if (_extra.m_coins >= 0) _account.m_coins = _extra.m_coins;
+					if (_extra.m_diamonds >= 0) _account.m_diamonds = _extra.m_diamonds;
+					if (_extra.m_exp >= 0) _account.m_exp = _extra.m_exp;
+					_account.m_researched.UnionWith(_extra.m_researched);
+				}
 			}
 		}
 
@@ -102,6 +117,8 @@ namespace GameServer
 			_account.m_newStatus = _new.m_newStatus;
 			_account.m_whiteCard = _new.m_whiteCard;
 			_account.m_exp2 = _new.m_exp2;
+			_account.m_exp = _new.m_exp;
+			_account.m_researched.UnionWith(_new.m_researched);
 			_account.m_vipLevel = _new.m_vipLevel;
 			_account.m_headIcon = _new.m_headIcon;
 			_account.m_registerTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");

@@ -15,6 +15,9 @@ namespace GameServer
 	public class AttachmentRow { public string m_type, m_code, m_desc; public int m_num; }
 	public class TaskRow { public string m_id, m_name, m_memo; public int m_total, m_validDays; public bool m_limited; public List<AttachmentRow> m_attachments = new List<AttachmentRow>(); }
 	public class GiftPackRow { public string m_id, m_title, m_desc; public List<AttachmentRow> m_attachments = new List<AttachmentRow>(); }
+	public class VipRow { public string m_id; public int m_level, m_diamonds, m_seconds; }
+	/// <summary>What a seeded account has beyond the new-user values (-1: the new-user value).</summary>
+	public class SeedRow { public int m_coins = -1, m_diamonds = -1, m_exp = -1; public List<string> m_researched = new List<string>(); }
 	public class PlacedBuilding { public string m_name; public int m_level; public float m_x, m_y, m_z, m_angle; }
 
 	/// <summary>
@@ -22,7 +25,8 @@ namespace GameServer
 	/// </summary>
 	public class NewUserRow
 	{
-		public int m_coins, m_ore, m_diamonds, m_power, m_freeSp, m_newStatus, m_whiteCard, m_exp2;
+		public int m_coins, m_ore, m_diamonds, m_power, m_freeSp, m_newStatus, m_whiteCard, m_exp2, m_exp;
+		public List<string> m_researched = new List<string>();
 		public string m_vipLevel = "N", m_headIcon = "N";
 		public List<string> m_units = new List<string>();
 		public Dictionary<string, int> m_ammo = new Dictionary<string, int>();
@@ -35,8 +39,6 @@ namespace GameServer
 		public int m_version = 1, m_buyRatio = 100, m_aiNums, m_maxPlayers = 8, m_waitingTime;
 		public NewUserRow m_newUser = new NewUserRow();
 		public List<KeyValuePair<string, string>> m_accounts = new List<KeyValuePair<string, string>>();
-		/// <summary>Experience a seeded account starts with (optional "exp" of an account row).</summary>
-		public Dictionary<string, int> m_accountExp = new Dictionary<string, int>();
 		public List<BuildingRow> m_buildings = new List<BuildingRow>();
 		public List<LevelRow> m_levels = new List<LevelRow>();
 		public List<TechRow> m_techs = new List<TechRow>();
@@ -47,6 +49,8 @@ namespace GameServer
 		public List<GiftPackRow> m_giftPacks = new List<GiftPackRow>();
 		/// <summary>The whole file, for the sections a part of the server reads itself.</summary>
 		public JsonData m_root;
+		public List<VipRow> m_vip = new List<VipRow>();
+		public Dictionary<string, SeedRow> m_seeds = new Dictionary<string, SeedRow>();
 
 		public const string DEFAULT_FILE = "GameData.json";
 
@@ -91,6 +95,9 @@ namespace GameServer
 			_newUser.m_newStatus = Int(_nu, "newstatus");
 			_newUser.m_whiteCard = Int(_nu, "whitecard");
 			_newUser.m_exp2 = Int(_nu, "exp2");
+			_newUser.m_exp = Int(_nu, "exp");
+			foreach (JsonData _t in Rows(_nu, "researched"))
+				_newUser.m_researched.Add(_t.ToString());
 			_newUser.m_vipLevel = Str(_nu, "viplevel", "N");
 			_newUser.m_headIcon = Str(_nu, "headicon", "N");
 			foreach (JsonData _u in Rows(_nu, "units"))
@@ -104,8 +111,13 @@ namespace GameServer
 			foreach (JsonData _a in Rows(_root, "accounts"))
 			{
 				_data.m_accounts.Add(new KeyValuePair<string, string>(Str(_a, "name"), Str(_a, "password")));
-				_data.m_accountExp[Str(_a, "name")] = Int(_a, "exp");
+				SeedRow _seed = new SeedRow { m_coins = Int(_a, "coins", -1), m_diamonds = Int(_a, "diamonds", -1), m_exp = Int(_a, "exp", -1) };
+				foreach (JsonData _t in Rows(_a, "researched"))
+					_seed.m_researched.Add(_t.ToString());
+				_data.m_seeds[Str(_a, "name")] = _seed;
 			}
+			foreach (JsonData _r in Rows(_root, "vip"))
+				_data.m_vip.Add(new VipRow { m_id = Str(_r, "id"), m_level = Int(_r, "level"), m_diamonds = Int(_r, "diamonds"), m_seconds = Int(_r, "seconds") });
 			foreach (JsonData _r in Rows(_root, "buildings"))
 				_data.m_buildings.Add(new BuildingRow { m_id = Str(_r, "id"), m_name = Str(_r, "name"), m_memo = Str(_r, "memo"),
 					m_model = Str(_r, "model"), m_type = Int(_r, "type"), m_initLevel = Int(_r, "initlevel", 1), m_totalLevels = Int(_r, "levels", 1) });
