@@ -192,8 +192,11 @@ namespace GameServer
 			{
 				_account.m_session.m_account = null;
 			}
+			bool _wasOnline = SessionOf(_account) != null;
 			_account.m_session = _session;
 			_session.m_account = _account;
+			if (!_wasOnline)
+				OnOnlineChanged(_account, true);
 		}
 
 		/// <summary>
@@ -283,6 +286,7 @@ namespace GameServer
 					_pack.messageattachment.Add(ToAttachment(_a));
 				_reply.packagetype.Add(_pack);
 			}
+			AddSocialLogin(_account, _reply);
 			return _reply;
 		}
 

@@ -55,6 +55,9 @@ namespace GameServer
 		partial void RegisterBuildingHandlers();
 		partial void RegisterBattleHandlers();
 		partial void RegisterRoomHandlers();
+		// What other parts add to the login reply, and learn when an account comes online or goes offline.
+		partial void AddSocialLogin(Account _account, DBResponseMessage _reply);
+		partial void OnOnlineChanged(Account _account, bool _online);
 
 		public int Port { get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; } }
 		public int HttpPort { get { return m_infoPage.Port; } }
@@ -169,6 +172,7 @@ namespace GameServer
 				if (_session.m_account != null && _session.m_account.m_session == _session)
 				{
 					_session.m_account.m_session = null;
+					OnOnlineChanged(_session.m_account, false);
 				}
 			}
 		}
