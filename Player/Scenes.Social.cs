@@ -1,0 +1,135 @@
+// What the lobby's friend, world chat and legion screens would hold: the openers in the lobby's top
+// panel, the friend panel's rows, views and buttons, the world chat's lines, and the legion panel's
+// views and buttons, with the message names and method names the game's code subscribes or calls.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void BuildSocial(KGameManager _mgr)
+	{
+		KEntryState _entry = _mgr.m_entryState;
+		// In the top panel, which stays on while a new player's gift pack hides the left one.
+		GameObject _left = _entry.m_topPanel;
+		// The friend and chat panels are reached only by name from the lobby (KEntryState's private
+		// openers); the legion panel by KGameManager.MakeGuiLegionPanelAlive, as the relation panel's
+		// MakeGetGuiRelationPanelAlive beside it.
+		Call(_left, "Friends", _entry.gameObject, "OnOpenRelationPanel");
+		Call(_left, "WorldChat", _entry.gameObject, "OnOpenWorldChatPanel");
+		GameObject _legionBtn = Call(_left, "Legion", _mgr.gameObject, "MakeGuiLegionPanelAlive");
+		// A second open finds the panel made and hidden: show it again.
+		_legionBtn.AddComponent<LegionOpener>();
+
+		s_panelSetUps["RelationPanel"] = _go => BuildRelationPanel(_go, _entry, _mgr.m_dbUserInfo.m_maxChatItem);
+		s_panelSetUps["WorldChatPanel"] = _go => BuildWorldChatPanel(_go, _entry);
+		s_panelSetUps["LegionPanel"] = BuildLegionPanel;
+	}
+
+	/// <summary>Shows the legion panel again after it was closed (the first click makes it).</summary>
+	class LegionOpener : MonoBehaviour
+	{
+		void OnClick()
+		{
+			KGameManager.GetGuiLegionPanel().gameObject.SetActive(true);
+		}
+	}
+
+	static GameObject Switch(GameObject _parent, string _name, GameObject _show, GameObject _hide)
+	{
+		GameObject _go = Child(_parent, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		_go.AddComponent<UIButtonActivate>().target = _show;
+		UIButtonActivate _off = _go.AddComponent<UIButtonActivate>();
+		_off.target = _hide;
+		_off.state = false;
+		return _go;
+	}
+
+	static void BuildRelationPanel(GameObject _go, KEntryState _entry, int _maxLines)
+	{
+		KGuiRelationPanel _relation = _go.GetComponent<KGuiRelationPanel>();
+		_relation.m_offsetY = -40;
+		_relation.m_uiRelationPanel = Child(_go, "FriendList");
+		_relation.m_parentTrans = Child(_relation.m_uiRelationPanel, "Rows").transform;
+		_relation.m_onlineDescLabel = Label(_relation.m_uiRelationPanel, "Online", "");
+		_relation.m_personItemPrefab = Engine.Prefab(() => {
+			GameObject _item = new GameObject("PersonItem");
+			KGuiPersonItem _person = _item.AddComponent<KGuiPersonItem>();
+			_person.m_nameLabel = Label(_item, "Name", "");
+			_person.m_rankLabel = Label(_item, "Rank", "");
+			_item.AddComponent<BoxCollider>();
+			_item.AddComponent<UIButton>();
+			_item.AddComponent<KGuiPersonItemParam>().m_param1 = _person;
+			_item.AddComponent<KGuiEvent1>().m_msgOnClick = "OnSelectPersonItem";
+			return _item;
+		});
+
+		// The add-friend view takes the friend list's place while it is open.
+		_relation.m_uiAddFriendPanel = Child(_go, "AddFriend");
+		KGuiAddFriendPanel _add = _relation.m_uiAddFriendPanel.AddComponent<KGuiAddFriendPanel>();
+		Input(_add.gameObject, "Name", out _add.m_userNameLabel);
+		Input(_add.gameObject, "Text", out _add.m_requestInfoLabel);
+		Call(_add.gameObject, "Send", _add.gameObject, "SendAddFriendRequest");
+		Switch(_add.gameObject, "Back", _relation.m_uiRelationPanel, _add.gameObject);
+		Switch(_relation.m_uiRelationPanel, "AddFriend", _add.gameObject, _relation.m_uiRelationPanel);
+
+		KGuiRequestFriendPanel _request = Child(_go, "FriendRequest").AddComponent<KGuiRequestFriendPanel>();
+		_request.m_uiRelationPanel = _relation;
+		_request.m_name = Label(_request.gameObject, "Name", "");
+		_request.m_verifyLabel = Label(_request.gameObject, "Text", "");
+		Call(_request.gameObject, "Agree", _request.gameObject, "AgreeFriend");
+		Call(_request.gameObject, "Refuse", _request.gameObject, "RefuseFriend");
+		_relation.m_guiRequestFriendPanel = _request;
+
+		// The chat with the friend selected; one line slot for each line a friend's chat keeps.
+		_relation.m_chatPanel = Child(_go, "Chat");
+		_relation.m_friendChatInput = Input(_relation.m_chatPanel, "Input", out _);
+		Button(_relation.m_chatPanel, "Send", "SendFriendChatContent");
+		GameObject _lines = Child(_relation.m_chatPanel, "Lines");
+		_relation.m_guiChatList = new KGuiChatItem[_maxLines];
+		for (int i = 0; i != _relation.m_guiChatList.Length; ++i)
+			_relation.m_guiChatList[i] = ChatItem(_lines, "Line" + i, false);
+		_relation.m_delFriendBtn = Call(_go, "RemoveFriend", _go, "RequestRemoveFriend");
+		Call(_go, "Close", _entry.gameObject, "OnCloseRelationPanel");
+		// Hidden until the lobby opens it.
+		_go.SetActive(false);
+	}
+
+	static KGuiChatItem ChatItem(GameObject _parent, string _name, bool _addFriend)
+	{
+		KGuiChatItem _item = Child(_parent, _name).AddComponent<KGuiChatItem>();
+		_item.m_userName = Label(_item.gameObject, "Name", "");
+		_item.m_text = Label(_item.gameObject, "Text", "");
+		if (_addFriend)
+		{
+			// The line's sender is the button's parameter (KGuiWorldChatPanel.UpdateWorldChatContent).
+			_item.m_addFriendBtn = Child(_item.gameObject, "AddFriend");
+			_item.m_addFriendBtn.AddComponent<BoxCollider>();
+			_item.m_addFriendBtn.AddComponent<UIButton>();
+			_item.m_param = _item.m_addFriendBtn.AddComponent<KGuiString>();
+			_item.m_addFriendBtn.AddComponent<KGuiEvent1>().m_msgOnClick = "WorldChatRequestFriend";
+		}
+		return _item;
+	}
+
+	static void BuildWorldChatPanel(GameObject _go, KEntryState _entry)
+	{
+		KGuiWorldChatPanel _chat = _go.GetComponent<KGuiWorldChatPanel>();
+		GameObject _system = Child(_go, "System");
+		_chat.m_guiSysMsgItemList = new KGuiChatItem[3];
+		for (int i = 0; i != _chat.m_guiSysMsgItemList.Length; ++i)
+			_chat.m_guiSysMsgItemList[i] = ChatItem(_system, "Notice" + i, false);
+		GameObject _lines = Child(_go, "Lines");
+		_chat.m_guiChatItemList = new KGuiChatItem[8];
+		for (int i = 0; i != _chat.m_guiChatItemList.Length; ++i)
+			_chat.m_guiChatItemList[i] = ChatItem(_lines, "Line" + i, true);
+		_chat.m_uiInput = Input(_go, "Input", out _);
+		_chat.m_sendBtn = Button(_go, "Send", "SendWorldChatContent");
+		Call(_go, "Close", _entry.gameObject, "OnCloseWorldChatPanel");
+		_go.SetActive(false);
+	}
+
+	static void BuildLegionPanel(GameObject _go)
+	{
+	}
+}
