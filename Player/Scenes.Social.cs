@@ -89,6 +89,9 @@ public static partial class Scenes
 		_relation.m_guiChatList = new KGuiChatItem[_maxLines];
 		for (int i = 0; i != _relation.m_guiChatList.Length; ++i)
 			_relation.m_guiChatList[i] = ChatItem(_lines, "Line" + i, false);
+		_relation.m_myChatClr = new Color(0f, 1f, 0f);
+		_relation.m_friendChatClr = new Color(1f, 0.96f, 0.5f);
+		_relation.m_textClr = Color.white;
 		_relation.m_delFriendBtn = Call(_go, "RemoveFriend", _go, "RequestRemoveFriend");
 		Call(_go, "Close", _entry.gameObject, "OnCloseRelationPanel");
 		// Hidden until the lobby opens it.
