@@ -132,7 +132,137 @@ public static partial class Scenes
 		_go.SetActive(false);
 	}
 
+	/// <summary>A button sending _msg with the integer _idx (KGuiEvent1 + KGuiInt), as list rows have.</summary>
+	static GameObject IndexButton(GameObject _parent, string _name, string _msg, int _idx)
+	{
+		GameObject _go = Child(_parent, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		_go.AddComponent<KGuiInt>().m_param1 = _idx;
+		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
+		return _go;
+	}
+
+	static KGuiTab Tab(KGuiTabManager _mgr, string _name, GameObject _view)
+	{
+		GameObject _go = Child(_mgr.gameObject, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		KGuiTab _tab = _go.AddComponent<KGuiTab>();
+		_tab.m_tabMgr = _mgr;
+		_tab.m_activeGOList = new GameObject[] { _view };
+		_view.SetActive(false);
+		return _tab;
+	}
+
 	static void BuildLegionPanel(GameObject _go)
 	{
+		KGuiLegionPanel _legion = _go.GetComponent<KGuiLegionPanel>();
+
+		// Not in a legion: found one or join one.
+		_legion.m_introPanel = Child(_go, "Intro");
+		Button(_legion.m_introPanel, "Create", "OnOpenCreateLegionPanel");
+		Button(_legion.m_introPanel, "Join", "OnOpenJoinLegionPanel");
+
+		KGuiLegionCreatePanel _create = Child(_go, "CreateLegion").AddComponent<KGuiLegionCreatePanel>();
+		_create.m_guiLegionPanel = _legion;
+		_create.m_inputLegionName = Input(_create.gameObject, "Name", out _);
+		_create.m_createLegionBtn = Call(_create.gameObject, "Create", _create.gameObject, "RequestCreateLegion");
+		Button(_create.gameObject, "Back", "OnCloseCreateLegionPanel");
+		_legion.m_guiLegionCreatePanel = _create;
+
+		KGuiLegionJoinPanel _join = Child(_go, "JoinLegion").AddComponent<KGuiLegionJoinPanel>();
+		_join.m_hireItemList = new KGuiLegionHireItem[4];
+		for (int i = 0; i != _join.m_hireItemList.Length; ++i)
+		{
+			KGuiLegionHireItem _hire = Child(_join.gameObject, "Notice" + i).AddComponent<KGuiLegionHireItem>();
+			_hire.m_legionNameLabel = Label(_hire.gameObject, "Legion", "");
+			_hire.m_recruitBonusLabel = Label(_hire.gameObject, "Bonus", "");
+			_hire.m_applyBtn = IndexButton(_hire.gameObject, "Apply", "RequestApplyJoinLegion", i);
+			_hire.m_alreadyApplyFor = Label(_hire.gameObject, "Applied", "applied").gameObject;
+			_hire.m_dissatisfyDesc = Label(_hire.gameObject, "RankTooLow", "rank too low").gameObject;
+			_join.m_hireItemList[i] = _hire;
+		}
+		// Its Awake counts the slots only when the view first shows, after the first list has filled them.
+		_join.m_pageItemCnt = _join.m_hireItemList.Length;
+		_join.m_pageLabel = Label(_join.gameObject, "Page", "");
+		_join.m_noRecruitInfo = Label(_join.gameObject, "NoNotice", "no legion is recruiting").gameObject;
+		_join.m_searchInput = Input(_join.gameObject, "Search", out _);
+		Call(_join.gameObject, "Previous", _join.gameObject, "OnPrePage");
+		Call(_join.gameObject, "Next", _join.gameObject, "OnNextPage");
+		Button(_join.gameObject, "Back", "OnCloseJoinLegionPanel");
+		_legion.m_guiLegionJoinPanel = _join;
+
+		// A member's view: the legion's figures and the member, recruit and territory tabs.
+		_legion.m_mainUI = Child(_go, "Main");
+		GameObject _main = _legion.m_mainUI;
+		_legion.m_legionNameLabel = Label(_main, "Legion", "");
+		_legion.m_commanderLabel = Label(_main, "Commander", "");
+		_legion.m_memberCntLabel = Label(_main, "Members", "");
+		_legion.m_goldCntLabel = Label(_main, "Gold", "");
+		KGuiTabManager _tabs = Child(_main, "Tabs").AddComponent<KGuiTabManager>();
+		_legion.m_mainUITabMgr = _tabs;
+
+		KGuiLegionMemberPanel _members = Child(_main, "MemberList").AddComponent<KGuiLegionMemberPanel>();
+		_members.m_guiLegionPanel = _legion;
+		_members.m_guiMemberItemList = new KGuiLegionMemberItem[5];
+		for (int i = 0; i != _members.m_guiMemberItemList.Length; ++i)
+		{
+			KGuiLegionMemberItem _item = Child(_members.gameObject, "Member" + i).AddComponent<KGuiLegionMemberItem>();
+			_item.m_nameLabel = Label(_item.gameObject, "Name", "");
+			_item.m_militaryPostLabel = Label(_item.gameObject, "Post", "");
+			_item.m_managerBtn = IndexButton(_item.gameObject, "Manage", "OnManageMember", i).GetComponent<UIButton>();
+			_members.m_guiMemberItemList[i] = _item;
+		}
+		_members.m_pageLabel = Label(_members.gameObject, "Page", "");
+		_members.m_searchInput = Input(_members.gameObject, "Search", out _);
+		_legion.m_guiLegionMemberPanel = _members;
+
+		KGuiLegionRecruitPanel _recruit = Child(_main, "Recruit").AddComponent<KGuiLegionRecruitPanel>();
+		_recruit.m_guiLegionPanel = _legion;
+		GameObject _issue = Child(_recruit.gameObject, "Issue");
+		_recruit.m_issueHintGO = _issue;
+		_recruit.m_hireNumInput = Input(_issue, "Places", out _);
+		Call(_issue, "SetPlaces", _recruit.gameObject, "OnSubmitRecruitNum");
+		_recruit.m_payCoinsInput = Input(_issue, "Bonus", out _);
+		Call(_issue, "SetBonus", _recruit.gameObject, "OnSubmitRecruitBonus");
+		_recruit.m_costGoldLabel = Label(_issue, "Cost", "");
+		Button(_issue, "Publish", "RequestIssueRecruitNotify");
+		GameObject _notice = Child(_recruit.gameObject, "Notice");
+		_recruit.m_candidateListGO = _notice;
+		_recruit.m_noticeHireNumLabel = Label(_notice, "Places", "");
+		_recruit.m_noticePaycoinLabel = Label(_notice, "Bonus", "");
+		_recruit.m_noticeApplyNumLabel = Label(_notice, "Applicants", "");
+		_recruit.m_guiRIList = new KGuiLegionRecruitItem[4];
+		for (int i = 0; i != _recruit.m_guiRIList.Length; ++i)
+		{
+			// Clicking an applicant marks (or unmarks) the approval the submit button sends.
+			GameObject _row = IndexButton(_notice, "Applicant" + i, "OnAgreeJoin", i);
+			KGuiLegionRecruitItem _item = _row.AddComponent<KGuiLegionRecruitItem>();
+			_item.m_userNameLabel = Label(_row, "Name", "");
+			_item.m_approveIcon = Child(_row, "Approved").AddComponent<UISprite>();
+			_recruit.m_guiRIList[i] = _item;
+		}
+		_recruit.m_pageLabel = Label(_notice, "Page", "");
+		_recruit.m_submitHireDecisionBtn = Button(_notice, "Submit", "SubmitHireDecision").GetComponent<UIButton>();
+		Button(_notice, "Withdraw", "DeleteRecruitNotify");
+		_legion.m_guiLegionRecruitPanel = _recruit;
+
+		_legion.m_guiLegionTerritoryPanel = Child(_main, "Territory").AddComponent<KGuiLegionTerritoryPanel>();
+
+		_legion.m_defaultMainUITab = Tab(_tabs, "MembersTab", _members.gameObject);
+		_legion.m_recruitTabBtn = Tab(_tabs, "RecruitTab", _recruit.gameObject).GetComponent<UIButton>();
+		Tab(_tabs, "TerritoryTab", _legion.m_guiLegionTerritoryPanel.gameObject);
+
+		KGuiLegionManagePanel _manage = Child(_go, "Manage").AddComponent<KGuiLegionManagePanel>();
+		Button(_manage.gameObject, "Back", "OnCloseManagePanel");
+		_legion.m_guiLegionManagePanel = _manage;
+
+		GameObject _close = Child(_go, "Close");
+		_close.AddComponent<BoxCollider>();
+		_close.AddComponent<UIButton>();
+		UIButtonActivate _hide = _close.AddComponent<UIButtonActivate>();
+		_hide.target = _go;
+		_hide.state = false;
 	}
 }

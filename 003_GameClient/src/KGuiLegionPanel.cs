@@ -83,7 +83,7 @@ public class KGuiLegionPanel : MonoBehaviour
         m_msgOnCloseMapInfoPanel = new KMsgHandler0(OnCloseMapInfoPanel);
         m_msgOnCloseMapInfoPanel.SubscribeMsg("OnCloseMapInfoPanel");
 
-        m_isInit = false;
+        m_isInit = true;
     }
 
     void OnDestroy()
@@ -307,9 +307,10 @@ public class KGuiLegionPanel : MonoBehaviour
 
     public void OnCreateLegion()
     {
-        // The new legion starts empty. Its labels are not filled here because InitLegionUI is not
-        // called.
-        m_dbUserInfo.m_myLegion = new KDBMyLegion();
+        // The new legion is read back from the server; ResponseQueryLegionInfo fills the labels
+        // (InitLegionUI).
+        m_dbUserInfo.m_isLegionMember = true;
+        GameClient.NetworkHelper.CorpsLoginLsit();
         m_introPanel.SetActive(false);
         m_guiLegionCreatePanel.gameObject.SetActive(false);
         m_guiLegionJoinPanel.gameObject.SetActive(false);

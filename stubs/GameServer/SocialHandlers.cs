@@ -137,8 +137,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The login reply's friend list and the counts of requests and private lines waiting
-		/// (KNetworkService.OnLoginSucceed).
+		/// The login reply's friend list, the counts of requests and private lines waiting and the
+		/// user's legion id in energy (KNetworkService.OnLoginSucceed).
 		/// </summary>
 		partial void AddSocialLogin(Account _account, DBResponseMessage _reply)
 		{
@@ -150,6 +150,8 @@ namespace GameServer
 			}
 			_reply.userinfo.waitingnum = m_social.Requests(_account).Count;
 			_reply.userinfo.unreadnum = m_social.Unread(_account).Count;
+			Legion _legion = m_social.LegionOf(_account);
+			_reply.userinfo.energy = _legion != null ? _legion.m_id : 0;
 		}
 
 		/// <summary>Tells the account's online friends that it came online or went offline.</summary>
@@ -511,9 +513,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Takes the applicant (guid) into the legion of notice treeid: "OK", or "OVER" when that
-		/// filled the notice (it closes); "none" when the applicant has joined another legion
-		/// meanwhile. The approver's screen gets the new member pushed.
+		/// Takes the applicant (guid) into the legion of notice treeid: "OK", or "OVER" when the
+		/// notice closes with it; "none" when the applicant has joined another legion meanwhile. The
+		/// approver's screen gets the new member pushed.
 		/// </summary>
 		private void OnDealRequestHire(Request _request)
 		{
@@ -547,20 +549,36 @@ namespace GameServer
 						b.modelname = _applicant.m_headIcon;
 					});
 					_result = "OK";
-					if (_n.m_hired >= _n.m_hireNum)
-					{
-						_legion.m_notice = null;
+				}
+				// The legion's screen closes the notice once no applicant waits
+				// (KGuiLegionRecruitPanel.SubmitHireDecisionFeedback), and so does the server; the gold
+				// of places left goes back to the treasury.
+				if (_n.m_hired >= _n.m_hireNum || _n.m_candidates.Count == 0)
+				{
+					CloseNotice(_account, _legion);
+					if (_result == "OK")
 						_result = "OVER";
-					}
 				}
 			}
 			_request.Reply(DataTransfer.PK_SB_EXAMINECHECKUSER, new DBResponseMessage { result = _result });
 		}
 
 		/// <summary>
-		/// Withdraws the notice treeid: "OK", and the gold of the places not filled goes back to the
-		/// treasury (pushed as the notice's end, KGuiLegionRecruitPanel.ReturnCoinsOnDeleteRecruitNotify);
-		/// "not" for a notice that is not the user's legion's.
+		/// Ends the legion's notice: the gold of the places not filled goes back to the treasury, and
+		/// _account's screen is told (KGuiLegionRecruitPanel.ReturnCoinsOnDeleteRecruitNotify).
+		/// </summary>
+		private void CloseNotice(Account _account, Legion _legion)
+		{
+			HireNotice _n = _legion.m_notice;
+			int _refund = Math.Max(0, _n.m_hireNum - _n.m_hired) * _n.m_payCoins;
+			_legion.m_gold += _refund;
+			_legion.m_notice = null;
+			Push(_account, ETaskCategory.eLegionRecruitNotifyTimeOut, b => { b.treeid = _n.m_id; b.initlevel = _refund; });
+		}
+
+		/// <summary>
+		/// Withdraws the notice treeid: "OK" (CloseNotice); "not" for a notice that is not the user's
+		/// legion's.
 		/// </summary>
 		private void OnDeleteRequestHire(Request _request)
 		{
@@ -574,11 +592,7 @@ namespace GameServer
 			}
 			else
 			{
-				HireNotice _n = _legion.m_notice;
-				int _refund = (_n.m_hireNum - _n.m_hired) * _n.m_payCoins;
-				_legion.m_gold += _refund;
-				_legion.m_notice = null;
-				Push(_account, ETaskCategory.eLegionRecruitNotifyTimeOut, b => { b.treeid = _n.m_id; b.initlevel = _refund; });
+				CloseNotice(_account, _legion);
 				_result = "OK";
 			}
 			_request.Reply(DataTransfer.PK_SB_LOADCORPSLIST, new DBResponseMessage { result = _result });
