@@ -220,16 +220,22 @@ public static partial class Scenes
 
 		KGuiLegionRecruitPanel _recruit = Child(_main, "Recruit").AddComponent<KGuiLegionRecruitPanel>();
 		_recruit.m_guiLegionPanel = _legion;
-		GameObject _issue = Child(_recruit.gameObject, "Issue");
+		// The panel stays on and its tab shows and hides its content: the withdraw question's answer
+		// is sent to the panel after the legion panel has come back on its first tab.
+		GameObject _recruitView = Child(_recruit.gameObject, "View");
+		GameObject _issue = Child(_recruitView, "Issue");
 		_recruit.m_issueHintGO = _issue;
 		_recruit.m_hireNumInput = Input(_issue, "Places", out _);
 		Call(_issue, "SetPlaces", _recruit.gameObject, "OnSubmitRecruitNum");
 		_recruit.m_payCoinsInput = Input(_issue, "Bonus", out _);
 		Call(_issue, "SetBonus", _recruit.gameObject, "OnSubmitRecruitBonus");
+		_recruit.m_selectRankLabel = Label(_issue, "Rank", "");
 		_recruit.m_costGoldLabel = Label(_issue, "Cost", "");
 		Button(_issue, "Publish", "RequestIssueRecruitNotify");
-		GameObject _notice = Child(_recruit.gameObject, "Notice");
+		GameObject _notice = Child(_recruitView, "Notice");
 		_recruit.m_candidateListGO = _notice;
+		_recruit.m_noticeIssueDateLabel = Label(_notice, "Date", "");
+		_recruit.m_noticeRequireRankLabel = Label(_notice, "Rank", "");
 		_recruit.m_noticeHireNumLabel = Label(_notice, "Places", "");
 		_recruit.m_noticePaycoinLabel = Label(_notice, "Bonus", "");
 		_recruit.m_noticeApplyNumLabel = Label(_notice, "Applicants", "");
@@ -251,7 +257,7 @@ public static partial class Scenes
 		_legion.m_guiLegionTerritoryPanel = Child(_main, "Territory").AddComponent<KGuiLegionTerritoryPanel>();
 
 		_legion.m_defaultMainUITab = Tab(_tabs, "MembersTab", _members.gameObject);
-		_legion.m_recruitTabBtn = Tab(_tabs, "RecruitTab", _recruit.gameObject).GetComponent<UIButton>();
+		_legion.m_recruitTabBtn = Tab(_tabs, "RecruitTab", _recruitView).GetComponent<UIButton>();
 		Tab(_tabs, "TerritoryTab", _legion.m_guiLegionTerritoryPanel.gameObject);
 
 		KGuiLegionManagePanel _manage = Child(_go, "Manage").AddComponent<KGuiLegionManagePanel>();

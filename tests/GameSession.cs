@@ -90,9 +90,21 @@ public sealed class GameSession : IDisposable
 
 	public void Dispose()
 	{
-		GameClient.NetworkHelper.Close();
-		GameClient.Network.resetNetwork();
+		// The game goes first, so that nothing of it answers the connection's end (a disconnect
+		// notice would send it back to the login and connect again). The closed connection's receive
+		// thread reports its socket error on a pool thread, and replies still queued in MessageMgr
+		// (one per process) would reach the next session's game: both are let pass here.
 		Engine.Reset();
+		GameClient.NetworkHelper.Close();
+		Thread.Sleep(300);
+		GameClient.NetworkHelper.Close();
+		GameClient.MessageMgr.getInstace().GetAllMessage();
+		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
+		GameClient.Network.resetNetwork();
+		// Game objects that never unsubscribe (the game states) would still answer the next
+		// session's messages, with this session's settings.
+		((System.Collections.IDictionary)typeof(KMessageManager).GetField("s_mapMsg",
+			System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		m_server.Stop();
 		try { Directory.Delete(m_dataFolder, true); } catch (IOException) { }
 	}

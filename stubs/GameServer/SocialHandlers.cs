@@ -421,6 +421,7 @@ namespace GameServer
 				_reply.result = "OK";
 				_reply.baknum = _legion.m_notice.m_id;
 			}
+			Log("recruit notice of {0}: {1}", _legion != null ? _legion.m_name : "?", _reply.result);
 			_request.Reply(DataTransfer.PK_SB_OPENTRECRUIT, _reply);
 		}
 
@@ -560,7 +561,14 @@ namespace GameServer
 						_result = "OVER";
 				}
 			}
-			_request.Reply(DataTransfer.PK_SB_EXAMINECHECKUSER, new DBResponseMessage { result = _result });
+			DBResponseMessage _reply = new DBResponseMessage { result = _result };
+			// The client handles each frame on a pool thread of its own: the new member's push reads
+			// the notice (its join bonus) that this reply may close on the legion's screen, so the
+			// reply goes a moment after it.
+			System.Threading.ThreadPool.QueueUserWorkItem(_ => {
+				System.Threading.Thread.Sleep(200);
+				_request.Reply(DataTransfer.PK_SB_EXAMINECHECKUSER, _reply);
+			});
 		}
 
 		/// <summary>
