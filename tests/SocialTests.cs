@@ -21,6 +21,7 @@ public class SocialTests
 		readonly NetworkStream m_stream;
 		readonly List<GameServer.Frame> m_frames = new List<GameServer.Frame>();
 		public string m_guid;
+		public DBResponseMessage m_login;
 
 		public OtherPlayer(GameServer.Server _server, string _name)
 		{
@@ -30,9 +31,9 @@ public class SocialTests
 			_reader.IsBackground = true;
 			_reader.Start();
 			Send(GameServer.Server.RQ_LOGINBYUSERINFO, new RequestMessage { user = _name, pwd = MD5.GetMd5Str("123456"), weaponid = "Test" });
-			DBResponseMessage _login = Reply(DataTransfer.PK_SB_LOGINBYUSERINFO);
-			Assert.Equal("OK", _login.result);
-			m_guid = _login.userinfo.userid;
+			m_login = Reply(DataTransfer.PK_SB_LOGINBYUSERINFO);
+			Assert.Equal("OK", m_login.result);
+			m_guid = m_login.userinfo.userid;
 		}
 
 		void Read()
@@ -288,11 +289,15 @@ public class SocialTests
 				g.Do("click MembersTab");
 				g.Until(() => g.Screen().Contains("Member1/Name: \"[2] demo2\""));
 
-				// The member list at login.
-				_demo2.Send(GameServer.Server.RQ_CORPSLOGINLSIT, new RequestMessage());
-				DBResponseMessage _legion = _demo2.Reply(DataTransfer.PK_SB_LOADCHECKUSER);
-				Assert.Equal("Wolves", _legion.userinfo.username);
-				Assert.Equal(new[] { "A", "G" }, _legion.allbuilding.ConvertAll(m => m.modelname).ToArray());
+				// A member at login; the legion panel then asks for the member list.
+				using (OtherPlayer _again = new OtherPlayer(g.m_server, "demo2"))
+				{
+					Assert.Equal(1, _again.m_login.userinfo.loginins);
+					_again.Send(GameServer.Server.RQ_CORPSLOGINLSIT, new RequestMessage());
+					DBResponseMessage _legion = _again.Reply(DataTransfer.PK_SB_LOADCHECKUSER);
+					Assert.Equal("Wolves", _legion.userinfo.username);
+					Assert.Equal(new[] { "A", "G" }, _legion.allbuilding.ConvertAll(m => m.modelname).ToArray());
+				}
 
 				g.Do("click RecruitTab");
 				g.Do("type Issue/Places 1");

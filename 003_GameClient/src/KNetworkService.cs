@@ -522,8 +522,6 @@ public class KNetworkService : MonoBehaviour {
         //申请入军团请求
         m_dbUserInfo.m_waitApproveNum = _responseMsg.userinfo.waitingnum;
         m_dbUserInfo.m_unReadChatNum = _responseMsg.userinfo.unreadnum;
-        //所在军团 (the legion's id, as in the legion query's reply; 0 for none)
-        m_dbUserInfo.m_isLegionMember = _responseMsg.userinfo.energy != 0;
         //所有军团好友
         for (int i = 0; i != _responseMsg.friendlist.Count; ++i) {
             ElnoRa.DBUserFriends _uf = _responseMsg.friendlist[i];

@@ -137,8 +137,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The login reply's friend list, the counts of requests and private lines waiting and the
-		/// user's legion id in energy (KNetworkService.OnLoginSucceed).
+		/// The login reply's friend list, the counts of requests and private lines waiting, and 1 in
+		/// loginins for a member of a legion (KNetworkService.OnLoginSucceed).
 		/// </summary>
 		partial void AddSocialLogin(Account _account, DBResponseMessage _reply)
 		{
@@ -150,8 +150,7 @@ namespace GameServer
 			}
 			_reply.userinfo.waitingnum = m_social.Requests(_account).Count;
 			_reply.userinfo.unreadnum = m_social.Unread(_account).Count;
-			Legion _legion = m_social.LegionOf(_account);
-			_reply.userinfo.energy = _legion != null ? _legion.m_id : 0;
+			_reply.userinfo.loginins = m_social.LegionOf(_account) != null ? 1 : 0;
 		}
 
 		/// <summary>Tells the account's online friends that it came online or went offline.</summary>
