@@ -9,13 +9,13 @@ public static partial class Scenes
 	{
 		KEntryState _entry = _mgr.m_entryState;
 		// In the top panel, which stays on while a new player's gift pack hides the left one.
-		GameObject _left = _entry.m_topPanel;
+		GameObject _top = _entry.m_topPanel;
 		// The friend and chat panels are reached only by name from the lobby (KEntryState's private
 		// openers); the legion panel by KGameManager.MakeGuiLegionPanelAlive, as the relation panel's
 		// MakeGetGuiRelationPanelAlive beside it.
-		Call(_left, "Friends", _entry.gameObject, "OnOpenRelationPanel");
-		Call(_left, "WorldChat", _entry.gameObject, "OnOpenWorldChatPanel");
-		GameObject _legionBtn = Call(_left, "Legion", _mgr.gameObject, "MakeGuiLegionPanelAlive");
+		Call(_top, "Friends", _entry.gameObject, "OnOpenRelationPanel");
+		Call(_top, "WorldChat", _entry.gameObject, "OnOpenWorldChatPanel");
+		GameObject _legionBtn = Call(_top, "Legion", _mgr.gameObject, "MakeGuiLegionPanelAlive");
 		// A second open finds the panel made and hidden: show it again.
 		_legionBtn.AddComponent<LegionOpener>();
 
