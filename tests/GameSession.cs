@@ -101,17 +101,17 @@ public sealed class GameSession : IDisposable
 		Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_entryState && !KGameManager.Get().m_hintService.m_hintBusy.activeSelf);
 	}
 
+	/// <summary>
+	/// What the end of the program leaves behind, so the next session in this process starts as a new
+	/// game: the game goes first (nothing of it may answer the connection's end), then the
+	/// connection, its late notices, the peer state, and the message subscriptions of objects that
+	/// never unsubscribe.
+	/// </summary>
 	public void Dispose()
 	{
-		// What the end of the program would leave behind: no connection, no peers.
-		GameClient.NetworkHelper.Close();
-		GameClient.Network.resetNetwork();
-		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
-		GameClient.Network.PingState = GameClient.Network.PING_STATE.Ping_Normal;
 		Engine.Reset();
+		GameClient.NetworkHelper.Close();
 		m_server.Stop();
-		// The closed connection's notices must not reach the next session: it starts disconnected
-		// with nothing queued, as a new game does.
 		DateTime _quiet = DateTime.UtcNow.AddMilliseconds(300), _end = DateTime.UtcNow.AddSeconds(2);
 		while (DateTime.UtcNow < _quiet && DateTime.UtcNow < _end)
 		{
@@ -119,7 +119,11 @@ public sealed class GameSession : IDisposable
 			if (GameClient.MessageMgr.getInstace().GetAllMessage() != null)
 				_quiet = DateTime.UtcNow.AddMilliseconds(300);
 		}
+		GameClient.Network.resetNetwork();
 		GameClient.Network.peerType = GameClient.NetworkPeerType.Disconnected;
+		GameClient.Network.PingState = GameClient.Network.PING_STATE.Ping_Normal;
+		((System.Collections.IDictionary)typeof(KMessageManager).GetField("s_mapMsg",
+			System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		try { Directory.Delete(m_dataFolder, true); } catch (IOException) { }
 	}
 }

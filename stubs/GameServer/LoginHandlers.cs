@@ -192,8 +192,11 @@ namespace GameServer
 			{
 				_account.m_session.m_account = null;
 			}
+			bool _wasOnline = SessionOf(_account) != null;
 			_account.m_session = _session;
 			_session.m_account = _account;
+			if (!_wasOnline)
+				OnOnlineChanged(_account, true);
 		}
 
 		/// <summary>
@@ -285,6 +288,7 @@ namespace GameServer
 				_reply.packagetype.Add(_pack);
 			}
 			AddLobby2Login(_account, _reply);
+			AddSocialLogin(_account, _reply);
 			return _reply;
 		}
 
