@@ -1,0 +1,433 @@
+// The battle scenes (the maps and the tutorial map) and the combat screen's inspector data, built
+// with the game's own classes. A map holds what the combat code reads: the scene notice, the
+// ground, the camera rig, spawn points, headquarters, the capture points and the two computer
+// commanders; the unit table gets its battle values and a prefab per unit carrying the unit
+// components (health, navigation, detection, fire control with one launcher, AI tasks) on
+// placeholder colliders. Moving, physics queries and the outcome are the engine stand-in's and the
+// game's own code's.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	// Faction layers: KGameManager.m_factionStartID (8) + faction id, as KResourceBuilding counts them.
+	const int c_fac0Layer = 8, c_fac1Layer = 9;
+	const int c_groundLayer = 0;
+
+	// Battle values of the unit table (KInitUnitParam), by unit name:
+	// factory slot, price, produce seconds, health, speed, detect range, repair speed, ammo name, damage, reload, strike range.
+	static readonly Dictionary<string, object[]> s_unitBattle = new Dictionary<string, object[]> {
+		{ "BadBoy", new object[] { 0, 300, 5f, 300, 8f, 40, 5, "AP30", 20, 1f, 45f } },
+		{ "Cannon", new object[] { 1, 500, 8f, 400, 5f, 60, 5, "HEG155", 100, 3f, 60f } },
+		{ "Hornet", new object[] { 2, 800, 8f, 250, 14f, 50, 5, "HEAT120", 60, 2f, 50f } },
+		{ "FieldHQ", new object[] { 6, 0, 0f, 3000, 0f, 0, 0, "", 0, 0f, 0f } },
+	};
+
+	// The ammo the offline table (KDBOffline) knows: id, type, name, damage (same rows as the game server's data).
+	static readonly string[,] s_ammo = {
+		{ "A1", "AT1", "AP30", "20" }, { "A2", "AT2", "HEAT120", "60" }, { "A3", "AT3", "HEG155", "100" },
+	};
+
+	// The rank names of the 22 ranks the combat code counts with (GetRank(1..22)).
+	static readonly string[] s_rankNames = {
+		"PVT", "PFC", "CPL", "SGT", "SSG", "SFC", "MSG", "1SG", "SGM", "CSM", "WO1",
+		"CW2", "CW3", "CW4", "2LT", "1LT", "CPT", "MAJ", "LTC", "COL", "BG", "MG",
+	};
+
+	static partial void BuildCombat(KGameManager _mgr)
+	{
+		KCombatState _combat = _mgr.m_combatState;
+
+		// Factions: each one's object sits on its layer; allies and enemies are the layer masks.
+		_mgr.m_factionStartID = c_fac0Layer;
+		_mgr.m_diplomaticRelations = new KDiplomaticRelations[2];
+		for (int i = 0; i != 2; ++i)
+		{
+			KDiplomaticRelations _rel = Child(_mgr.gameObject, "Faction" + i).AddComponent<KDiplomaticRelations>();
+			_rel.gameObject.layer = c_fac0Layer + i;
+			_rel.m_allyFaction = 1 << (c_fac0Layer + i);
+			_rel.m_enemyFaction = 1 << (c_fac1Layer - i);
+			_mgr.m_diplomaticRelations[i] = _rel;
+		}
+		_mgr.m_navLayerMask = (1 << c_groundLayer) | (1 << c_fac0Layer) | (1 << c_fac1Layer);
+		_mgr.m_hitLayerMask = (1 << c_fac0Layer) | (1 << c_fac1Layer);
+		_mgr.m_playerListTrans = Child(_mgr.gameObject, "PlayerList").transform;
+		_mgr.m_hitMarker = Child(_mgr.gameObject, "HitMarker").AddComponent<KHitMarker>();
+
+		// Offline tables (the skirmish from the login screen): ranks, techs, ammo.
+		KDBOffline _offline = Child(_mgr.gameObject, "OfflineDB").AddComponent<KDBOffline>();
+		_offline.m_dbRankList = new KDBRankOffline[s_rankNames.Length];
+		for (int i = 0; i != s_rankNames.Length; ++i)
+			_offline.m_dbRankList[i] = new KDBRankOffline { m_rankID = "R" + (i + 1), m_rankLevel = i + 1, m_rankName = s_rankNames[i],
+				m_bonusHitRate = i, m_bonusReloadSpeed = i, m_bonusDetectRange = i / 2, m_bonusRepairSpd = i / 2 };
+		string[] _techs = { "ESA", "CA", "DUA", "EMRA", "AL", "AR" };
+		int[] _techRanks = { 4, 7, 12, 19, 17, 21 };
+		_offline.m_dbTechList = new KDBTechOffline[_techs.Length];
+		for (int i = 0; i != _techs.Length; ++i)
+			_offline.m_dbTechList[i] = new KDBTechOffline { m_techID = "S0" + (i + 1), m_techName = _techs[i], m_requireLevel = _techRanks[i],
+				m_bonusArmor = i < 4 ? 5 * (i + 1) : 0, m_bonusReloadSpeed = _techs[i] == "AL" ? 5 : 0, m_bonusDetectRange = _techs[i] == "AR" ? 10 : 0 };
+		_offline.m_dbAmmoList = new KDBAmmoOffline[s_ammo.GetLength(0)];
+		for (int i = 0; i != s_ammo.GetLength(0); ++i)
+			_offline.m_dbAmmoList[i] = new KDBAmmoOffline { m_ammoID = s_ammo[i, 0], m_ammoTypeID = s_ammo[i, 1], m_ammoName = s_ammo[i, 2], m_damage = int.Parse(s_ammo[i, 3]) };
+		_mgr.m_dbUserInfo.m_dbOffline = _offline;
+		_mgr.m_dbUserInfo.m_ammoRequireList = new KAmmoRequire[s_ammo.GetLength(0)];
+		for (int i = 0; i != s_ammo.GetLength(0); ++i)
+			_mgr.m_dbUserInfo.m_ammoRequireList[i] = new KAmmoRequire { m_ammoName = s_ammo[i, 2], m_requireRankLevel = 1 };
+
+		// The projectiles, and the ammo library the kill notices name them from (by EAmmoType).
+		Dictionary<string, GameObject> _ammoPrefabs = new Dictionary<string, GameObject>();
+		for (int i = 0; i != s_ammo.GetLength(0); ++i)
+			_ammoPrefabs[s_ammo[i, 2]] = AmmoPrefab(s_ammo[i, 2]);
+		KPrefabLibrary _ammoLib = Child(_mgr.gameObject, "AmmoLibrary").AddComponent<KPrefabLibrary>();
+		_ammoLib.m_prefabLibraryName = "Ammo";
+		_ammoLib.m_prefabs = new GameObject[System.Enum.GetValues(typeof(EAmmoType)).Length];
+		for (int i = 0; i != _ammoLib.m_prefabs.Length; ++i)
+			_ammoLib.m_prefabs[i] = _ammoPrefabs["AP30"];
+		_mgr.m_ammoPrefabLibrary = _ammoLib;
+		// The hit effect the bullets look up when the struck collider's tag names none.
+		KPrefabLibrary _hitLib = Child(_mgr.gameObject, "HitEffects").AddComponent<KPrefabLibrary>();
+		_hitLib.m_prefabLibraryName = "mtl_concrete";
+		_hitLib.m_prefabs = new GameObject[] { EffectPrefab("HitEffect") };
+
+		// The unit table's battle values and unit prefabs.
+		foreach (KInitUnitParam _unit in _mgr.m_dbUserInfo.m_initUnitList)
+		{
+			object[] _v;
+			if (!s_unitBattle.TryGetValue(_unit.m_unitName, out _v))
+				continue;
+			_unit.m_factorySlot = (int)_v[0];
+			_unit.m_price = (int)_v[1];
+			_unit.m_producePeroid = (float)_v[2];
+			_unit.m_health = (int)_v[3];
+			_unit.m_speed = (float)_v[4];
+			_unit.m_detectRange = (int)_v[5];
+			_unit.m_repairSpeed = (int)_v[6];
+			_unit.m_ammoList = new List<KInitAmmoParam>();
+			string _ammoName = (string)_v[7];
+			if (_ammoName.Length != 0)
+				_unit.m_ammoList.Add(new KInitAmmoParam { m_ammoName = _ammoName, m_minLoad = 50, m_damage = (int)_v[8], m_reloadTime = (float)_v[9] });
+			_unit.m_prefab = UnitPrefab(_unit, _ammoName.Length != 0 ? _ammoPrefabs[_ammoName] : null, (float)_v[10]);
+		}
+
+		// The combat state's own inspector data.
+		_combat.m_playerInfoPrefab = Engine.Prefab(() => {
+			GameObject _go = new GameObject("PlayerInfo");
+			_go.AddComponent<GameClient.NetworkView>();
+			_go.AddComponent<KPlayerInfo>();
+			return _go;
+		});
+		_combat.m_generateAI = true;
+		_combat.m_reinfoceLevel1 = new string[] { "BadBoy" };
+		_combat.m_reinfoceLevel2 = new string[] { "BadBoy", "Cannon" };
+		_combat.m_reinfoceLevel3 = new string[] { "Cannon" };
+		_combat.m_reinfoceLevel4 = new string[] { "Cannon", "Hornet" };
+		if (_combat.GetComponent<GameClient.NetworkView>() == null)
+			_combat.gameObject.AddComponent<GameClient.NetworkView>();
+
+		BuildCombatHUD(_combat);
+
+		foreach (string _map in s_maps)
+		{
+			string _id = _map;
+			Engine.RegisterScene(_id, () => BuildMap(_id, false));
+		}
+		Engine.RegisterScene("3sceneTutorial", () => BuildMap("3sceneTutorial", true));
+	}
+
+	/// <summary>
+	/// The head-up objects the combat code instantiates: a head label per unit, capture-point labels,
+	/// teleport marks, mini map marks.
+	/// </summary>
+	static void BuildCombatHUD(KCombatState _combat)
+	{
+		KGuiHUD _hud = _combat.m_uiHUD;
+		_hud.m_headInfoPrefab = Engine.Prefab(() => {
+			GameObject _go = new GameObject("HeadInfo");
+			_go.AddComponent<KGuiHeadInfo>();
+			return _go;
+		});
+		_hud.m_resourceBuildingInfoPrefab = Engine.Prefab(() => {
+			GameObject _go = new GameObject("ResourceBuildingInfo");
+			KGuiResourceBuilding _rb = _go.AddComponent<KGuiResourceBuilding>();
+			_rb.m_resBuildingName = Label(_go, "Name", "");
+			_rb.m_resProduction = Label(_go, "Production", "");
+			return _go;
+		});
+		_hud.m_teleportPrefab = Engine.Prefab(() => {
+			GameObject _go = new GameObject("Teleport");
+			_go.AddComponent<KGuiTeleport>();
+			return _go;
+		});
+		_combat.m_guiMiniMap.m_unitMarkPrefab = Engine.Prefab(() => {
+			GameObject _go = new GameObject("UnitMark");
+			_go.AddComponent<KGuiMiniMapUnit>();
+			return _go;
+		});
+	}
+
+	static GameObject EffectPrefab(string _name)
+	{
+		return Engine.Prefab(() => {
+			GameObject _go = new GameObject(_name);
+			_go.AddComponent<KEffectLife>();
+			return _go;
+		});
+	}
+
+	/// <summary>
+	/// A projectile named after its ammo (the launcher looks the unit's ammo up by that name): a
+	/// small body flying straight at the eject speed, exploding on the first thing it strikes.
+	/// </summary>
+	static GameObject AmmoPrefab(string _name)
+	{
+		GameObject _effect = EffectPrefab("Explosion");
+		return Engine.Prefab(() => {
+			GameObject _go = new GameObject(_name);
+			_go.layer = LayerMask.NameToLayer("Projectile");
+			Rigidbody _rb = _go.AddComponent<Rigidbody>();
+			_rb.useGravity = false;
+			_go.AddComponent<SphereCollider>().radius = 0.3f;
+			KOnExplosionHitInfo _hit = _go.AddComponent<KOnExplosionHitInfo>();
+			_hit.m_expRadius = 3f;
+			_hit.m_expEffect = _effect;
+			KProjectileExp _proj = _go.AddComponent<KProjectileExp>();
+			_proj.m_hitInfo = _hit;
+			_proj.m_maxFlyTimer = new KTimer(3f);
+			_proj.m_destroyTimer = new KTimer(0.5f);
+			return _go;
+		});
+	}
+
+	/// <summary>
+	/// A unit: the KUnit root with its network view and nav agent, a collider part the detectors
+	/// aim at, health, navigation (fixed for the headquarters), and for armed units detection, fire
+	/// control with one launcher and the AI task chain (aim and fire; avoid; guard or engage;
+	/// capture or assault).
+	/// </summary>
+	static GameObject UnitPrefab(KInitUnitParam _param, GameObject _ammo, float _strikeRange)
+	{
+		bool _isHQ = _param.m_factorySlot == 6;
+		return Engine.Prefab(() => {
+			GameObject _go = new GameObject(_param.m_unitName);
+			_go.AddComponent<GameClient.NetworkView>();
+			KUnit _unit = _go.AddComponent<KUnit>();
+			_unit.m_eUnitType = _param.m_eUnitType == KInitUnitParam.EUnitType.eAircraftUnit ? EUnitType.eSkyUnit : EUnitType.eSurfaceUnit;
+			_unit.m_isFixedUnit = _isHQ;
+
+			GameObject _body = Child(_go, "Body");
+			_body.transform.localPosition = new Vector3(0f, 1f, 0f);
+			BoxCollider _box = _body.AddComponent<BoxCollider>();
+			_box.size = _isHQ ? new Vector3(8f, 2f, 8f) : new Vector3(3f, 2f, 4f);
+			KUnitCollider _uc = _body.AddComponent<KUnitCollider>();
+			_uc.m_canAim = true;
+			_uc.m_colliderR = _isHQ ? 4f : 0f;
+
+			KHealthCpt _health = _go.AddComponent<KHealthCpt>();
+			_health.m_damageEffects = new KDamageEffect[0];
+			if (_isHQ)
+			{
+				_go.AddComponent<KNavCptFix>();
+				return _go;
+			}
+
+			NavMeshAgent _agent = _go.AddComponent<NavMeshAgent>();
+			_agent.speed = _param.m_speed;
+			KNavCptLand _nav = _go.AddComponent<KNavCptLand>();
+			_nav.m_velSpd = _param.m_speed;
+			_nav.m_navAgent = _agent;
+			KDetectCpt _detect = _go.AddComponent<KDetectCpt>();
+			_detect.m_detectRange = _param.m_detectRange;
+
+			GameObject _muzzle = Child(_go, "Muzzle");
+			_muzzle.transform.localPosition = new Vector3(0f, 1.5f, 2.5f);
+			KLauncherLOS _launcher = _muzzle.AddComponent<KLauncherLOS>();
+			_launcher.m_mainLaunchTrans = _muzzle.transform;
+			_launcher.m_strikeRange = _strikeRange;
+			// A turret that turns all round: the placeholder has no aiming axes.
+			_launcher.m_tolerateFireAngle = 180f;
+			KAmmoInfo _ammoInfo = new KAmmoInfo();
+			_ammoInfo.m_ammo.m_prefabGO = _ammo;
+			_ammoInfo.m_ammo.m_transList = new Transform[] { _muzzle.transform };
+			_ammoInfo.m_ammoCnt = new KEncryptInt(0);
+			_ammoInfo.m_ejectSpd = 80f;
+			_launcher.m_ammoList = new KAmmoInfo[] { _ammoInfo };
+			_launcher.m_ignoreColliders = new Collider[] { _box };
+			_launcher.m_rotAxisLOSList = new KRotAxisLOS[0];
+			_launcher.m_rotAxisNLOSList = new KRotAxisNLOS[0];
+			_launcher.m_muzzleFlashList = new KMuzzleFlash[0];
+			KFireControlCpt _fire = _go.AddComponent<KFireControlCpt>();
+			_fire.m_weaponList = new KWeapon[] { _launcher };
+
+			KAITaskMgrCpt _tasks = _go.AddComponent<KAITaskMgrCpt>();
+			GameObject _ai = Child(_go, "AI");
+			KAITaskNodeParalle _fireNode = Child(_ai, "FireNode").AddComponent<KAITaskNodeParalle>();
+			_fireNode.m_tasks = new KAITask[] { Task<KAITaskAiming>(_fireNode, "taskAiming"), Task<KAITaskFire>(_fireNode, "taskFire") };
+			KAITaskNodeParalle _avoidNode = Child(_ai, "AvoidNode").AddComponent<KAITaskNodeParalle>();
+			_avoidNode.m_tasks = new KAITask[] { Task<KAITaskAvoid>(_avoidNode, "taskAvoid") };
+			KAITaskNodeSelector _combatNode = Child(_ai, "CombatNode").AddComponent<KAITaskNodeSelector>();
+			_combatNode.m_defaultSelectTask = Task<KAITaskGuard>(_combatNode, "taskGuard");
+			_combatNode.m_tasks = new KAITask[] { _combatNode.m_defaultSelectTask, Task<KAITaskEngage>(_combatNode, "taskEngage") };
+			KAITaskNodeSelector _orderNode = Child(_ai, "OrderNode").AddComponent<KAITaskNodeSelector>();
+			_orderNode.m_tasks = new KAITask[] { Task<KAITaskCapture>(_orderNode, "taskCapture"), Task<KAITaskAssult>(_orderNode, "taskAssult") };
+			_fireNode.m_nextTN = _avoidNode;
+			_avoidNode.m_nextTN = _combatNode;
+			_combatNode.m_nextTN = _orderNode;
+			_tasks.m_rootTN = _fireNode;
+			return _go;
+		});
+	}
+
+	static T Task<T>(KAITaskNode _node, string _name) where T : KAITask
+	{
+		T _task = _node.gameObject.AddComponent<T>();
+		_task.m_taskName = _name;
+		return _task;
+	}
+
+	/// <summary>
+	/// A battle map: faction 0's base to the south, faction 1's to the north, three capture points
+	/// across the middle.
+	/// </summary>
+	static void BuildMap(string _name, bool _isTutorial)
+	{
+		GameObject _map = new GameObject(_name);
+
+		GameObject _ground = Child(_map, "Ground");
+		_ground.layer = c_groundLayer;
+		_ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		_ground.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
+
+		// The camera rig the combat state binds the player's unit to.
+		GameObject _rig = Child(_map, "RTSCamera");
+		KRTSCamera _rts = _rig.AddComponent<KRTSCamera>();
+		GameObject _camTrans = Child(_rig, "CamTrans");
+		_rts.m_camTrans = _camTrans.transform;
+		GameObject _cam = Child(_camTrans, "Main Camera");
+		_cam.tag = "MainCamera";
+		_cam.AddComponent<Camera>();
+		GameObject _top = Child(_map, "TopView");
+		_top.transform.position = new Vector3(0f, 250f, 0f);
+		_top.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		_rts.m_topViewTans = _top.transform;
+
+		// Bases: spawn points per factory slot, the headquarters.
+		Transform[] _bases = new Transform[2];
+		for (int _fac = 0; _fac != 2; ++_fac)
+		{
+			float _side = _fac == 0 ? -1f : 1f;
+			GameObject _base = Child(_map, "Base" + _fac);
+			_base.transform.position = new Vector3(0f, 0f, 110f * _side);
+			_bases[_fac] = _base.transform;
+			for (int _slot = 0; _slot != 5; ++_slot)
+			{
+				KRespawnPos _pos = Child(_base, "Respawn" + _slot).AddComponent<KRespawnPos>();
+				_pos.m_facID = _fac;
+				_pos.m_factorySlot = _slot;
+				_pos.transform.position = new Vector3(-12f + 6f * _slot, 0f, 90f * _side);
+				_pos.transform.rotation = Quaternion.Euler(0f, _fac == 0 ? 0f : 180f, 0f);
+			}
+			KHQPos _hq = Child(_base, "HQ").AddComponent<KHQPos>();
+			_hq.m_facID = _fac;
+			_hq.m_factorySlot = 0;
+			_hq.m_rdr = _hq.gameObject.AddComponent<MeshRenderer>();
+		}
+
+		// Capture points.
+		GameObject _rbs = Child(_map, "ResourceBuildings");
+		string[] _rbNames = { "eResBuilding_Oil", "eResBuilding_Mine", "eResBuilding_Factory" };
+		for (int i = 0; i != 3; ++i)
+		{
+			GameObject _go = Child(_rbs, "ResourceBuilding" + i);
+			_go.transform.position = new Vector3(-50f + 50f * i, 0f, 0f);
+			_go.AddComponent<GameClient.NetworkView>();
+			KResourceBuilding _rb = _go.AddComponent<KResourceBuilding>();
+			_rb.m_name = _rbNames[i];
+			_rb.m_firstCaptureBonus = 500;
+			_rb.m_captureTrans = _go.transform;
+			_rb.m_uiTrans = Child(_go, "UI").transform;
+			_rb.m_defensiveCannonTrans = Child(_go, "Cannon").transform;
+			GameObject _zone = Child(_go, "CaptureZone");
+			_zone.layer = LayerMask.NameToLayer("Ignore Raycast");
+			SphereCollider _sphere = _zone.AddComponent<SphereCollider>();
+			_sphere.isTrigger = true;
+			_sphere.radius = 10f;
+			_zone.AddComponent<Rigidbody>().isKinematic = true;
+			_zone.AddComponent<KTrigger>().m_notifyGO = _go;
+			if (i == 1)
+				_rb.m_teleportTrans = Child(_go, "Teleport").transform;
+		}
+
+		// The computer commanders, one per faction, on the faction's layer.
+		GameObject _grp = Child(_map, "AICommanders");
+		KAICommanderGroup _group = _grp.AddComponent<KAICommanderGroup>();
+		_group.m_cmders = new KAICommander[2];
+		for (int _fac = 0; _fac != 2; ++_fac)
+		{
+			KAICommander _cmd = Child(_grp, "Commander" + _fac).AddComponent<KAICommander>();
+			_cmd.gameObject.layer = c_fac0Layer + _fac;
+			_cmd.m_rbsGrp = _rbs;
+			_cmd.m_ownBaseTrans = _bases[_fac];
+			_cmd.m_enemyBaseTrans = _bases[1 - _fac];
+			_group.m_cmders[_fac] = _cmd;
+		}
+
+		// A destroyed headquarters plays the base's detonation, then the battle ends.
+		Child(_map, "BaseDetonation").AddComponent<KBaseDetonation>();
+
+		new GameObject("InitScene").AddComponent<KInitScene>().m_initMsg = "InitCombatScene";
+		if (_isTutorial)
+			new GameObject("InitTutorial").AddComponent<KInitScene>().m_initMsg = "InitTutorialCombatLogic";
+	}
+}
+
+/// <summary>
+/// The map's base detonation: the headquarters' fall ("DetornateBase0"/"DetornateBase1", sent by
+/// KPlayerInfo) plays for a few seconds, then the scene tells the combat state the battle is over
+/// ("EndCombatScene").
+/// </summary>
+public class KBaseDetonation : MonoBehaviour
+{
+	public float m_delay = 3f;
+	KMsgHandler0 m_msgBase0, m_msgBase1;
+	float m_endTime = -1f;
+
+	void Awake()
+	{
+		m_msgBase0 = new KMsgHandler0(OnDetonate);
+		m_msgBase0.SubscribeMsg("DetornateBase0", -1);
+		m_msgBase1 = new KMsgHandler0(OnDetonate);
+		m_msgBase1.SubscribeMsg("DetornateBase1", -1);
+	}
+
+	void OnDestroy()
+	{
+		KMessageManager.UnSubscribeMsg(m_msgBase0);
+		KMessageManager.UnSubscribeMsg(m_msgBase1);
+	}
+
+	void OnDetonate()
+	{
+		if (m_endTime < 0f)
+			m_endTime = Time.time + m_delay;
+	}
+
+	void Update()
+	{
+		if (m_endTime >= 0f && Time.time >= m_endTime)
+		{
+			m_endTime = -1f;
+			new KMsg("EndCombatScene").Emit(-1, true);
+		}
+	}
+}
+
+/// <summary>
+/// An effect's life (what the particle system's own end would be): the object goes after a second.
+/// </summary>
+public class KEffectLife : MonoBehaviour
+{
+	void Start()
+	{
+		Destroy(gameObject, 1f);
+	}
+}
