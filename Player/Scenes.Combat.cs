@@ -52,7 +52,13 @@ public static partial class Scenes
 		_mgr.m_navLayerMask = (1 << c_groundLayer) | (1 << c_fac0Layer) | (1 << c_fac1Layer);
 		_mgr.m_hitLayerMask = (1 << c_fac0Layer) | (1 << c_fac1Layer);
 		_mgr.m_playerListTrans = Child(_mgr.gameObject, "PlayerList").transform;
-		_mgr.m_hitMarker = Child(_mgr.gameObject, "HitMarker").AddComponent<KHitMarker>();
+		GameObject _marker = Child(_mgr.gameObject, "HitMarker");
+		AnimationClip _markerClip = new AnimationClip();
+		_markerClip.name = "HitMarker";
+		_markerClip.length = 0.5f;
+		_marker.AddComponent<Animation>().clip = _markerClip;
+		_mgr.m_hitMarker = _marker.AddComponent<KHitMarker>();
+		_mgr.m_hitMarker.m_animClip = _markerClip;
 
 		// Offline tables (the skirmish from the login screen): ranks, techs, ammo.
 		KDBOffline _offline = Child(_mgr.gameObject, "OfflineDB").AddComponent<KDBOffline>();
@@ -80,9 +86,13 @@ public static partial class Scenes
 			_ammoPrefabs[s_ammo[i, 2]] = AmmoPrefab(s_ammo[i, 2]);
 		KPrefabLibrary _ammoLib = Child(_mgr.gameObject, "AmmoLibrary").AddComponent<KPrefabLibrary>();
 		_ammoLib.m_prefabLibraryName = "Ammo";
-		_ammoLib.m_prefabs = new GameObject[System.Enum.GetValues(typeof(EAmmoType)).Length];
-		for (int i = 0; i != _ammoLib.m_prefabs.Length; ++i)
-			_ammoLib.m_prefabs[i] = _ammoPrefabs["AP30"];
+		string[] _ammoTypes = System.Enum.GetNames(typeof(EAmmoType));
+		_ammoLib.m_prefabs = new GameObject[_ammoTypes.Length];
+		for (int i = 0; i != _ammoTypes.Length; ++i)
+		{
+			string _iconName = "ammo_" + _ammoTypes[i].Substring(1);
+			_ammoLib.m_prefabs[i] = Engine.Prefab(() => new GameObject(_iconName));
+		}
 		_mgr.m_ammoPrefabLibrary = _ammoLib;
 		// The hit effect the bullets look up when the struck collider's tag names none.
 		KPrefabLibrary _hitLib = Child(_mgr.gameObject, "HitEffects").AddComponent<KPrefabLibrary>();
@@ -109,6 +119,14 @@ public static partial class Scenes
 			_unit.m_prefab = UnitPrefab(_unit, _ammoName.Length != 0 ? _ammoPrefabs[_ammoName] : null, (float)_v[10]);
 		}
 
+		// The unit prefabs by name, for the peers that copy another's units (KGameManager.QueryPrefab).
+		KPrefabLibrary _unitLib = Child(_mgr.gameObject, "UnitLibrary").AddComponent<KPrefabLibrary>();
+		_unitLib.m_prefabLibraryName = "Units";
+		List<GameObject> _unitPrefabs = new List<GameObject>();
+		foreach (KInitUnitParam _unit in _mgr.m_dbUserInfo.m_initUnitList)
+			_unitPrefabs.Add(_unit.m_prefab);
+		_unitLib.m_prefabs = _unitPrefabs.ToArray();
+
 		// The combat state's own inspector data.
 		_combat.m_playerInfoPrefab = Engine.Prefab(() => {
 			GameObject _go = new GameObject("PlayerInfo");
@@ -121,10 +139,17 @@ public static partial class Scenes
 		_combat.m_reinfoceLevel2 = new string[] { "BadBoy", "Cannon" };
 		_combat.m_reinfoceLevel3 = new string[] { "Cannon" };
 		_combat.m_reinfoceLevel4 = new string[] { "Cannon", "Hornet" };
-		if (_combat.GetComponent<GameClient.NetworkView>() == null)
-			_combat.gameObject.AddComponent<GameClient.NetworkView>();
+		// Scene views carry fixed ids (the same on every peer): the combat state 1, capture points 101...
+		GameClient.NetworkView _combatNV = _combat.GetComponent<GameClient.NetworkView>();
+		if (_combatNV == null)
+			_combatNV = _combat.gameObject.AddComponent<GameClient.NetworkView>();
+		_combatNV.tid = 1;
 
 		BuildCombatHUD(_combat);
+		// The report's buttons: the last record, and back (to the lobby, or the login screen offline).
+		Button(_combat.m_combatReport.gameObject, "LastRecord", "OnShowLastRecord");
+		Button(_combat.m_combatReport.gameObject, "Quit", "QuitCombatScene");
+		s_panelSetUps["UI_Combat_User"] = _go => BuildCombatUser(_go.GetComponent<KGuiCombatUser>(), _mgr);
 
 		foreach (string _map in s_maps)
 		{
@@ -165,6 +190,70 @@ public static partial class Scenes
 		});
 	}
 
+	/// <summary>
+	/// The battle screen: the factory (a tab per unit and the buy button, which preorders the
+	/// selected unit), the fire, target and weapon buttons, auto fire and the AI proxy, the respawn
+	/// box, and the buttons of the chat, record, statement, mini map and faction.
+	/// </summary>
+	static void BuildCombatUser(KGuiCombatUser _user, KGameManager _mgr)
+	{
+		GameObject _go = _user.gameObject;
+		_user.m_factoryPanel = Child(_go, "FactoryPanel");
+		_user.m_unitStatus = new List<KGuiUnitBuyInfo>();
+		foreach (KInitUnitParam _unit in _mgr.m_dbUserInfo.m_initUnitList)
+		{
+			if (_unit.m_factorySlot > 4)
+				continue;
+			GameObject _tab = Button1(_user.m_factoryPanel, _unit.m_unitName, "OnSelectUnit", _unit.m_unitName);
+			KGuiUnitBuyInfo _info = _tab.AddComponent<KGuiUnitBuyInfo>();
+			_info.m_labelUnitName = Label(_tab, "Name", _unit.m_unitName);
+			_info.m_priceLabel = Label(_tab, "Price", "");
+			_user.m_unitStatus.Add(_info);
+		}
+		_user.m_btnPurchase = Button1(_user.m_factoryPanel, "Buy", "PreorderUnitByUser", "");
+		_user.m_msgParam = _user.m_btnPurchase.GetComponent<KGuiString>();
+		_user.m_btnUnlockUnit = Button(_user.m_factoryPanel, "Unlock", "OpenPurchaseUnitPanel");
+		_user.m_notEnoughMoney = Label(_user.m_factoryPanel, "NotEnoughMoney", "not enough money").gameObject;
+		_user.m_notEnoughAmmo = Label(_user.m_factoryPanel, "NotEnoughAmmo", "not enough ammo").gameObject;
+		_user.m_reuqireRankGO = Child(_user.m_factoryPanel, "RequireRank");
+		_user.m_rankLabel = Label(_user.m_reuqireRankGO, "Rank", "");
+		_user.m_curSelectUnit = "";
+
+		_user.m_rightPanel = Child(_go, "RightPanel");
+		_user.m_fireBtn = Button(_user.m_rightPanel, "Fire", "OnManualFire");
+		Button(_user.m_rightPanel, "ChangeTarget", "OnChangeTarget");
+		Button(_user.m_rightPanel, "ChangeWeapon", "OnChangeWeapon");
+		Call(_user.m_rightPanel, "AutoFire", _go, "OnSwitchAutoFire");
+		Call(_user.m_rightPanel, "AIProxy", _go, "OnSwitchAIProxy");
+		_user.m_leftPanel = Child(_go, "LeftPanel");
+		Button(_user.m_leftPanel, "Chat", "OnOpenCombatChatPanel");
+		Button(_user.m_leftPanel, "Record", "OnOpenRecord");
+		Button(_user.m_leftPanel, "Statement", "OnOpenStatementPanel");
+		Button(_user.m_leftPanel, "SwitchFaction", "SwitchFaction");
+		Button(_user.m_leftPanel, "Store", "OnOpenStorePanel");
+
+		KGuiRespawnUnit _respawn = Child(_go, "Respawn").AddComponent<KGuiRespawnUnit>();
+		_respawn.m_cutdownLabel = Label(_respawn.gameObject, "Countdown", "");
+		_respawn.m_unitName = Label(_respawn.gameObject, "Unit", "");
+		_respawn.m_immediateRespawnBtn = Button(_respawn.gameObject, "ImmediateRespawn", "ImmediateRespawn");
+		_respawn.m_upgradeVIPBtn = Button(_respawn.gameObject, "UpgradeVIP", "OpenStoreWithVIPPage");
+		_respawn.m_availableRespawnCntLabel = Label(_respawn.gameObject, "RespawnCount", "");
+		_respawn.gameObject.SetActive(false);
+		_user.m_guiRespawnUnit = _respawn;
+		_user.m_factoryPanel.SetActive(false);
+	}
+
+	/// <summary>A button sending _msg with one string (KGuiEvent1 reading the KGuiString beside it).</summary>
+	static GameObject Button1(GameObject _parent, string _name, string _msg, string _param)
+	{
+		GameObject _go = Child(_parent, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		_go.AddComponent<KGuiString>().m_param1 = _param;
+		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
+		return _go;
+	}
+
 	static GameObject EffectPrefab(string _name)
 	{
 		return Engine.Prefab(() => {
@@ -190,6 +279,7 @@ public static partial class Scenes
 			KOnExplosionHitInfo _hit = _go.AddComponent<KOnExplosionHitInfo>();
 			_hit.m_expRadius = 3f;
 			_hit.m_expEffect = _effect;
+			_hit.m_eAmmoType = (EAmmoType)System.Enum.Parse(typeof(EAmmoType), "e" + _name);
 			KProjectileExp _proj = _go.AddComponent<KProjectileExp>();
 			_proj.m_hitInfo = _hit;
 			_proj.m_maxFlyTimer = new KTimer(3f);
@@ -339,7 +429,7 @@ public static partial class Scenes
 		{
 			GameObject _go = Child(_rbs, "ResourceBuilding" + i);
 			_go.transform.position = new Vector3(-50f + 50f * i, 0f, 0f);
-			_go.AddComponent<GameClient.NetworkView>();
+			_go.AddComponent<GameClient.NetworkView>().tid = 101 + i;
 			KResourceBuilding _rb = _go.AddComponent<KResourceBuilding>();
 			_rb.m_name = _rbNames[i];
 			_rb.m_firstCaptureBonus = 500;
@@ -373,6 +463,7 @@ public static partial class Scenes
 
 		// A destroyed headquarters plays the base's detonation, then the battle ends.
 		Child(_map, "BaseDetonation").AddComponent<KBaseDetonation>();
+		Child(_map, "Probe").AddComponent<KProbe>();
 
 		new GameObject("InitScene").AddComponent<KInitScene>().m_initMsg = "InitCombatScene";
 		if (_isTutorial)
@@ -429,5 +520,17 @@ public class KEffectLife : MonoBehaviour
 	void Start()
 	{
 		Destroy(gameObject, 1f);
+	}
+}
+public class KProbe : MonoBehaviour
+{
+	float t;
+	void Update()
+	{
+		t += Time.deltaTime;
+		if (t < 2f) return;
+		t = 0;
+		KCombatState c = KGameManager.Get().m_combatState;
+		System.Console.WriteLine("PROBE load=" + c.m_loadCombatScene + " start=" + c.m_startCombat + " server=" + GameClient.Network.isServer + " pi=" + (c.m_localPI != null ? c.m_localPI.name + "/" + c.m_localPI.m_facID + "/" + c.m_localPI.m_eState : "null") + " units=" + c.m_unitList.Count + " pis=" + c.m_playerInfoList.Count + " over=" + c.m_combatOver + " cut=" + c.m_cutdownTimer.m_fElps);
 	}
 }

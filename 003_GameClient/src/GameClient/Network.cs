@@ -242,6 +242,7 @@ namespace GameClient
         {
             resetNetwork();
             peerType = NetworkPeerType.Server;
+            RegisterLocalHost();
         }
 
         public static void PVEDisconnect()
@@ -257,6 +258,21 @@ namespace GameClient
         {
             resetNetwork();
             peerType = NetworkPeerType.Server;
+            RegisterLocalHost();
+        }
+
+        /// <summary>
+        /// A host of its own needs no room on the server: its registration succeeds at once, and
+        /// reaches the game with the next network messages (after the caller has set the play mode),
+        /// as a room host's RegisterHost reply does.
+        /// </summary>
+        private static void RegisterLocalHost()
+        {
+            MessageObject o = new MessageObject();
+            o.netmsg = NetMessage.RegisterHost;
+            o.responsemessage = new ResponseMessage();
+            o.responsemessage.result = "OK";
+            MessageMgr.getInstace().PutMessage(o);
         }
 
         public static void SingleDisconnect()
