@@ -146,6 +146,12 @@ public static partial class Scenes
 		_combatNV.tid = 1;
 
 		BuildCombatHUD(_combat);
+		// The kill notices: five rows, shown with the battle screen.
+		KGuiKillInfoPanel _kills = _combat.m_guiKillInfoPanel;
+		_kills.m_guiKillInfoItemList = new KGuiKillInfoItem[5];
+		for (int i = 0; i != 5; ++i)
+			_kills.m_guiKillInfoItemList[i] = Child(_kills.gameObject, "Kill" + i).AddComponent<KGuiKillInfoItem>();
+		_kills.gameObject.SetActive(true);
 		// The report's buttons: the last record, and back (to the lobby, or the login screen offline).
 		Button(_combat.m_combatReport.gameObject, "LastRecord", "OnShowLastRecord");
 		Button(_combat.m_combatReport.gameObject, "Quit", "QuitCombatScene");
@@ -297,7 +303,7 @@ public static partial class Scenes
 	static GameObject UnitPrefab(KInitUnitParam _param, GameObject _ammo, float _strikeRange)
 	{
 		bool _isHQ = _param.m_factorySlot == 6;
-		return Engine.Prefab(() => {
+		GameObject _prefab = Engine.Prefab(() => {
 			GameObject _go = new GameObject(_param.m_unitName);
 			_go.AddComponent<GameClient.NetworkView>();
 			KUnit _unit = _go.AddComponent<KUnit>();
@@ -314,9 +320,10 @@ public static partial class Scenes
 
 			KHealthCpt _health = _go.AddComponent<KHealthCpt>();
 			_health.m_damageEffects = new KDamageEffect[0];
+			_unit.m_healthCpt = _health;
 			if (_isHQ)
 			{
-				_go.AddComponent<KNavCptFix>();
+				_unit.m_navCpt = _go.AddComponent<KNavCptFix>();
 				return _go;
 			}
 
@@ -330,6 +337,7 @@ public static partial class Scenes
 
 			GameObject _muzzle = Child(_go, "Muzzle");
 			_muzzle.transform.localPosition = new Vector3(0f, 1.5f, 2.5f);
+			_muzzle.AddComponent<GameClient.NetworkView>();
 			KLauncherLOS _launcher = _muzzle.AddComponent<KLauncherLOS>();
 			_launcher.m_mainLaunchTrans = _muzzle.transform;
 			_launcher.m_strikeRange = _strikeRange;
@@ -363,8 +371,17 @@ public static partial class Scenes
 			_avoidNode.m_nextTN = _combatNode;
 			_combatNode.m_nextTN = _orderNode;
 			_tasks.m_rootTN = _fireNode;
+			_unit.m_detectCpt = _detect;
+			_unit.m_navCpt = _nav;
+			_unit.m_fireCtlSysCpt = _fire;
+			_unit.m_taskMgrCpt = _tasks;
 			return _go;
 		});
+		// The placeholder units mount no stealth or interceptor (the mount flags find none).
+		KUnit _placeholder = _prefab.GetComponent<KUnit>();
+		_placeholder.m_plasmaStealthCpt = null;
+		_placeholder.m_laserInterceptorCpt = null;
+		return _prefab;
 	}
 
 	static T Task<T>(KAITaskNode _node, string _name) where T : KAITask
