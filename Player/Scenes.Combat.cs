@@ -130,10 +130,12 @@ public static partial class Scenes
 		// The combat state's own inspector data.
 		_combat.m_playerInfoPrefab = Engine.Prefab(() => {
 			GameObject _go = new GameObject("PlayerInfo");
-			_go.AddComponent<GameClient.NetworkView>();
-			_go.AddComponent<KPlayerInfo>();
+			GameClient.NetworkView _view = _go.AddComponent<GameClient.NetworkView>();
+			_go.AddComponent<KPlayerInfo>().m_nv = _view;
 			return _go;
 		});
+		// A player has no unit until one is produced.
+		_combat.m_playerInfoPrefab.GetComponent<KPlayerInfo>().m_unit = null;
 		_combat.m_generateAI = true;
 		_combat.m_reinfoceLevel1 = new string[] { "BadBoy" };
 		_combat.m_reinfoceLevel2 = new string[] { "BadBoy", "Cannon" };
@@ -305,8 +307,9 @@ public static partial class Scenes
 		bool _isHQ = _param.m_factorySlot == 6;
 		GameObject _prefab = Engine.Prefab(() => {
 			GameObject _go = new GameObject(_param.m_unitName);
-			_go.AddComponent<GameClient.NetworkView>();
+			GameClient.NetworkView _view = _go.AddComponent<GameClient.NetworkView>();
 			KUnit _unit = _go.AddComponent<KUnit>();
+			_unit.m_nv = _view;
 			_unit.m_eUnitType = _param.m_eUnitType == KInitUnitParam.EUnitType.eAircraftUnit ? EUnitType.eSkyUnit : EUnitType.eSurfaceUnit;
 			_unit.m_isFixedUnit = _isHQ;
 
@@ -316,14 +319,17 @@ public static partial class Scenes
 			_box.size = _isHQ ? new Vector3(8f, 2f, 8f) : new Vector3(3f, 2f, 4f);
 			KUnitCollider _uc = _body.AddComponent<KUnitCollider>();
 			_uc.m_canAim = true;
+			_uc.m_nv = _view;
 			_uc.m_colliderR = _isHQ ? 4f : 0f;
 
 			KHealthCpt _health = _go.AddComponent<KHealthCpt>();
 			_health.m_damageEffects = new KDamageEffect[0];
 			_unit.m_healthCpt = _health;
+			_health.m_nv = _view;
 			if (_isHQ)
 			{
 				_unit.m_navCpt = _go.AddComponent<KNavCptFix>();
+				_unit.m_navCpt.m_nv = _view;
 				return _go;
 			}
 
@@ -375,6 +381,9 @@ public static partial class Scenes
 			_unit.m_navCpt = _nav;
 			_unit.m_fireCtlSysCpt = _fire;
 			_unit.m_taskMgrCpt = _tasks;
+			foreach (KUnitComponent _part in new KUnitComponent[] { _nav, _detect, _fire, _tasks })
+				_part.m_nv = _view;
+			_launcher.m_nv = _muzzle.GetComponent<GameClient.NetworkView>();
 			return _go;
 		});
 		// The placeholder units mount no stealth or interceptor (the mount flags find none).
@@ -480,7 +489,6 @@ public static partial class Scenes
 
 		// A destroyed headquarters plays the base's detonation, then the battle ends.
 		Child(_map, "BaseDetonation").AddComponent<KBaseDetonation>();
-		Child(_map, "Probe").AddComponent<KProbe>();
 
 		new GameObject("InitScene").AddComponent<KInitScene>().m_initMsg = "InitCombatScene";
 		if (_isTutorial)
@@ -537,17 +545,5 @@ public class KEffectLife : MonoBehaviour
 	void Start()
 	{
 		Destroy(gameObject, 1f);
-	}
-}
-public class KProbe : MonoBehaviour
-{
-	float t;
-	void Update()
-	{
-		t += Time.deltaTime;
-		if (t < 2f) return;
-		t = 0;
-		KCombatState c = KGameManager.Get().m_combatState;
-		System.Console.WriteLine("PROBE load=" + c.m_loadCombatScene + " start=" + c.m_startCombat + " server=" + GameClient.Network.isServer + " pi=" + (c.m_localPI != null ? c.m_localPI.name + "/" + c.m_localPI.m_facID + "/" + c.m_localPI.m_eState : "null") + " units=" + c.m_unitList.Count + " pis=" + c.m_playerInfoList.Count + " over=" + c.m_combatOver + " cut=" + c.m_cutdownTimer.m_fElps);
 	}
 }

@@ -1,0 +1,142 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Battles as the player starts them, run on the engine stand-in by the game's own combat code:
+/// the offline skirmish from the login screen, and the rules a battle rests on (damage and death,
+/// capture, the countdown's end on score, the VIP gates).
+/// </summary>
+public class BattleTests
+{
+	static KCombatState Combat { get { return KGameManager.Get().m_combatState; } }
+
+	/// <summary>
+	/// The offline skirmish from the login screen, with no game server: the battle starts, the
+	/// player buys a unit from the factory and the battle is fought until its end.
+	/// </summary>
+	static void StartOfflineBattle(GameSession _g)
+	{
+		_g.Do("click Offline");
+		_g.Do("click OfflineGamePanel/Start");
+		_g.Until(() => Combat.m_startCombat && Application.loadedLevelName == "Map01");
+		_g.Do("wait 0.5");
+		_g.Do("click FactoryPanel/Buy");
+		_g.Until(() => Combat.m_localPI.m_unit != null);
+	}
+
+	/// <summary>Game time in large steps (the engine stand-in's frame), until the condition holds.</summary>
+	static void RunUntil(Func<bool> _condition, float _gameSeconds)
+	{
+		for (float t = 0; !_condition(); t += 0.1f)
+		{
+			Assert.True(t < _gameSeconds, "the battle did not get there in " + _gameSeconds + " s of game time");
+			Engine.Step(0.1f);
+		}
+	}
+
+	[Fact]
+	public void OfflineSkirmishRunsToItsEndAndKeepsTheExpLocally()
+	{
+		using (GameSession g = new GameSession(false))
+		{
+			StartOfflineBattle(g);
+			Assert.Equal(KCombatState.EPlayMode.eOfflineGame, Combat.m_ePlayMode);
+
+			// The AI commanders capture the points and fight on until a headquarters falls or the
+			// countdown ends.
+			RunUntil(() => Combat.m_hasShowCombatReport, 700f);
+			Assert.NotEqual(KCombatState.EEndCombat.eUndetermined, Combat.m_eEndCombat);
+			Assert.True(Combat.m_fac0OwnProduct + Combat.m_fac1OwnProduct > 0, "no capture point was taken");
+			Assert.Contains("m_combatReport/m_exp", g.Screen());
+
+			int _exp = KGameManager.Get().m_dbUserInfo.GetUserConfigOfflineExp(KGameManager.Get().m_curSelectServer, KGameManager.Get().m_dbUserInfo.m_userID);
+			Assert.True(_exp >= 50, "offline exp kept: " + _exp);
+
+			g.Do("click m_combatReport/Quit");
+			g.Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_loginState && Application.loadedLevelName == "Empty");
+		}
+	}
+
+	[Fact]
+	public void AHitTakesHealthAndALethalOneDestroysTheUnitAndPaysTheKiller()
+	{
+		using (GameSession g = new GameSession(false))
+		{
+			StartOfflineBattle(g);
+			KPlayerInfo _me = Combat.m_localPI;
+			KUnit _enemy = null;
+			RunUntil(() => (_enemy = FindUnit(1 - _me.m_facID)) != null, 30f);
+			KHealthCpt _health = _enemy.m_healthCpt;
+			float _full = _health.m_curHealth;
+
+			KOnBulletHitInfo _hit = new GameObject("Hit").AddComponent<KOnBulletHitInfo>();
+			_hit.m_wpnUserPI = _me;
+			_hit.m_decHealth = 10f;
+			_health.OnBulletHit(_hit);
+			Assert.Equal(_full - 10f, _health.m_curHealth, 3);
+			Assert.True(_me.m_score.EncryptVar > 0, "a hit scores");
+
+			// A unit of one's own side takes no damage.
+			KUnit _friend = _me.m_unit;
+			float _friendHealth = _friend.m_healthCpt.m_curHealth;
+			_friend.m_healthCpt.OnBulletHit(_hit);
+			Assert.Equal(_friendHealth, _friend.m_healthCpt.m_curHealth);
+
+			_hit.m_decHealth = 100000f;
+			_health.OnBulletHit(_hit);
+			Assert.Equal(0f, _health.m_curHealth);
+			Assert.Equal(KUnit.EUnitState.eCountdownDestory, _enemy.m_eUnitState);
+			Assert.Equal(1, _me.m_killCnt);
+			Assert.Equal(1, _enemy.m_pi.m_deadCnt);
+			Assert.Equal(KPlayerInfo.EState.eWaitForRespawn, _enemy.m_pi.m_eState);
+		}
+	}
+
+	static KUnit FindUnit(int _facID)
+	{
+		foreach (KUnit _unit in Combat.m_unitList)
+			if (_unit.m_pi.m_facID == _facID && _unit.m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eMobileUnit && _unit.m_eUnitState == KUnit.EUnitState.eAlive)
+				return _unit;
+		return null;
+	}
+
+	[Fact]
+	public void TheCountdownsEndDecidesOnScore()
+	{
+		using (GameSession g = new GameSession(false))
+		{
+			StartOfflineBattle(g);
+			Combat.m_localPI.m_score.EncryptVar += 100000;
+			Combat.m_cutdownTimer.m_fElps = Combat.m_cutdownTimer.m_fInterval - 0.05;
+			RunUntil(() => Combat.m_combatOver, 5f);
+			Assert.Equal(KCombatState.EEndCombat.eBaseOnScore, Combat.m_eEndCombat);
+			Assert.True(Combat.m_isVictory);
+			RunUntil(() => Combat.m_hasShowCombatReport, 20f);
+			Assert.Contains("victory", g.Screen());
+		}
+	}
+
+	[Fact]
+	public void RespawnAndTeleportStayBehindTheVipLevel()
+	{
+		using (GameSession g = new GameSession(false))
+		{
+			StartOfflineBattle(g);
+			KDBUserInfo _db = KGameManager.Get().m_dbUserInfo;
+			Assert.Equal(0, _db.m_vipLevel);
+			Assert.Equal(0, _db.m_curAvailableRespawnCnt);
+			Assert.Equal(0, _db.m_curAvailableTeleportCnt);
+
+			// Without VIP 2 the immediate respawn does nothing: the unit is still produced in its time.
+			g.Do("click FactoryPanel/Buy");
+			KPlayerInfo _me = Combat.m_localPI;
+			_me.SetPreorderUnit(_db.GetUnitByName("BadBoy"));
+			new KMsg("ImmediateRespawn").Emit(-1, true);
+			Assert.Equal(0, _db.m_curAvailableRespawnCnt);
+			Assert.True(_me.m_waitForProduceTimer.m_fElps < _me.m_waitForProduceTimer.m_fInterval - 0.5);
+			KGuiRespawnUnit _respawn = KGameManager.GetGuiCombatUser().m_guiRespawnUnit;
+			Assert.False(_respawn.m_immediateRespawnBtn.activeSelf);
+		}
+	}
+}
