@@ -141,11 +141,11 @@ public static partial class Scenes
 		_combat.m_reinfoceLevel2 = new string[] { "BadBoy", "Cannon" };
 		_combat.m_reinfoceLevel3 = new string[] { "Cannon" };
 		_combat.m_reinfoceLevel4 = new string[] { "Cannon", "Hornet" };
-		// Scene views carry fixed ids (the same on every peer): the combat state 1, capture points 101...
+		// Scene views carry fixed ids (the same on every peer): the combat state CombatStateViewID, capture points 101...
 		GameClient.NetworkView _combatNV = _combat.GetComponent<GameClient.NetworkView>();
 		if (_combatNV == null)
 			_combatNV = _combat.gameObject.AddComponent<GameClient.NetworkView>();
-		_combatNV.tid = 1;
+		_combatNV.tid = CombatStateViewID;
 
 		BuildCombatHUD(_combat);
 		// The kill notices: five rows, shown with the battle screen.
@@ -249,17 +249,6 @@ public static partial class Scenes
 		_respawn.gameObject.SetActive(false);
 		_user.m_guiRespawnUnit = _respawn;
 		_user.m_factoryPanel.SetActive(false);
-	}
-
-	/// <summary>A button sending _msg with one string (KGuiEvent1 reading the KGuiString beside it).</summary>
-	static GameObject Button1(GameObject _parent, string _name, string _msg, string _param)
-	{
-		GameObject _go = Child(_parent, _name);
-		_go.AddComponent<BoxCollider>();
-		_go.AddComponent<UIButton>();
-		_go.AddComponent<KGuiString>().m_param1 = _param;
-		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
-		return _go;
 	}
 
 	static GameObject EffectPrefab(string _name)

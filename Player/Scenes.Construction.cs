@@ -156,7 +156,7 @@ public static partial class Scenes
 		Object.DestroyImmediate(_state.m_hqTab.gameObject);
 		foreach (string _name in s_buildingNames)
 		{
-			GameObject _tab = StringButton(_tabs, _name, "MoveToBuilding", _name);
+			GameObject _tab = Button1(_tabs, _name, "MoveToBuilding", _name);
 			KGuiTab _guiTab = _tab.AddComponent<KGuiTab>();
 			_guiTab.m_tabMgr = _state.m_factoryTabMgr;
 			if (_name == "HQ")
@@ -197,7 +197,7 @@ public static partial class Scenes
 			KGuiBuildingPanel _panel = _go.GetComponent<KGuiBuildingPanel>();
 			GameObject _list = Child(_go, "Buildings");
 			foreach (string _name in s_buildingNames)
-				StringButton(_list, _name, "OnSelectBuildingItem", _name);
+				Button1(_list, _name, "OnSelectBuildingItem", _name);
 			_panel.m_frameLineGO = Child(_go, "Frame");
 			_panel.m_buildingInfoListGO = Child(_go, "Info");
 			_panel.m_buildingDescLabel = Label(_panel.m_buildingInfoListGO, "Desc", "");
@@ -275,7 +275,7 @@ public static partial class Scenes
 			_panel.m_techInfoList = new KGuiTechInfo[s_techNames.Length];
 			for (int i = 0; i != s_techNames.Length; ++i)
 			{
-				GameObject _btn = StringButton(_techs, s_techNames[i], "OnSelectTech", s_techNames[i]);
+				GameObject _btn = Button1(_techs, s_techNames[i], "OnSelectTech", s_techNames[i]);
 				KGuiTechInfo _info = new KGuiTechInfo();
 				_info.m_techName = s_techNames[i];
 				_info.m_techInfoGO = Child(_btn, "Selected");
@@ -336,7 +336,7 @@ public static partial class Scenes
 			_panel.m_guiProductItemInfoList = new KGuiProductItem[s_products.GetLength(0)];
 			for (int i = 0; i != s_products.GetLength(0); ++i)
 			{
-				GameObject _btn = StringButton(_factory, s_products[i, 0], "OnSelectProduct", s_products[i, 0]);
+				GameObject _btn = Button1(_factory, s_products[i, 0], "OnSelectProduct", s_products[i, 0]);
 				KGuiProductItem _item = _btn.AddComponent<KGuiProductItem>();
 				_item.m_productName = s_products[i, 0];
 				_item.m_requireTech = s_products[i, 1];
@@ -386,18 +386,5 @@ public static partial class Scenes
 	{
 		foreach (GameObject _go in _gos)
 			_go.SetActive(false);
-	}
-
-	/// <summary>
-	/// A button sending _msg with one string (KGuiEvent1 with a KGuiString parameter).
-	/// </summary>
-	static GameObject StringButton(GameObject _parent, string _name, string _msg, string _param)
-	{
-		GameObject _go = Child(_parent, _name);
-		_go.AddComponent<BoxCollider>();
-		_go.AddComponent<UIButton>();
-		_go.AddComponent<KGuiString>().m_param1 = _param;
-		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
-		return _go;
 	}
 }

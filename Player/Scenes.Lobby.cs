@@ -73,7 +73,7 @@ public static partial class Scenes
 		GameObject _icons = Child(_panel, "HeadIcons");
 		for (int i = 0; i != HeadIconCount; ++i)
 		{
-			GameObject _icon = ParamButton(_icons, "Icon" + (i + 1), "OnSelectHeadIcon", i + 1);
+			GameObject _icon = Button1(_icons, "Icon" + (i + 1), "OnSelectHeadIcon", i + 1);
 			_entry.m_guiIconItemGrp[i] = _icon.AddComponent<KGuiIconItem>();
 			_entry.m_guiIconItemGrp[i].m_iconBK = _icon.AddComponent<UISprite>();
 		}
@@ -96,7 +96,7 @@ public static partial class Scenes
 		foreach (KInitUnitParam _unit in _mgr.m_dbUserInfo.m_initUnitList)
 		{
 			// Each entry shows its lock: price, rank required or time left.
-			GameObject _entryGO = ParamButton(_units, "Unit_" + _unit.m_unitName, "OnInspectVehicle", _unit.m_unitName);
+			GameObject _entryGO = Button1(_units, "Unit_" + _unit.m_unitName, "OnInspectVehicle", _unit.m_unitName);
 			KGuiUnitLockItem _lock = _entryGO.AddComponent<KGuiUnitLockItem>();
 			_lock.m_unitName = _unit.m_unitName;
 			_lock.m_lockUIGO = Label(_entryGO, "Locked", "locked, gold:").gameObject;
@@ -116,7 +116,7 @@ public static partial class Scenes
 		_slotList.m_guiSlot = new KGuiSlot[12];
 		for (int i = 0; i != _slotList.m_guiSlot.Length; ++i)
 		{
-			GameObject _go = ParamButton(_slotList.gameObject, "Slot" + (i + 1), "OnOpenEquipmentPanel", i);
+			GameObject _go = Button1(_slotList.gameObject, "Slot" + (i + 1), "OnOpenEquipmentPanel", i);
 			KGuiSlot _slot = _go.AddComponent<KGuiSlot>();
 			_slot.m_eSlotType = i < 6 ? KGuiSlot.ESlotType.eRankSlot : KGuiSlot.ESlotType.ePaySlot;
 			_slot.m_btnCollider = _go.GetComponent<BoxCollider>();
@@ -129,11 +129,23 @@ public static partial class Scenes
 			_slot.m_rankLabel = Label(_go, "Rank", "");
 			_slot.m_rankSprite = Child(_go, "RankIcon").AddComponent<UISprite>();
 			if (_slot.m_eSlotType == KGuiSlot.ESlotType.ePaySlot)
-				_slot.m_buySlotBtn = ParamButton(_go, "BuySlot", "OnBuySlot", i + 1);
+				_slot.m_buySlotBtn = Button1(_go, "BuySlot", "OnBuySlot", i + 1);
 			_slotList.m_guiSlot[i] = _slot;
 		}
 		_slotList.gameObject.SetActive(true);
 		_entry.m_guiAmmoList.transform.parent = _view.transform;
+		// The unit's ammunition, one row each, with a button to buy more in the store.
+		_entry.m_guiAmmoList.m_guiUnitAmmoItemList = new KGuiUnitAmmoItem[3];
+		for (int i = 0; i != _entry.m_guiAmmoList.m_guiUnitAmmoItemList.Length; ++i)
+		{
+			GameObject _row = Button1(_entry.m_guiAmmoList.gameObject, "Ammo" + i, "OnOpenStorePanelWithAmmoName", "");
+			KGuiUnitAmmoItem _item = _row.AddComponent<KGuiUnitAmmoItem>();
+			_item.m_btn = _row.GetComponent<UIButton>();
+			_item.m_ammoNameParam = _row.GetComponent<KGuiString>();
+			_item.m_ammoNameLabel = Label(_row, "Name", "");
+			_item.m_ammoCntLabel = Label(_row, "Count", "");
+			_entry.m_guiAmmoList.m_guiUnitAmmoItemList[i] = _item;
+		}
 	}
 
 	/// <summary>
@@ -177,8 +189,8 @@ public static partial class Scenes
 			_equip.m_equipIcon = _row.AddComponent<UISprite>();
 			_equip.m_equipIcon.spriteName = "tech_" + _name;
 			_equip.m_equipLabel = Label(_row, "Name", _name);
-			_equip.m_btnMount = ParamButton(_row, "Mount", "OnMountComponent", _name);
-			_equip.m_btnUnmount = ParamButton(_row, "Unmount", "OnUnmountComponent", _name);
+			_equip.m_btnMount = Button1(_row, "Mount", "OnMountComponent", _name);
+			_equip.m_btnUnmount = Button1(_row, "Unmount", "OnUnmountComponent", _name);
 			_equip.m_requireLabel = Label(_row, "Require", "research required").gameObject;
 			_equip.m_otherMountLabel = Label(_row, "OtherSlot", "mounted in another slot").gameObject;
 			_equip.m_notMatchUnitLabel = Label(_row, "NotForUnit", "not for this unit").gameObject;
@@ -228,7 +240,7 @@ public static partial class Scenes
 		_store.m_guiBuyGoldItemList = new KGuiBuyGoldItem[s_goldOffers.Length];
 		for (int i = 0; i != s_goldOffers.Length; ++i)
 		{
-			GameObject _offer = ParamButton(_pages[0], "Gold" + (i + 1), "OnPurchaseGold", i);
+			GameObject _offer = Button1(_pages[0], "Gold" + (i + 1), "OnPurchaseGold", i);
 			KGuiBuyGoldItem _item = _offer.AddComponent<KGuiBuyGoldItem>();
 			_item.m_goldCountLabel = Label(_offer, "Gold", "+" + s_goldOffers[i]);
 			_item.m_priceLabel = Label(_offer, "Price", "$" + s_goldPrices[i].ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -262,7 +274,7 @@ public static partial class Scenes
 		_store.m_guiBuyAmmoItemList = new KGuiBuyAmmoItem[s_storeAmmo.Length];
 		for (int i = 0; i != s_storeAmmo.Length; ++i)
 		{
-			GameObject _row = ParamButton(_ammo, "Ammo_" + s_storeAmmo[i], "OnSelectAmmoItem", s_storeAmmo[i]);
+			GameObject _row = Button1(_ammo, "Ammo_" + s_storeAmmo[i], "OnSelectAmmoItem", s_storeAmmo[i]);
 			KGuiBuyAmmoItem _item = _row.AddComponent<KGuiBuyAmmoItem>();
 			_item.m_ammoName = s_storeAmmo[i];
 			_item.m_tabIdx = 2;
@@ -291,7 +303,7 @@ public static partial class Scenes
 		_vipPanel.m_diamondLabel = Label(_vipUI, "Diamonds", "");
 		_vipPanel.m_upgradeBtnList = new GameObject[s_vipDiamonds.Length - 1];
 		for (int i = 0; i != _vipPanel.m_upgradeBtnList.Length; ++i)
-			_vipPanel.m_upgradeBtnList[i] = ParamButton(_vipUI, "BuyVIP" + (i + 1), "OnBuyVIP", i + 1);
+			_vipPanel.m_upgradeBtnList[i] = Button1(_vipUI, "BuyVIP" + (i + 1), "OnBuyVIP", i + 1);
 		Call(_vipUI, "Back", _go, "InitGuiStore");
 		AlsoSend(Button(_vipUI, "Close", "OnCloseStorePanel"), "UpdateResource");
 		_vipUI.SetActive(false);
@@ -313,28 +325,6 @@ public static partial class Scenes
 		_go.AddComponent<BoxCollider>();
 		_go.AddComponent<UIButton>();
 		_go.AddComponent<KGuiEvent>().m_msgOnClick = _msg;
-	}
-
-	/// <summary>A button sending _msg with one int (KGuiEvent1 + KGuiInt).</summary>
-	static GameObject ParamButton(GameObject _parent, string _name, string _msg, int _param)
-	{
-		GameObject _go = Child(_parent, _name);
-		_go.AddComponent<BoxCollider>();
-		_go.AddComponent<UIButton>();
-		_go.AddComponent<KGuiInt>().m_param1 = _param;
-		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
-		return _go;
-	}
-
-	/// <summary>A button sending _msg with one string (KGuiEvent1 + KGuiString).</summary>
-	static GameObject ParamButton(GameObject _parent, string _name, string _msg, string _param)
-	{
-		GameObject _go = Child(_parent, _name);
-		_go.AddComponent<BoxCollider>();
-		_go.AddComponent<UIButton>();
-		_go.AddComponent<KGuiString>().m_param1 = _param;
-		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
-		return _go;
 	}
 
 	/// <summary>A slider reporting its value to _receiver's _function (NGUI's UISlider event).</summary>

@@ -132,17 +132,6 @@ public static partial class Scenes
 		_go.SetActive(false);
 	}
 
-	/// <summary>A button sending _msg with the integer _idx (KGuiEvent1 + KGuiInt), as list rows have.</summary>
-	static GameObject IndexButton(GameObject _parent, string _name, string _msg, int _idx)
-	{
-		GameObject _go = Child(_parent, _name);
-		_go.AddComponent<BoxCollider>();
-		_go.AddComponent<UIButton>();
-		_go.AddComponent<KGuiInt>().m_param1 = _idx;
-		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
-		return _go;
-	}
-
 	static KGuiTab Tab(KGuiTabManager _mgr, string _name, GameObject _view)
 	{
 		GameObject _go = Child(_mgr.gameObject, _name);
@@ -178,7 +167,7 @@ public static partial class Scenes
 			KGuiLegionHireItem _hire = Child(_join.gameObject, "Notice" + i).AddComponent<KGuiLegionHireItem>();
 			_hire.m_legionNameLabel = Label(_hire.gameObject, "Legion", "");
 			_hire.m_recruitBonusLabel = Label(_hire.gameObject, "Bonus", "");
-			_hire.m_applyBtn = IndexButton(_hire.gameObject, "Apply", "RequestApplyJoinLegion", i);
+			_hire.m_applyBtn = Button1(_hire.gameObject, "Apply", "RequestApplyJoinLegion", i);
 			_hire.m_alreadyApplyFor = Label(_hire.gameObject, "Applied", "applied").gameObject;
 			_hire.m_dissatisfyDesc = Label(_hire.gameObject, "RankTooLow", "rank too low").gameObject;
 			_join.m_hireItemList[i] = _hire;
@@ -211,7 +200,7 @@ public static partial class Scenes
 			KGuiLegionMemberItem _item = Child(_members.gameObject, "Member" + i).AddComponent<KGuiLegionMemberItem>();
 			_item.m_nameLabel = Label(_item.gameObject, "Name", "");
 			_item.m_militaryPostLabel = Label(_item.gameObject, "Post", "");
-			_item.m_managerBtn = IndexButton(_item.gameObject, "Manage", "OnManageMember", i).GetComponent<UIButton>();
+			_item.m_managerBtn = Button1(_item.gameObject, "Manage", "OnManageMember", i).GetComponent<UIButton>();
 			_members.m_guiMemberItemList[i] = _item;
 		}
 		_members.m_pageLabel = Label(_members.gameObject, "Page", "");
@@ -243,7 +232,7 @@ public static partial class Scenes
 		for (int i = 0; i != _recruit.m_guiRIList.Length; ++i)
 		{
 			// Clicking an applicant marks (or unmarks) the approval the submit button sends.
-			GameObject _row = IndexButton(_notice, "Applicant" + i, "OnAgreeJoin", i);
+			GameObject _row = Button1(_notice, "Applicant" + i, "OnAgreeJoin", i);
 			KGuiLegionRecruitItem _item = _row.AddComponent<KGuiLegionRecruitItem>();
 			_item.m_userNameLabel = Label(_row, "Name", "");
 			_item.m_approveIcon = Child(_row, "Approved").AddComponent<UISprite>();

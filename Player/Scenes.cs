@@ -352,6 +352,19 @@ public static partial class Scenes
 		return _go;
 	}
 
+	/// <summary>
+	/// A button sending _msg with one string (KGuiEvent1 with KGuiString).
+	/// </summary>
+	public static GameObject Button1(GameObject _parent, string _name, string _msg, string _value)
+	{
+		GameObject _go = Child(_parent, _name);
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		_go.AddComponent<KGuiString>().m_param1 = _value;
+		_go.AddComponent<KGuiEvent1>().m_msgOnClick = _msg;
+		return _go;
+	}
+
 	static UIInput Input(GameObject _parent, string _name, out UILabel _label)
 	{
 		GameObject _go = Child(_parent, _name);
