@@ -149,6 +149,8 @@ public static partial class Scenes
 				System.Reflection.FieldInfo _uiField = _type.GetField("m_uiGO");
 				if (_uiField != null)
 					Tidy(_go, (GameObject)_uiField.GetValue(_component), false);
+				if (System.Array.IndexOf(s_hiddenPanels, _name) >= 0)
+					_go.SetActive(false);
 				return _go;
 			});
 			_row.m_parentTrans = _uiRoot.transform;
@@ -184,6 +186,9 @@ public static partial class Scenes
 		Panel<KGuiWorldChatPanel>("WorldChatPanel"), Panel<KGuiTaskPanel>("TaskPanel"), Panel<KGuiLotteryPanel>("LotteryPanel"),
 		Panel<KGuiMultiPlayerPanel>("MultiPlayerPanel"), Panel<KGuiFriendCombatPanel>("FriendCombatPanel"), Panel<KGuiLegionPanel>("LegionPanel"),
 	};
+
+	// Panels saved hidden: the game shows them itself (gameObject.SetActive(true)) when they are used.
+	static readonly string[] s_hiddenPanels = { "UI_Combat_User" };
 
 	static KeyValuePair<string, System.Type> Panel<T>(string _name)
 	{
