@@ -11,6 +11,7 @@ public static class Program
 	{
 		PlayerSettings _settings = PlayerSettings.Load(_args);
 		Engine.PersistentDataPath = _settings.m_dataFolder;
+		Engine.Platform = (RuntimePlatform)System.Enum.Parse(typeof(RuntimePlatform), _settings.m_platform);
 		Directory.CreateDirectory(_settings.m_dataFolder);
 		Engine.ResourcesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 
@@ -34,6 +35,9 @@ public class PlayerSettings
 	public string m_infoURL = "http://127.0.0.1:12810/";
 	public string m_dataFolder = "userdata";
 	public string m_language = "EN";
+	// The player the game believes it runs on (a RuntimePlatform name); the mobile ones take their
+	// own store and platform paths.
+	public string m_platform = "WindowsPlayer";
 
 	public static PlayerSettings Load(string[] _args)
 	{
@@ -65,6 +69,7 @@ public class PlayerSettings
 		case "info": m_infoURL = _value; break;
 		case "data": m_dataFolder = _value; break;
 		case "language": m_language = _value; break;
+		case "platform": m_platform = _value; break;
 		}
 	}
 }

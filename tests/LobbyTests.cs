@@ -236,6 +236,20 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void GoldForRealMoneyIsNotPaidByTheMobileStore()
+	{
+		using (GameSession g = Lobby(false))
+		{
+			Engine.Platform = RuntimePlatform.Android;
+			g.Do("click OpenStore");
+			g.Do("click Tab_Gold");
+			g.Do("click Gold1");
+			Assert.Contains("StoreHint: hud: \"BuyGoldInvoke() - failed\"", g.Screen());
+			Assert.Equal(200, Account(g).m_coins);
+		}
+	}
+
+	[Fact]
 	public void VipWithTooFewDiamondsOpensTheGoldPage()
 	{
 		using (GameSession g = Lobby(false))

@@ -214,6 +214,7 @@ namespace UnityEngine
             s_quitSent = false;
             s_fixedAccum = 0;
             s_waitRequest = 0;
+            Platform = RuntimePlatform.WindowsPlayer;
             TouchID = -1;
             LastTouchPosition = new Vector2(0, 0);
             FallThrough = null;
