@@ -1,6 +1,7 @@
 // The lobby's screens (KEntryState) that the scenes would hold, first half: the profile panel, the
 // garage (unit list, unit view with its mount slots, the unit purchase panel), the equipment panel,
-// the store with its VIP page, and the inspector data they read (VIP table, permanent unit prices).
+// the store with its VIP page and its tactical-card page, and the inspector data they read (VIP
+// table, permanent unit prices, the tactical-card catalogue).
 // The button messages are the ones the game's code subscribes.
 using UnityEngine;
 
@@ -43,6 +44,7 @@ public static partial class Scenes
 		s_panelSetUps["UnitPurchasePanel"] = SetUpUnitPurchase;
 		s_panelSetUps["EquipmentPanel"] = SetUpEquipment;
 		s_panelSetUps["1StorePanel"] = SetUpStore;
+		BuildTacticalCards(_mgr);
 	}
 
 	/// <summary>
@@ -221,7 +223,7 @@ public static partial class Scenes
 
 		// Head tabs; an ammunition entry names the tab it is on (m_tabIdx).
 		_store.m_headTabMgr = Child(_ui, "HeadTabs").AddComponent<KGuiTabManager>();
-		string[] _tabs = { "Gold", "Misc", "Ammo" };
+		string[] _tabs = { "Gold", "Misc", "Ammo", "Cards" };
 		_store.m_headBtnList = new KGuiTab[_tabs.Length];
 		GameObject[] _pages = new GameObject[_tabs.Length];
 		for (int i = 0; i != _tabs.Length; ++i)
@@ -291,6 +293,7 @@ public static partial class Scenes
 		_store.m_ammoCountSlider = Slider(_store.m_ammoInfoGO, "Amount", _go, "OnSliderChange");
 		_store.m_buyBtnGO = Button(_store.m_ammoInfoGO, "BuyAmmo", "OnBuyAmmoItem");
 		_store.m_ammoInfoGO.SetActive(false);
+		SetUpTacticalCards(_store, _go, _pages[3]);
 		foreach (GameObject _page in _pages)
 			_page.SetActive(false);
 
@@ -307,6 +310,117 @@ public static partial class Scenes
 		Call(_vipUI, "Back", _go, "InitGuiStore");
 		AlsoSend(Button(_vipUI, "Close", "OnCloseStorePanel"), "UpdateResource");
 		_vipUI.SetActive(false);
+	}
+
+	// The tactical-card catalogue (KDBTacticalCard children of the KDBUserInfo object, which its Awake
+	// indexes by type and level): the card types of each level 1-4. A card's boost (m_coef) and its
+	// duration in seconds (m_validity) grow with the level; only the card descriptions read them.
+	static readonly KDBTacticalCard.ECardType[][] s_tacCards = {
+		new KDBTacticalCard.ECardType[] { KDBTacticalCard.ECardType.eReloadingCard, KDBTacticalCard.ECardType.eAccuracyCard, KDBTacticalCard.ECardType.eSpeedCard, KDBTacticalCard.ECardType.eDetectCard },
+		new KDBTacticalCard.ECardType[] { KDBTacticalCard.ECardType.eReloadingCard, KDBTacticalCard.ECardType.eAccuracyCard, KDBTacticalCard.ECardType.eRepairCard, KDBTacticalCard.ECardType.eStealthCard },
+		new KDBTacticalCard.ECardType[] { KDBTacticalCard.ECardType.eRepairCard, KDBTacticalCard.ECardType.eInterceptCard, KDBTacticalCard.ECardType.eCriticalStrikeCard },
+		new KDBTacticalCard.ECardType[] { KDBTacticalCard.ECardType.eCriticalStrikeCard, KDBTacticalCard.ECardType.eTelesportCard, KDBTacticalCard.ECardType.eArtillerySupportCard },
+	};
+	// KDBUserInfo.m_tacticalCardFragCnt: no reply or purchase sets it, so the fragments a player
+	// starts with are the scene's value: enough for three one-star cards.
+	public const int TacticalCardFragments = 10;
+	// Rows of the card lists (the most card types of one level).
+	const int TacCardRows = 4;
+
+	/// <summary>The card catalogue under the game root, which carries KDBUserInfo.</summary>
+	static void BuildTacticalCards(KGameManager _mgr)
+	{
+		_mgr.m_dbUserInfo.m_tacticalCardFragCnt = TacticalCardFragments;
+		GameObject _cards = Child(_mgr.gameObject, "TacticalCards");
+		for (int _level = 1; _level <= s_tacCards.Length; ++_level)
+		{
+			foreach (KDBTacticalCard.ECardType _type in s_tacCards[_level - 1])
+			{
+				KDBTacticalCard _card = Child(_cards, _type.ToString() + _level).AddComponent<KDBTacticalCard>();
+				_card.m_eCardType = _type;
+				_card.m_cardLevel = _level;
+				_card.m_coef = 0.05f * _level;
+				_card.m_validity = 30 * _level;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The store's tactical-card page: the fragment and star tabs over the fragment count and the
+	/// card list with its description; the synthesis screen (three input slots, the combine slot,
+	/// the result) and the card picker it opens for a slot, both beside the store page.
+	/// </summary>
+	static void SetUpTacticalCards(KGuiStore _store, GameObject _go, GameObject _page)
+	{
+		_store.m_tacticalCardUI = _page;
+		_store.m_tacBtnTabMgr = Child(_page, "CardTabs").AddComponent<KGuiTabManager>();
+		GameObject _fragPage = Child(_page, "Fragments");
+		_store.m_tacCardFragCntLabel = Label(_fragPage, "Count", "");
+		GameObject _list = Child(_page, "CardList");
+		_store.m_tacticalCardScrollUI = _list;
+		string[,] _tabs = { { "Fragments", "OnClickTacCardFrag" }, { "Star1", "OnClickTacCardStar1" }, { "Star2", "OnClickTacCardStar2" },
+			{ "Star3", "OnClickTacCardStar3" }, { "Star4", "OnClickTacCardStar4" } };
+		_store.m_tacBtnTabGrp = new KGuiTab[_tabs.GetLength(0)];
+		for (int i = 0; i != _tabs.GetLength(0); ++i)
+		{
+			KGuiTab _tab = Call(_store.m_tacBtnTabMgr.gameObject, "Tab_" + _tabs[i, 0], _go, _tabs[i, 1]).AddComponent<KGuiTab>();
+			_tab.m_tabMgr = _store.m_tacBtnTabMgr;
+			_tab.m_activeGOList = new GameObject[] { i == 0 ? _fragPage : _list };
+			_store.m_tacBtnTabGrp[i] = _tab;
+		}
+		_store.m_synthesisStarIcon = Child(_list, "Stars").AddComponent<UISprite>();
+		_store.m_guiTacCardList = CardRows(_list, "OnViewCardProperty");
+		_store.m_cardDescLabel = Label(_list, "Description", "");
+		Call(_list, "Synthesise", _go, "OnOpenSynthesisPanel");
+		_fragPage.SetActive(false);
+		_list.SetActive(false);
+
+		GameObject _synthesis = Child(_go, "Synthesis");
+		_store.m_synthesisUI = _synthesis;
+		_store.m_synthesisAnim = _synthesis.AddComponent<Animation>();
+		_store.m_synthesisDescLabel = Label(_synthesis, "Description", "");
+		_store.m_synthesisCards = new KGuiSynthesisItem[5];
+		for (int i = 0; i != _store.m_synthesisCards.Length; ++i)
+		{
+			// Three inputs (a click picks a card), the combine slot, the result.
+			GameObject _slot = i < 3 ? Button1(_synthesis, "Input" + (i + 1), "OnOpenSelectCardPanel", i)
+				: i == 3 ? Call(_synthesis, "Combine", _go, "OnSynthesisCard") : Child(_synthesis, "Result");
+			KGuiSynthesisItem _item = _slot.AddComponent<KGuiSynthesisItem>();
+			_item.m_cardBK = _slot.AddComponent<UISprite>();
+			_item.m_cardNameLabel = Label(_slot, "Name", "");
+			_store.m_synthesisCards[i] = _item;
+		}
+		Call(_synthesis, "Close", _go, "OnCloseSynthesisUI");
+		_synthesis.SetActive(false);
+
+		GameObject _select = Child(_go, "SelectCard");
+		_store.m_selectCardUI = _select;
+		GameObject _selFrags = Child(_select, "Fragments");
+		_store.m_selTacCardFragCntLabel = Label(_selFrags, "Count", "");
+		GameObject _selCards = Child(_select, "Cards");
+		_store.m_selTacCardGrp = new GameObject[] { _selFrags, _selCards };
+		_store.m_guiSelTacCardList = CardRows(_selCards, "OnClickCard");
+		_store.m_curSelCardDescLabel = Label(_selCards, "Description", "");
+		Call(_select, "Select", _go, "OnSelectCard");
+		Call(_select, "Close", _go, "OnCloseSelectCardPanel");
+		_select.SetActive(false);
+	}
+
+	/// <summary>Card rows sending _msg with their index: name, count left, star background.</summary>
+	static KGuiTacCardItem[] CardRows(GameObject _parent, string _msg)
+	{
+		KGuiTacCardItem[] _rows = new KGuiTacCardItem[TacCardRows];
+		for (int i = 0; i != _rows.Length; ++i)
+		{
+			GameObject _row = Button1(_parent, "Card" + (i + 1), _msg, i);
+			KGuiTacCardItem _item = _row.AddComponent<KGuiTacCardItem>();
+			_item.m_bk = _row.AddComponent<UISprite>();
+			_item.m_cardNameLabel = Label(_row, "Name", "");
+			_item.m_amountLabel = Label(_row, "Count", "");
+			_row.SetActive(false);
+			_rows[i] = _item;
+		}
+		return _rows;
 	}
 
 	/// <summary>

@@ -2,7 +2,7 @@
 -- up by ID; CHN for Chinese, ENG for any other language). The build turns this file into
 -- Resources/LocalDB.bytes with sqlite3 (target BuildLocalDB in Game.csproj).
 -- IDs: every KLocalizeManager.EMsgID member, the literal IDs the code passes to GetLocalizeText /
--- ShowHUDHint(..., true), and the families it composes (eTxt_FriendName0-19, eSynthsis0-3StarCardDesc,
+-- ShowHUDHint(..., true), and the families it composes (eTxt_FriendName0-19, eSynthsis1-4StarCardDesc,
 -- tactical card types, KPlatform purchase hints). IDs set only in scenes are not known here.
 CREATE TABLE Localize (ID TEXT NOT NULL PRIMARY KEY, CHN TEXT NOT NULL, ENG TEXT NOT NULL);
 INSERT INTO Localize (ID, CHN, ENG) VALUES
@@ -303,15 +303,15 @@ INSERT INTO Localize (ID, CHN, ENG) VALUES
 ('eDifficultyLevel_1', '普通', 'Normal'),
 ('eDifficultyLevel_2', '困难', 'Hard'),
 ('eDifficultyLevel_3', '地狱', 'Nightmare'),
-('eAccuracyCardDesc', '精度卡：提高命中率', 'Accuracy card: raises the hit rate'),
+('eAccuracyCardDesc', '精度卡：命中率提高%1%，持续%2秒', 'Accuracy card: hit rate +%1% for %2 s'),
 ('eArtillerySupportCardDesc', '炮火支援卡：呼叫轰炸', 'Artillery support card: calls in a bombardment'),
-('eCriticalStrikeCardDesc', '暴击卡：提高暴击伤害', 'Critical strike card: raises critical damage'),
-('eDetectCardDesc', '侦察卡：扩大侦察范围', 'Detection card: widens the detection range'),
-('eInterceptCardDesc', '拦截卡：激光拦截来袭弹药', 'Intercept card: lasers shoot down incoming fire'),
-('eReloadingCardDesc', '装填卡：加快装填速度', 'Reloading card: faster reloads'),
-('eRepairCardDesc', '维修卡：全面修复单位', 'Repair card: fully repairs the unit'),
-('eSpeedCardDesc', '速度卡：提高移动速度', 'Speed card: faster movement'),
-('eStealthCardDesc', '隐身卡：短时间隐身', 'Stealth card: cloaks the unit for a while'),
+('eCriticalStrikeCardDesc', '暴击卡：暴击伤害提高%1%，持续%2秒', 'Critical strike card: critical damage +%1% for %2 s'),
+('eDetectCardDesc', '侦察卡：侦察范围扩大%1%，持续%2秒', 'Detection card: detection range +%1% for %2 s'),
+('eInterceptCardDesc', '拦截卡：激光拦截来袭弹药，持续%1秒', 'Intercept card: lasers shoot down incoming fire for %1 s'),
+('eReloadingCardDesc', '装填卡：装填速度提高%1%，持续%2秒', 'Reloading card: reloads %1% faster for %2 s'),
+('eRepairCardDesc', '维修卡：每秒修复%1%耐久，持续%2秒', 'Repair card: repairs %1% of the unit a second for %2 s'),
+('eSpeedCardDesc', '速度卡：移动速度提高%1%，持续%2秒', 'Speed card: moves %1% faster for %2 s'),
+('eStealthCardDesc', '隐身卡：隐身%1秒', 'Stealth card: cloaks the unit for %1 s'),
 ('eTelesportCardDesc', '瞬移卡：瞬间移动到指定位置', 'Teleport card: jumps to a chosen point'),
 ('eTacticalCardFrag', '战术卡碎片', 'Tactical card fragment'),
 ('eReloadingCard', '装填战术卡', 'Reloading Card'),
@@ -324,10 +324,10 @@ INSERT INTO Localize (ID, CHN, ENG) VALUES
 ('eCriticalStrikeCard', '暴击战术卡', 'Critical Strike Card'),
 ('eTelesportCard', '瞬移战术卡', 'Teleport Card'),
 ('eArtillerySupportCard', '炮火支援战术卡', 'Artillery Support Card'),
-('eSynthsis0StarCardDesc', '三张碎片合成一张一星战术卡', 'Three fragments make a one-star card'),
-('eSynthsis1StarCardDesc', '三张一星卡合成一张二星战术卡', 'Three one-star cards make a two-star card'),
-('eSynthsis2StarCardDesc', '三张二星卡合成一张三星战术卡', 'Three two-star cards make a three-star card'),
-('eSynthsis3StarCardDesc', '三星战术卡无法继续合成', 'Three-star cards cannot be combined further'),
+('eSynthsis1StarCardDesc', '三张碎片合成一张一星战术卡', 'Three fragments make a one-star card'),
+('eSynthsis2StarCardDesc', '三张一星卡合成一张二星战术卡', 'Three one-star cards make a two-star card'),
+('eSynthsis3StarCardDesc', '三张二星卡合成一张三星战术卡', 'Three two-star cards make a three-star card'),
+('eSynthsis4StarCardDesc', '三张三星卡合成一张四星战术卡', 'Three three-star cards make a four-star card'),
 ('eSelectCard', '选择卡片', 'Pick a card'),
 ('eClickSynthesis', '点击合成', 'Combine'),
 ('eTxt_TacticalCard', '战术卡', 'Tactical card'),

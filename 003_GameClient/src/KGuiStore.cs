@@ -1259,7 +1259,8 @@ public class KGuiStore : MonoBehaviour
 			bool canSynthesis = true;
 			for (int i = 0; i != 3; i++)
 			{
-				if (m_synthesisCards[i].m_dbTacCard == null)
+				// A card used up by an earlier combine stays in its slot.
+				if (m_synthesisCards[i].m_dbTacCard == null || m_synthesisCards[i].m_dbTacCard.m_amount < m_synthesisCards[i].m_dbTacCard.m_selCnt)
 				{
 					canSynthesis = false;
 					break;
@@ -1271,6 +1272,12 @@ public class KGuiStore : MonoBehaviour
 				m_hintService.ShowHUDHint("eChooseTacCardFirst", Color.red, 1.0f, true);
 				return;
 			}
+		}
+		else if (m_dbUserInfo.m_tacticalCardFragCnt < 3)
+		{
+			// Combining again once the fragments are spent.
+			m_hintService.ShowHUDHint("eNotEnoughTacCardFrag", Color.red, 1.0f, true);
+			return;
 		}
 
 
