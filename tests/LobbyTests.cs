@@ -264,4 +264,46 @@ public class LobbyTests
 			Assert.Equal(50, User.m_diamond.EncryptVar);
 		}
 	}
+
+	[Fact]
+	public void TacticalCardsAreSynthesisedFromFragmentsAndCardsUntilTooFew()
+	{
+		using (GameSession g = Lobby(false))
+		{
+			g.Do("click OpenStore");
+			g.Do("click Tab_Cards");
+			g.Do("click Tab_Fragments");
+			Assert.Contains("Fragments/Count: \"10\"", g.Screen());
+			g.Do("click Tab_Star1");
+			g.Do("click Synthesise");
+			for (int i = 0; i != 3; ++i)
+				g.Do("click Combine");
+			Assert.Equal(3, User.GetTacticalCardNum(1));
+			g.Do("click Synthesis/Close");
+			g.Do("click CardList/Card1");
+			Assert.Matches("CardList/Description: \".*5%.* for 30 s\"", g.Screen());
+
+			// Three one-star cards, picked one per slot, make a two-star card.
+			g.Do("click Tab_Star2");
+			g.Do("click Synthesise");
+			for (int i = 1; i <= 3; ++i)
+			{
+				g.Do("click Input" + i);
+				g.Do("click SelectCard/Cards/Card1");
+				g.Do("click Select");
+			}
+			g.Do("click Combine");
+			Assert.Equal(0, User.GetTacticalCardNum(1));
+			Assert.Equal(1, User.GetTacticalCardNum(2));
+
+			// One fragment left: the one-star synthesis is refused.
+			g.Do("click Synthesis/Close");
+			g.Do("click Tab_Star1");
+			g.Do("click Synthesise");
+			string _screen = g.Screen();
+			Assert.Contains("Not enough card fragments", _screen);
+			Assert.Contains("Fragments/Count: \"1\"", _screen);
+			Assert.DoesNotContain("Synthesis/Combine", _screen);
+		}
+	}
 }
