@@ -1259,8 +1259,7 @@ public class KGuiStore : MonoBehaviour
 			bool canSynthesis = true;
 			for (int i = 0; i != 3; i++)
 			{
-				// A card used up by an earlier combine stays in its slot.
-				if (m_synthesisCards[i].m_dbTacCard == null || m_synthesisCards[i].m_dbTacCard.m_amount < m_synthesisCards[i].m_dbTacCard.m_selCnt)
+				if (m_synthesisCards[i].m_dbTacCard == null)
 				{
 					canSynthesis = false;
 					break;
@@ -1272,12 +1271,6 @@ public class KGuiStore : MonoBehaviour
 				m_hintService.ShowHUDHint("eChooseTacCardFirst", Color.red, 1.0f, true);
 				return;
 			}
-		}
-		else if (m_dbUserInfo.m_tacticalCardFragCnt < 3)
-		{
-			// Combining again once the fragments are spent.
-			m_hintService.ShowHUDHint("eNotEnoughTacCardFrag", Color.red, 1.0f, true);
-			return;
 		}
 
 
