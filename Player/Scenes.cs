@@ -129,6 +129,7 @@ public static partial class Scenes
 		BuildConstruction(_mgr);
 		BuildCombat(_mgr);
 		BuildRooms(_mgr);
+		BuildTutorial(_mgr);
 
 		GameObject _uiRoot = Child(_root, "UI");
 		List<KGuiPrefab> _guiPrefabs = new List<KGuiPrefab>();
@@ -170,6 +171,7 @@ public static partial class Scenes
 	static partial void BuildConstruction(KGameManager _mgr);
 	static partial void BuildCombat(KGameManager _mgr);
 	static partial void BuildRooms(KGameManager _mgr);
+	static partial void BuildTutorial(KGameManager _mgr);
 	static readonly Dictionary<string, System.Action<GameObject>> s_panelSetUps = new Dictionary<string, System.Action<GameObject>>();
 
 	static readonly KeyValuePair<string, System.Type>[] s_panels = {

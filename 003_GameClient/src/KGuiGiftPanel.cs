@@ -102,11 +102,10 @@ public class KGuiGiftPanel : MonoBehaviour
                             dbUserInfo.m_spCardNum += dbAttachment.m_count;
                             hintSevice.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_SpCard) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
                         }
-                        //----------------
-                        dbUserInfo.m_dbGiftPack.Remove(m_curDBGiftPack);
-                        // This runs inside the loop, once per attachment, not once per pack.
-                        KGameManager.Get().m_entryState.GetNextGift();
                     }
+                    //----------------
+                    dbUserInfo.m_dbGiftPack.Remove(m_curDBGiftPack);
+                    KGameManager.Get().m_entryState.GetNextGift();
                 }
                 break;
 
