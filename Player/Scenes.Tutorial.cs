@@ -43,6 +43,10 @@ public static partial class Scenes
 			NextOnClick(_store, c_entryTutorial, Find(_mgr.m_entryState.gameObject, "OpenStore"), "-1");
 		};
 
+		// The battle maps' ground and faction layers are the world, not the interface: a tap there goes
+		// to the state (fall-through), which orders the player's unit.
+		_mgr.GetComponentInChildren<UICamera>().eventReceiverMask &= ~((1 << c_groundLayer) | (1 << c_fac0Layer) | (1 << c_fac1Layer));
+
 		Engine.RegisterScene("3sceneTutorial", () => {
 			BuildMap("3sceneTutorial", false);
 			BuildTutorialMap();
@@ -85,7 +89,7 @@ public static partial class Scenes
 		_capture.m_beginMsgGOList = new KMsgGO_UI[] { ShowMapObject("CheckCapture", true) };
 		_capture.m_endMsgGOList = new KMsgGO_UI[] { ShowMapObject("CheckCapture", false) };
 
-		KGuiTutorialStep _enemy = TutorialStep(_gtp, "Enemy", "The point is yours. An enemy unit comes: destroy it (your unit fires by itself).");
+		KGuiTutorialStep _enemy = TutorialStep(_gtp, "Enemy", "The point is yours. An enemy unit comes from the north: drive towards it, your unit fires by itself.");
 		_enemy.m_beginMsgGOList = new KMsgGO_UI[] { ShowMapObject("CreateEnemy", true) };
 		_enemy.m_endMsgGOList = new KMsgGO_UI[] { ShowMapObject("CreateEnemy", false) };
 
@@ -107,9 +111,15 @@ public static partial class Scenes
 	/// </summary>
 	static void BuildTutorialMap()
 	{
+		// Each headquarters stands on its base (BuildMap leaves the HQ mark at the world's origin,
+		// inside the middle capture point).
+		foreach (KHQPos _hqPos in Object.FindObjectsOfType(typeof(KHQPos)) as KHQPos[])
+			_hqPos.transform.position = _hqPos.transform.parent.position;
+
 		GameObject _root = new GameObject("Tutorial");
 		_root.AddComponent<KTutorialCombatLogic>();
 		_root.AddComponent<KTutorialModifyHealth>().m_health = 300;
+		_root.AddComponent<KTutorialModifyDetectRange>().m_detectRange = 80;
 
 		KResourceBuilding _middle = null;
 		foreach (KResourceBuilding _rb in Object.FindObjectsOfType(typeof(KResourceBuilding)) as KResourceBuilding[])
@@ -126,7 +136,7 @@ public static partial class Scenes
 		GameObject _createEnemy = Child(_root, "CreateEnemy");
 		KTutorialCreateEnemy _enemy = _createEnemy.AddComponent<KTutorialCreateEnemy>();
 		_enemy.m_unitName = "BadBoy";
-		_enemy.m_maxHealth = 100;
+		_enemy.m_maxHealth = 20;
 		_enemy.m_detectRange = 50;
 		_enemy.m_tutorialChannel = c_combatTutorial;
 		_enemy.m_nextStepName = "AttackHQ";

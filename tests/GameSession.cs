@@ -93,9 +93,12 @@ public sealed class GameSession : IDisposable
 		return m_output.ToString().Substring(_start);
 	}
 
-	/// <summary>Logs in as a new player and waits for the lobby.</summary>
+	/// <summary>Logs in as a new player with the tutorials done and waits for the lobby.</summary>
 	public void EnterLobby()
 	{
+		// A player who has done the tutorials (a new account starts them: TutorialTests).
+		lock (m_server.m_sync)
+			m_server.m_data.m_newUser.m_newStatus = 0x4700;
 		Do("click StartInfoPanel/Close");
 		Do("click Login");
 		Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_entryState && !KGameManager.Get().m_hintService.m_hintBusy.activeSelf);

@@ -29,7 +29,12 @@ public class TutorialTests
 	{
 		for (float t = 0; !_condition(); t += 0.1f)
 		{
-			Assert.True(t < _gameSeconds, "not there in " + _gameSeconds + " s of game time");
+			if (t >= _gameSeconds)
+			{
+				string _units = "";
+				foreach (KUnit u in Combat.m_unitList) _units += u.name + " " + u.transform.position + " " + u.m_healthCpt.m_curHealth + "; ";
+				Assert.True(false, "not there in " + _gameSeconds + " s of game time: " + _units);
+			}
 			Engine.Step(0.1f);
 		}
 	}
@@ -45,9 +50,33 @@ public class TutorialTests
 			g.Do("wait 0.2");
 			g.Do("click Welcome/Next");
 			g.Until(() => Application.loadedLevelName == "3sceneTutorial" && Shows(_gtp, "BuyUnit"), 15);
-			g.Do("wait 3");
-			Console.WriteLine(g.Screen());
-			Console.WriteLine("isServer " + GameClient.Network.isServer + " peer " + GameClient.Network.peerType + " state " + KGameManager.Get().m_actGameState + " load " + Combat.m_loadCombatScene + " unready " + string.Join(",", ((System.Collections.Generic.List<string>)typeof(KCombatState).GetField("m_unreadyNP", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Combat)).ToArray()) + " me " + GameClient.Network.player.guid);
+			g.Do("wait 1.5");
+			Assert.Contains("BuyUnit/Hint: \"This is the factory", g.Screen());
+			g.Do("click FactoryPanel/BadBoy");
+			g.Do("click FactoryPanel/Buy");
+			RunUntil(() => Shows(_gtp, "Capture"), 20);
+			// The capture point in the middle, seen from the camera behind the unit.
+			g.Do("tap 711 330");
+			RunUntil(() => Shows(_gtp, "Enemy"), 60);
+			Assert.Contains("Enemy/Hint: \"The point is yours", g.Screen());
+			// A little ahead; the unit fires at the enemy unit by itself.
+			g.Do("tap 640 256");
+			RunUntil(() => Shows(_gtp, "AttackHQ"), 60);
+			Assert.Contains("AttackHQ/Hint: \"Well done", g.Screen());
+			// North, within range of the enemy headquarters.
+			g.Do("tap 640 323");
+			RunUntil(() => Shows(_gtp, "Report") && Combat.m_hasShowCombatReport, 120);
+			Assert.True(Combat.m_isVictory);
+			Assert.Contains("Report/Hint: \"Victory", g.Screen());
+
+			g.Do("click m_combatReport/Quit");
+			g.Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_entryState);
+			Assert.True(User.CheckState(KDBUserInfo.EUserState.eFinishCombatTutorial));
+			g.Until(() => { lock (g.m_server.m_sync) return (g.m_server.m_accounts.ByGuid(User.m_userID).m_newStatus & (int)KDBUserInfo.EUserState.eFinishCombatTutorial) != 0; });
+			// Back in the lobby the next tutorial, the first battle, begins.
+			KGuiTutorialPanel _next = KGameManager.QueryGuiTutorialPanel("FirstBattleTutorial");
+			g.Until(() => Shows(_next, "Battle"));
+			Assert.Contains("Battle/Hint: \"Your training is over", g.Screen());
 		}
 	}
 }

@@ -74,6 +74,7 @@ namespace GameServer
 					if (_extra.m_coins >= 0) _account.m_coins = _extra.m_coins;
 					if (_extra.m_diamonds >= 0) _account.m_diamonds = _extra.m_diamonds;
 					if (_extra.m_exp >= 0) _account.m_exp = _extra.m_exp;
+					if (_extra.m_newStatus >= 0) _account.m_newStatus = _extra.m_newStatus;
 					_account.m_researched.UnionWith(_extra.m_researched);
 				}
 			}

@@ -17,7 +17,7 @@ namespace GameServer
 	public class GiftPackRow { public string m_id, m_title, m_desc; public List<AttachmentRow> m_attachments = new List<AttachmentRow>(); }
 	public class VipRow { public string m_id; public int m_level, m_diamonds, m_seconds; }
 	/// <summary>What a seeded account has beyond the new-user values (-1: the new-user value).</summary>
-	public class SeedRow { public int m_coins = -1, m_diamonds = -1, m_exp = -1; public List<string> m_researched = new List<string>(); }
+	public class SeedRow { public int m_coins = -1, m_diamonds = -1, m_exp = -1, m_newStatus = -1; public List<string> m_researched = new List<string>(); }
 	public class PlacedBuilding { public string m_name; public int m_level; public float m_x, m_y, m_z, m_angle; }
 
 	/// <summary>
@@ -111,7 +111,7 @@ namespace GameServer
 			foreach (JsonData _a in Rows(_root, "accounts"))
 			{
 				_data.m_accounts.Add(new KeyValuePair<string, string>(Str(_a, "name"), Str(_a, "password")));
-				SeedRow _seed = new SeedRow { m_coins = Int(_a, "coins", -1), m_diamonds = Int(_a, "diamonds", -1), m_exp = Int(_a, "exp", -1) };
+				SeedRow _seed = new SeedRow { m_coins = Int(_a, "coins", -1), m_diamonds = Int(_a, "diamonds", -1), m_exp = Int(_a, "exp", -1), m_newStatus = Int(_a, "newstatus", -1) };
 				foreach (JsonData _t in Rows(_a, "researched"))
 					_seed.m_researched.Add(_t.ToString());
 				_data.m_seeds[Str(_a, "name")] = _seed;
