@@ -79,4 +79,25 @@ public class TutorialTests
 			Assert.Contains("Battle/Hint: \"Your training is over", g.Screen());
 		}
 	}
+
+	[Fact]
+	public void TheLobbyTutorialRunsItsStepsAndTheFlagReachesTheServer()
+	{
+		const int _allButLobby = 0x4700 & ~(int)KDBUserInfo.EUserState.eFinishEntryTutorial;
+		using (GameSession g = new GameSession(true, _server => _server.m_data.m_newUser.m_newStatus = _allButLobby))
+		{
+			EnterAsNewPlayer(g);
+			KGuiTutorialPanel _gtp = null;
+			g.Until(() => (_gtp = KGameManager.QueryGuiTutorialPanel("EntryTutorial")) != null && Shows(_gtp, "Lobby"));
+			Assert.Contains("Lobby/Hint: \"This is your lobby", g.Screen());
+			g.Do("wait 0.2");
+			g.Do("click Lobby/Next");
+			Assert.Contains("Store/Hint: \"Units, ammunition and more", g.Screen());
+			g.Do("wait 0.2");
+			g.Do("click OpenStore");
+			Assert.False(_gtp.gameObject.activeSelf);
+			Assert.True(User.CheckState(KDBUserInfo.EUserState.eFinishEntryTutorial));
+			g.Until(() => { lock (g.m_server.m_sync) return g.m_server.m_accounts.ByGuid(User.m_userID).m_newStatus == 0x4700; });
+		}
+	}
 }
