@@ -4,10 +4,10 @@ using System.Collections.Generic;
 /// <summary>
 /// Target detection of a unit. The owning peer looks for the nearest lockable enemy collider
 /// within m_detectRange on m_targetLayerMask (the unit's enemy factions) whose unit type shares a
-/// bit with m_eTargetType, and tells the other peers which unit it locked. m_targetInfo is shared
-/// by reference with the weapons; m_lastTargetInfo keeps where the last target was seen.
-/// m_aimColliderList holds this unit's own aim colliders (they add themselves), whose lock flag
-/// stealth turns off.
+/// bit with m_eTargetType, and tells its fire control (which tells the other peers' weapons) when
+/// a target is found or lost. m_targetInfo is shared by reference with the weapons;
+/// m_lastTargetInfo keeps where the last target was seen. m_aimColliderList holds this unit's
+/// own aim colliders (they add themselves), whose lock flag stealth turns off.
 /// </summary>
 public class KDetectCpt : KUnitComponent
 {
@@ -20,23 +20,6 @@ public class KDetectCpt : KUnitComponent
 
     private bool                m_isUserSelectTarget = false;
     private KTimer              m_detectTimer = new KTimer(0.5f);
-    private KMsgHandler1<GameClient.NetworkViewID> m_rpcSyncSelectTarget = null;
-    private KMsgHandler0        m_rpcSyncClearTarget = null;
-
-    protected override void OnAwake()
-    {
-        base.OnAwake();
-        m_rpcSyncSelectTarget = new KMsgHandler1<GameClient.NetworkViewID>(SyncSelectTarget);
-        m_rpcSyncSelectTarget.SubscribeMsg("SyncSelectTarget", gameObject);
-        m_rpcSyncClearTarget = new KMsgHandler0(SyncClearTarget);
-        m_rpcSyncClearTarget.SubscribeMsg("SyncClearTarget", gameObject);
-    }
-
-    private void OnDestroy()
-    {
-        KMessageManager.UnSubscribeMsg(m_rpcSyncSelectTarget);
-        KMessageManager.UnSubscribeMsg(m_rpcSyncClearTarget);
-    }
 
     public override void OnInitUnitComponent(KUnit _unit)
     {
@@ -46,14 +29,6 @@ public class KDetectCpt : KUnitComponent
         if (_unit.m_dbUnit != null && _unit.m_dbUnit.m_detectRange > 0)
         {
             m_detectRange = _unit.m_dbUnit.m_detectRange;
-        }
-    }
-
-    public override void NotifyInitUnitComponent(GameClient.NetworkPlayer _np)
-    {
-        if (m_targetInfo.m_targetGO != null)
-        {
-            m_nv.RPC("SyncSelectTarget", _np, m_targetInfo.m_uc.m_unit.m_nv.viewID);
         }
     }
 
@@ -233,9 +208,9 @@ public class KDetectCpt : KUnitComponent
     private void SelectTarget(KUnitCollider _uc)
     {
         SetTarget(_uc);
-        if (m_nv != null)
+        if (m_unit.m_fireCtlSysCpt != null)
         {
-            m_nv.RPC("SyncSelectTarget", GameClient.RPCMode.Others, _uc.m_unit.m_nv.viewID);
+            m_unit.m_fireCtlSysCpt.OnDetectTarget();
         }
     }
 
@@ -243,9 +218,9 @@ public class KDetectCpt : KUnitComponent
     {
         m_targetInfo.Clear();
         m_isUserSelectTarget = false;
-        if (m_nv != null)
+        if (m_unit.m_fireCtlSysCpt != null)
         {
-            m_nv.RPC("SyncClearTarget", GameClient.RPCMode.Others);
+            m_unit.m_fireCtlSysCpt.OnLostTarget();
         }
     }
 
@@ -258,33 +233,5 @@ public class KDetectCpt : KUnitComponent
         m_lastTargetInfo.m_targetGO = m_targetInfo.m_targetGO;
         m_lastTargetInfo.m_lastTargetPos = m_targetInfo.m_lastTargetPos;
         m_unit.m_isNewTarget = true;
-    }
-
-    [RPC]
-    private void SyncSelectTarget(GameClient.NetworkViewID _targetNVI)
-    {
-        GameClient.NetworkView nv = GameClient.NetworkView.Find(_targetNVI);
-        if (nv == null)
-        {
-            return;
-        }
-
-        KUnit targetUnit = nv.GetComponent<KUnit>();
-        if (targetUnit == null)
-        {
-            return;
-        }
-
-        KUnitCollider uc = GetAimCollider(targetUnit);
-        if (uc != null)
-        {
-            SetTarget(uc);
-        }
-    }
-
-    [RPC]
-    private void SyncClearTarget()
-    {
-        m_targetInfo.Clear();
     }
 }
