@@ -28,10 +28,11 @@ public static partial class Scenes
 		{ "A1", "AT1", "AP30", "20" }, { "A2", "AT2", "HEAT120", "60" }, { "A3", "AT3", "HEG155", "100" },
 	};
 
-	// The rank names of the 22 ranks the combat code counts with (GetRank(1..22)).
+	// The rank names of the 22 ranks the combat code counts with (GetRank(1..22)), as the local
+	// text table names them ("eRank_" + name) and the game server's rank table has them.
 	static readonly string[] s_rankNames = {
-		"PVT", "PFC", "CPL", "SGT", "SSG", "SFC", "MSG", "1SG", "SGM", "CSM", "WO1",
-		"CW2", "CW3", "CW4", "2LT", "1LT", "CPT", "MAJ", "LTC", "COL", "BG", "MG",
+		"PVT", "PFC", "CPL", "SGT", "SSG", "SFC", "MSG", "1SG", "SGM", "CSM", "SMA",
+		"2LT", "1LT", "CPT", "MAJ", "LTC", "COL", "BG", "MG", "LTG", "GEN", "GA",
 	};
 
 	static partial void BuildCombat(KGameManager _mgr)
@@ -157,7 +158,12 @@ public static partial class Scenes
 		// The report's buttons: the last record, and back (to the lobby, or the login screen offline).
 		Button(_combat.m_combatReport.gameObject, "LastRecord", "OnShowLastRecord");
 		Button(_combat.m_combatReport.gameObject, "Quit", "QuitCombatScene");
-		s_panelSetUps["UI_Combat_User"] = _go => BuildCombatUser(_go.GetComponent<KGuiCombatUser>(), _mgr);
+		// The battle screen is made when the game first needs it (at login, for the auto-fire
+		// setting) and shows only in battle (KCombatState.BeginState shows it).
+		s_panelSetUps["UI_Combat_User"] = _go => {
+			BuildCombatUser(_go.GetComponent<KGuiCombatUser>(), _mgr);
+			_go.SetActive(false);
+		};
 
 		foreach (string _map in s_maps)
 		{
@@ -165,6 +171,7 @@ public static partial class Scenes
 			Engine.RegisterScene(_id, () => BuildMap(_id, false));
 		}
 		Engine.RegisterScene("3sceneTutorial", () => BuildMap("3sceneTutorial", true));
+		BuildSingle(_mgr);
 	}
 
 	/// <summary>

@@ -298,7 +298,7 @@ namespace GameServer
 				userid = _account.m_guid, username = _account.DisplayName, isonline = _account.m_headIcon,
 				energyvalue = _account.m_power, oreprice = _account.m_ore, coins = _account.m_coins, diamonds = _account.m_diamonds,
 				experience = _account.m_exp, power = _account.m_victories, slots = _account.m_defeats,
-				singlenums = _account.m_freeSp, buynums = _account.m_boughtSp, doublenum = _account.m_exp2,
+				singlenums = _account.m_freeSp, buynums = _account.m_boughtSp, doublenum = _account.m_exp2, friendnum = BattleOf(_account).m_singleProgress,
 				newstatus = _account.m_newStatus, whitecard = _account.m_whiteCard, viplevel = RefreshTimed(_account), viptime = _account.m_vipTime,
 				renames = _account.m_renames, registertimer = _account.m_registerTime,
 				lasttime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), isfree = true, isover = false };
