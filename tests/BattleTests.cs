@@ -35,6 +35,60 @@ public class BattleTests
 		}
 	}
 
+	/// <summary>
+	/// A single-player battle from the lobby, as the player starts it: the combat-mode panel, the
+	/// campaign (a free ticket), the first mission of the first map, begin.
+	/// </summary>
+	static void StartSingleBattle(GameSession _g)
+	{
+		_g.EnterLobby();
+		_g.Do("click Battle");
+		_g.Do("click SinglePlayer");
+		_g.Until(() => KGameManager.Get().m_hintService.m_hintQuestion.activeSelf);
+		Assert.Contains("Free special battles left today: 3", _g.Screen());
+		_g.Do("click Question/Yes");
+		_g.Do("click Map0/Mission0");
+		_g.Do("click Begin");
+		_g.Until(() => Combat.m_startCombat && Application.loadedLevelName == "Map01");
+		Assert.Equal(KCombatState.EPlayMode.eSinglePlayerMode, Combat.m_ePlayMode);
+		_g.Do("wait 0.5");
+		_g.Do("click FactoryPanel/Buy");
+		_g.Until(() => Combat.m_localPI.m_unit != null);
+	}
+
+	static GameServer.Account Me(GameSession _g)
+	{
+		return _g.m_server.m_accounts.ByGuid(KGameManager.Get().m_dbUserInfo.m_userID);
+	}
+
+	[Fact]
+	public void ASinglePlayerBattleIsWonTheResultGoesToTheServerAndTheRankGoesUp()
+	{
+		using (GameSession g = new GameSession())
+		{
+			StartSingleBattle(g);
+			GameServer.Account _me = Me(g);
+
+			// A won battle on score: 20000 points bring 130 exp, enough for the second rank.
+			Combat.m_localPI.m_score.EncryptVar += 20000;
+			Combat.m_cutdownTimer.m_fElps = Combat.m_cutdownTimer.m_fInterval - 0.05;
+			RunUntil(() => Combat.m_hasShowCombatReport, 20f);
+			Assert.True(Combat.m_isVictory);
+			Assert.Contains("victory", g.Screen());
+
+			// The ticket is spent, the exp, the victory and the mission's progress are the server's.
+			g.Until(() => _me.m_victories == 1 && g.m_server.BattleOf(_me).m_singleProgress == 1);
+			Assert.Equal(2, _me.m_freeSp);
+			Assert.True(_me.m_exp >= 100, "exp at the server: " + _me.m_exp);
+
+			// Back in the lobby the promotion shows and the mission is finished.
+			g.Do("click m_combatReport/Quit");
+			g.Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_entryState && KGameManager.Get().m_entryState.m_guiPromotion.gameObject.activeSelf);
+			Assert.Equal("PFC", KGameManager.Get().m_dbUserInfo.m_rank);
+			Assert.Equal(KGuiMapItem.EState.eFinished, KGameManager.Get().m_entryState.m_guiSinglePlayerPanel.m_mapItemGrp[0].m_guiMapItemList[0].m_eState);
+		}
+	}
+
 	[Fact]
 	public void OfflineSkirmishRunsToItsEndAndKeepsTheExpLocally()
 	{
