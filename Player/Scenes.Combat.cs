@@ -195,9 +195,16 @@ public static partial class Scenes
 		});
 		_hud.m_teleportPrefab = Engine.Prefab(() => {
 			GameObject _go = new GameObject("Teleport");
-			_go.AddComponent<KGuiTeleport>();
+			KGuiTeleport _teleport = _go.AddComponent<KGuiTeleport>();
+			_teleport.m_teleportBtn = Call(_go, "Go", _go, "OnTeleport").AddComponent<UIImageButton>();
+			_teleport.m_availableTeleportCntLabel = Label(_go, "Count", "");
 			return _go;
 		});
+		// The mini map's buttons: the top view (where the teleport marks show), back, and the VIP offer.
+		KGuiMiniMap _miniMap = _combat.m_guiMiniMap;
+		CallFrom(_miniMap.m_miniMapBtn, _combat.gameObject, "OnShowTopView");
+		CallFrom(_miniMap.m_returnBtn, _combat.gameObject, "OnTurnOffTopView");
+		CallFrom(_miniMap.m_upgradeVIPBtn, _combat.gameObject, "OnClickUpgradeVIPBtnInMiniMap");
 		_combat.m_guiMiniMap.m_unitMarkPrefab = Engine.Prefab(() => {
 			GameObject _go = new GameObject("UnitMark");
 			_go.AddComponent<KGuiMiniMapUnit>();
@@ -256,6 +263,16 @@ public static partial class Scenes
 		_respawn.gameObject.SetActive(false);
 		_user.m_guiRespawnUnit = _respawn;
 		_user.m_factoryPanel.SetActive(false);
+	}
+
+	/// <summary>Makes an object of the screen a button calling _method of _target.</summary>
+	static void CallFrom(GameObject _go, GameObject _target, string _method)
+	{
+		_go.AddComponent<BoxCollider>();
+		_go.AddComponent<UIButton>();
+		UIButtonMessage _msg = _go.AddComponent<UIButtonMessage>();
+		_msg.target = _target;
+		_msg.functionName = _method;
 	}
 
 	static GameObject EffectPrefab(string _name)
