@@ -172,6 +172,7 @@ public static partial class Scenes
 		}
 		Engine.RegisterScene("3sceneTutorial", () => BuildMap("3sceneTutorial", true));
 		BuildSingle(_mgr);
+		BuildBattlePanels(_combat);
 	}
 
 	/// <summary>

@@ -125,3 +125,67 @@ public static partial class Scenes
 		_go.transform.parent = _parent.transform;
 	}
 }
+
+public static partial class Scenes
+{
+	const int RecordRows = 12;
+	// The quick statements of the battle chat.
+	static readonly string[] s_statements = { "Attack!", "Defend the base!", "Capture the points!", "Need help!" };
+
+	/// <summary>
+	/// The battle's panels: the chat (lines, input, to team, to all, the statements, close), the
+	/// statements (a row each, sending its index) and the record (a row per player, with the friend
+	/// request of the row, and close).
+	/// </summary>
+	static void BuildBattlePanels(KCombatState _combat)
+	{
+		KGuiChatPanel _chat = _combat.m_guiChatPanel;
+		_chat.m_chatLabelList = ChatRows(_chat.gameObject);
+		UILabel _input;
+		Input(_chat.gameObject, "ChatInput", out _input);
+		_chat.m_inputLabel = _input;
+		Button(_chat.gameObject, "ToTeam", "OnChatToTeam");
+		Button(_chat.gameObject, "ToAll", "OnChatToAll");
+		Button(_chat.gameObject, "Statements", "OnOpenStatementPanel");
+		Button(_chat.gameObject, "Close", "OnCloseCombatChatPanel");
+		CallFrom(_combat.m_guiChatBtn, _combat.gameObject, "OnOpenChatPanel");
+
+		s_panelSetUps["UI_StatementPanel"] = _go => {
+			KGuiStatementPanel _panel = _go.GetComponent<KGuiStatementPanel>();
+			_panel.m_guiStatementItemList = new KGuiStatementItem[s_statements.Length];
+			for (int i = 0; i != s_statements.Length; ++i)
+			{
+				KGuiStatementItem _item = Button1(_go, "Statement" + i, "OnClickStatement", i).AddComponent<KGuiStatementItem>();
+				_item.m_statementLabel = Label(_item.gameObject, "Text", s_statements[i]);
+				_item.m_chooseIcon = Child(_item.gameObject, "Chosen").AddComponent<UISprite>();
+				_item.m_chooseIcon.spriteName = "chosen";
+				_panel.m_guiStatementItemList[i] = _item;
+			}
+			Button(_go, "Close", "OnCloseStatementPanel");
+		};
+
+		s_panelSetUps["UI_Record"] = _go => {
+			KGuiRecordManager _record = _go.GetComponent<KGuiRecordManager>();
+			_record.m_records = new KGuiPlayerRecord[RecordRows];
+			for (int i = 0; i != RecordRows; ++i)
+			{
+				KGuiPlayerRecord _row = Child(_go, "Row" + i).AddComponent<KGuiPlayerRecord>();
+				GameObject _rowGO = _row.gameObject;
+				_row.m_rank = Label(_rowGO, "Rank", "");
+				_row.m_rankIcon = Child(_rowGO, "RankIcon").AddComponent<UISprite>();
+				_row.m_vipIcon = Child(_rowGO, "Vip").AddComponent<UISprite>();
+				_row.m_headIcon = Child(_rowGO, "Head").AddComponent<UISprite>();
+				_row.m_highLightBK = Child(_rowGO, "Me").AddComponent<UISprite>();
+				_row.m_name = Label(_rowGO, "Name", "");
+				_row.m_score = Label(_rowGO, "Score", "");
+				_row.m_killCnt = Label(_rowGO, "Kills", "");
+				_row.m_deadCnt = Label(_rowGO, "Deaths", "");
+				_row.m_friendDesc = Label(_rowGO, "Friend", "");
+				_row.m_addFriendBtn = Button1(_rowGO, "AddFriend", "CombatRequestFriend", i);
+				_row.m_guiInt = _row.m_addFriendBtn.GetComponent<KGuiInt>();
+				_record.m_records[i] = _row;
+			}
+			_record.m_close = Button(_go, "Close", "OnCloseRecord");
+		};
+	}
+}
