@@ -201,6 +201,8 @@ public static partial class Scenes
 			_teleport.m_availableTeleportCntLabel = Label(_go, "Count", "");
 			return _go;
 		});
+		// The hit-direction mark fades out over its second.
+		_combat.m_guiHitDir.m_curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
 		// The mini map's buttons: the top view (where the teleport marks show), back, and the VIP offer.
 		KGuiMiniMap _miniMap = _combat.m_guiMiniMap;
 		CallFrom(_miniMap.m_miniMapBtn, _combat.gameObject, "OnShowTopView");

@@ -39,9 +39,10 @@ public class BattleTests
 	/// A single-player battle from the lobby, as the player starts it: the combat-mode panel, the
 	/// campaign (a free ticket), the first mission of the first map, begin.
 	/// </summary>
-	static void StartSingleBattle(GameSession _g)
+	static void StartSingleBattle(GameSession _g, bool _enterLobby = true)
 	{
-		_g.EnterLobby();
+		if (_enterLobby)
+			_g.EnterLobby();
 		_g.Do("click Battle");
 		_g.Do("click SinglePlayer");
 		_g.Until(() => KGameManager.Get().m_hintService.m_hintQuestion.activeSelf);
@@ -86,6 +87,62 @@ public class BattleTests
 			g.Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_entryState && KGameManager.Get().m_entryState.m_guiPromotion.gameObject.activeSelf);
 			Assert.Equal("PFC", KGameManager.Get().m_dbUserInfo.m_rank);
 			Assert.Equal(KGuiMapItem.EState.eFinished, KGameManager.Get().m_entryState.m_guiSinglePlayerPanel.m_mapItemGrp[0].m_guiMapItemList[0].m_eState);
+		}
+	}
+
+	[Fact]
+	public void InASinglePlayerBattleAVipRespawnsAndTeleportsAsTheServerAllows()
+	{
+		using (GameSession g = new GameSession(true, s => {
+			GameServer.Account _vip = s.m_accounts.ByName("demo2");
+			_vip.m_vipLevel = "S";
+			_vip.m_vipUntil = DateTime.Now.AddDays(1);
+		}))
+		{
+			g.Do("click StartInfoPanel/Close");
+			g.Do("click ChangeAccount");
+			g.Do("type AccountPanel/Name demo2");
+			g.Do("type AccountPanel/Password 123456");
+			g.Do("click AccountPanel/Submit");
+			g.Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_entryState && !KGameManager.Get().m_hintService.m_hintBusy.activeSelf);
+			StartSingleBattle(g, false);
+			KDBUserInfo _db = KGameManager.Get().m_dbUserInfo;
+			GameServer.BattleRecord _rights = g.m_server.BattleOf(g.m_server.m_accounts.ByName("demo2"));
+			Assert.Equal(2, _db.m_vipLevel);
+			Assert.Equal(4, _db.m_curAvailableRespawnCnt);
+			Assert.Equal(1, _db.m_curAvailableTeleportCnt);
+			g.Until(() => _rights.m_respawnsLeft == 4 && _rights.m_teleportsLeft == 1);
+
+			// The unit falls; the respawn box offers the immediate respawn, which the server counts.
+			KPlayerInfo _me = Combat.m_localPI;
+			KOnBulletHitInfo _hit = new GameObject("Hit").AddComponent<KOnBulletHitInfo>();
+			KUnit _enemy = null;
+			RunUntil(() => (_enemy = FindUnit(1 - _me.m_facID)) != null, 30f);
+			_hit.m_wpnUserPI = _enemy.m_pi;
+			_hit.m_decHealth = 100000f;
+			_me.m_unit.m_healthCpt.OnBulletHit(_hit);
+			RunUntil(() => KGameManager.GetGuiCombatUser().m_factoryPanel.activeSelf, 30f);
+			g.Do("click FactoryPanel/BadBoy");
+			g.Do("click FactoryPanel/Buy");
+			KGuiRespawnUnit _respawn = KGameManager.GetGuiCombatUser().m_guiRespawnUnit;
+			g.Until(() => _respawn.gameObject.activeSelf && _me.m_eState == KPlayerInfo.EState.eWaitForProduce);
+			Assert.True(_respawn.m_immediateRespawnBtn.activeSelf);
+			g.Do("click Respawn/ImmediateRespawn");
+			Assert.True(_me.m_waitForProduceTimer.m_fElps >= _me.m_waitForProduceTimer.m_fInterval - 0.2);
+			g.Until(() => _rights.m_respawnsLeft == 3 && _db.m_curAvailableRespawnCnt == 3);
+			g.Until(() => _me.m_unit != null && _me.m_unit.m_eUnitState == KUnit.EUnitState.eAlive);
+
+			// The top view shows the teleport marks; one teleport is allowed, the second is not.
+			g.Do("click m_miniMapBtn");
+			KGuiTeleport _teleport = (KGuiTeleport)UnityEngine.Object.FindObjectOfType(typeof(KGuiTeleport));
+			g.Do("wait 0.1");
+			Assert.True(_teleport.m_teleportBtn.gameObject.activeSelf);
+			_teleport.SendMessage("OnTeleport");
+			Assert.Equal(0, _db.m_curAvailableTeleportCnt);
+			g.Until(() => _rights.m_teleportsLeft == 0);
+			g.Do("click m_miniMapBtn");
+			_teleport.SendMessage("OnTeleport");
+			Assert.Equal(0, _db.m_curAvailableTeleportCnt);
 		}
 	}
 
