@@ -91,6 +91,23 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void WithoutTicketsTheCampaignOffersTheStore()
+	{
+		using (GameSession g = new GameSession())
+		{
+			g.EnterLobby();
+			Me(g).m_freeSp = 0;
+			g.Do("click Battle");
+			g.Do("click SinglePlayer");
+			g.Until(() => KGameManager.Get().m_hintService.m_hintQuestion.activeSelf);
+			Assert.Contains("No special battle tickets left. Go to the store?", g.Screen());
+			g.Do("click Question/Yes");
+			g.Until(() => KGameManager.GetGuiStorePanel().gameObject.activeInHierarchy);
+			Assert.False(KGameManager.Get().m_entryState.m_guiSinglePlayerPanel.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
 	public void InASinglePlayerBattleAVipRespawnsAndTeleportsAsTheServerAllows()
 	{
 		using (GameSession g = new GameSession(true, s => {
