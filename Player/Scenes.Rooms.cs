@@ -34,6 +34,18 @@ public static partial class Scenes
 		if (!Sends(_entry.m_combatModePanel, "OnCloseCombatModePanel"))
 			Button(_entry.m_combatModePanel, "Back", "OnCloseCombatModePanel");
 
+		// The room panels are the lobby's: they go when the battle's state takes over (the lobby's
+		// state hides its UI), and the lobby closes them when it comes back.
+		s_panelParents["MultiPlayerPanel"] = _entry.m_ui.transform;
+		s_panelParents["FriendCombatPanel"] = _entry.m_ui.transform;
+		// Likewise the battle screen is the combat state's: it goes when a player leaves the battle.
+		s_panelParents["UI_Combat_User"] = _mgr.m_combatState.m_ui.transform;
+
+		// A player leaves a battle from its top bar (the combat state goes back to the lobby and
+		// leaves the room; the others see the player go).
+		if (!Sends(_mgr.m_combatState.m_uiTopPanel, "QuitCombatScene"))
+			Button(_mgr.m_combatState.m_uiTopPanel, "Quit", "QuitCombatScene");
+
 		s_panelSetUps["MultiPlayerPanel"] = _go => {
 			KGuiMultiPlayerPanel _panel = _go.GetComponent<KGuiMultiPlayerPanel>();
 			_go.AddComponent<NetworkView>().tid = MultiPlayerPanelViewID;

@@ -153,7 +153,8 @@ public static partial class Scenes
 					_go.SetActive(false);
 				return _go;
 			});
-			_row.m_parentTrans = _uiRoot.transform;
+			Transform _parent;
+			_row.m_parentTrans = s_panelParents.TryGetValue(_name, out _parent) ? _parent : _uiRoot.transform;
 			_guiPrefabs.Add(_row);
 		}
 		_mgr.m_guiPrefabList = _guiPrefabs.ToArray();
@@ -173,6 +174,8 @@ public static partial class Scenes
 	static partial void BuildCombat(KGameManager _mgr);
 	static partial void BuildRooms(KGameManager _mgr);
 	static readonly Dictionary<string, System.Action<GameObject>> s_panelSetUps = new Dictionary<string, System.Action<GameObject>>();
+	// A GUI prefab's parent other than the shared UI root (a state's UI: the panel goes with the state).
+	static readonly Dictionary<string, Transform> s_panelParents = new Dictionary<string, Transform>();
 
 	static readonly KeyValuePair<string, System.Type>[] s_panels = {
 		Panel<KGuiTutorialPanel>("CombatTutorialPanel"), Panel<KGuiTutorialPanel>("FirstBattleTutorialPanel"),
