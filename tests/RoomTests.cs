@@ -181,6 +181,63 @@ public class RoomTests
 		}
 	}
 
+	/// <summary>
+	/// The battle of a quick match: the host starts it once the second player's map is loaded, the
+	/// second player's unit appears in the host's battle and its health sync applies there, and when
+	/// that player's connection is lost its unit leaves the host's battle.
+	/// </summary>
+	[Fact]
+	public void QuickMatchBattleStartsWithTheSecondPlayerWhoseUnitReachesTheHost()
+	{
+		using (GameSession g = new GameSession())
+		{
+			g.m_server.m_data.m_waitingTime = 2;
+			g.EnterLobby();
+			g.Do("click Battle");
+			g.Do("click QuickMatch");
+			g.Until(() => Network.isServer);
+			KCombatState _combat = KGameManager.Get().m_combatState;
+			KUnit _unit = null;
+
+			using (Peer b = new Peer(g))
+			{
+				b.Send(65, 77, new Room { guid = b.m_guid });
+				Assert.Equal("OK", b.Receive<ResponseMessage>(65, DataTransfer.PK_SB_REQONESERVER, _m => true).result);
+				RPCMessage _accepted = JoinAsPlayer(b, Guid0());
+				int _fac = (int)Utility.Read(b.ReceiveRpc("SyncPlayerInfo").param)[0];
+				NetworkViewID _piID = new NetworkViewID(_accepted.fromid, b.m_guid);
+				b.Rpc(Scenes.CombatStateViewID, "SyncCreatePlayerInfo", 1, new string[0],
+					new NetworkViewID[] { _piID }, 0, "PVT", "PlayerB", 1, _fac, 0, 0);
+
+				// Both load the map; the host waits for the second player's scene, then starts.
+				b.ReceiveRpc("SyncLoadCombatMap");
+				g.Until(() => _combat.m_loadCombatScene);
+				Assert.False(_combat.m_startCombat);
+				Assert.False(KGameManager.GetGuiMultiPlayerPanel().gameObject.activeInHierarchy);
+				b.Rpc(Scenes.CombatStateViewID, "NotifySceneReady", 0, new string[0], new GameClient.NetworkPlayer(b.m_guid));
+				b.ReceiveRpc("StartCombat");
+				Assert.True(_combat.m_startCombat);
+
+				// The second player's unit, made on its side, appears in the host's battle as that player's.
+				NetworkViewID _unitID = new NetworkViewID(_accepted.fromid + 1, b.m_guid);
+				b.Rpc(Scenes.CombatStateViewID, "SyncCreatePlayerUnit", 1, new string[0], new Vector3(0f, 0f, 90f), Quaternion.identity,
+					new NetworkViewID[] { _unitID, new NetworkViewID(_accepted.fromid + 2, b.m_guid) }, _piID, "BadBoy", 0, 0, 0f, 0f, 0f, 0f, 0f, 0f);
+				g.Until(() => (_unit = _combat.m_unitList.Find(_u => _u.m_nv.viewID.id == _unitID.id && _u.m_nv.viewID.owner_guid == b.m_guid)) != null);
+				Assert.Equal("PlayerB", _unit.m_pi.name);
+				Assert.Equal(_fac, _unit.m_pi.m_facID);
+
+				// Its health sync applies on the host.
+				float _full = _unit.m_healthCpt.m_curHealth;
+				b.Rpc(_unitID.id, "SyncDecHealth", 2, new string[0], 120f);
+				g.Until(() => _unit.m_healthCpt.m_curHealth <= _full - 100f);
+			}
+			// The second player's connection is lost: its unit leaves the host's battle, which goes on.
+			g.Until(() => _unit.m_eUnitState == KUnit.EUnitState.eCountdownDestory);
+			Assert.DoesNotContain(_unit, _combat.m_unitList);
+			Assert.Equal(new string[0], Network.connections);
+		}
+	}
+
 	[Fact]
 	public void FriendRoomAppearsIsJoinedAndItsHostLeaving()
 	{
