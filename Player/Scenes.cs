@@ -129,6 +129,7 @@ public static partial class Scenes
 		BuildConstruction(_mgr);
 		BuildCombat(_mgr);
 		BuildRooms(_mgr);
+		BuildTutorial(_mgr);
 
 		GameObject _uiRoot = Child(_root, "UI");
 		List<KGuiPrefab> _guiPrefabs = new List<KGuiPrefab>();
@@ -173,6 +174,7 @@ public static partial class Scenes
 	static partial void BuildConstruction(KGameManager _mgr);
 	static partial void BuildCombat(KGameManager _mgr);
 	static partial void BuildRooms(KGameManager _mgr);
+	static partial void BuildTutorial(KGameManager _mgr);
 	static readonly Dictionary<string, System.Action<GameObject>> s_panelSetUps = new Dictionary<string, System.Action<GameObject>>();
 	// A GUI prefab's parent other than the shared UI root (a state's UI: the panel goes with the state).
 	static readonly Dictionary<string, Transform> s_panelParents = new Dictionary<string, Transform>();
