@@ -34,6 +34,30 @@ public static partial class Scenes
 		if (!Sends(_entry.m_combatModePanel, "OnCloseCombatModePanel"))
 			Button(_entry.m_combatModePanel, "Back", "OnCloseCombatModePanel");
 
+		// The room panels are the lobby's: they go when the battle's state takes over (the lobby's
+		// state hides its UI), and the lobby closes them when it comes back.
+		s_panelParents["MultiPlayerPanel"] = _entry.m_ui.transform;
+		s_panelParents["FriendCombatPanel"] = _entry.m_ui.transform;
+		// Likewise the battle screen is the combat state's: it goes when a player leaves the battle.
+		s_panelParents["UI_Combat_User"] = _mgr.m_combatState.m_ui.transform;
+
+		// A player leaves a battle from its top bar (the combat state goes back to the lobby and
+		// leaves the room; the others see the player go).
+		if (!Sends(_mgr.m_combatState.m_uiTopPanel, "QuitCombatScene"))
+			Button(_mgr.m_combatState.m_uiTopPanel, "Quit", "QuitCombatScene");
+
+		// The battle's chat (SyncCombatChat to the team or to all): the last lines, the input, send
+		// and close.
+		KGuiChatPanel _chat = _mgr.m_combatState.m_guiChatPanel;
+		if (_chat.m_chatLabelList.Length == 0)
+		{
+			_chat.m_chatLabelList = ChatRows(_chat.gameObject);
+			Input(_chat.gameObject, "ChatInput", out _chat.m_inputLabel);
+			Button(_chat.gameObject, "ToTeam", "OnChatToTeam");
+			Button(_chat.gameObject, "ToAll", "OnChatToAll");
+			Button(_chat.gameObject, "Close", "OnCloseCombatChatPanel");
+		}
+
 		s_panelSetUps["MultiPlayerPanel"] = _go => {
 			KGuiMultiPlayerPanel _panel = _go.GetComponent<KGuiMultiPlayerPanel>();
 			_go.AddComponent<NetworkView>().tid = MultiPlayerPanelViewID;
