@@ -46,18 +46,6 @@ public static partial class Scenes
 		if (!Sends(_mgr.m_combatState.m_uiTopPanel, "QuitCombatScene"))
 			Button(_mgr.m_combatState.m_uiTopPanel, "Quit", "QuitCombatScene");
 
-		// The battle's chat (SyncCombatChat to the team or to all): the last lines, the input, send
-		// and close.
-		KGuiChatPanel _chat = _mgr.m_combatState.m_guiChatPanel;
-		if (_chat.m_chatLabelList.Length == 0)
-		{
-			_chat.m_chatLabelList = ChatRows(_chat.gameObject);
-			Input(_chat.gameObject, "ChatInput", out _chat.m_inputLabel);
-			Button(_chat.gameObject, "ToTeam", "OnChatToTeam");
-			Button(_chat.gameObject, "ToAll", "OnChatToAll");
-			Button(_chat.gameObject, "Close", "OnCloseCombatChatPanel");
-		}
-
 		s_panelSetUps["MultiPlayerPanel"] = _go => {
 			KGuiMultiPlayerPanel _panel = _go.GetComponent<KGuiMultiPlayerPanel>();
 			_go.AddComponent<NetworkView>().tid = MultiPlayerPanelViewID;
