@@ -81,6 +81,8 @@ public static partial class Scenes
 			_unit.m_health = 100;
 			_unit.m_speed = 5;
 			_unit.m_detectRange = 30;
+			_unit.m_unitDesc = "eUnitDesc_" + _unit.m_unitName;
+			_unit.m_originCountry = "eCountry_Local";
 			_unit.m_prefab = Engine.Prefab(() => new GameObject(_unit.m_unitName));
 			_mgr.m_dbUserInfo.m_initUnitList.Add(_unit);
 		}

@@ -399,4 +399,13 @@ INSERT INTO Localize (ID, CHN, ENG) VALUES
 ('eTxt_EnemyName16', '铁锤', 'Hammer'),
 ('eTxt_EnemyName17', '死神', 'Reaper'),
 ('eTxt_EnemyName18', '野牛', 'Bison'),
-('eTxt_EnemyName19', '风暴眼', 'Stormeye');
+('eTxt_EnemyName19', '风暴眼', 'Stormeye'),
+-- Texts the start program's scenes name: capture points, unit descriptions and origins.
+('eResBuilding_Oil', '油井', 'Oil Well'),
+('eResBuilding_Mine', '矿场', 'Mine'),
+('eResBuilding_Factory', '工厂', 'Factory'),
+('eUnitDesc_BadBoy', '轻型突击车，速度快。', 'Light assault vehicle, fast on the move.'),
+('eUnitDesc_Cannon', '远程火炮，射程远。', 'Long-range artillery.'),
+('eUnitDesc_FieldHQ', '野战指挥部。', 'Field headquarters.'),
+('eUnitDesc_Hornet', '攻击直升机，可攻击地面与空中目标。', 'Attack helicopter, strikes ground and air targets.'),
+('eCountry_Local', '本地', 'Local');
