@@ -195,7 +195,7 @@ public static partial class Scenes
 	};
 
 	// Panels saved hidden: the game shows them itself (gameObject.SetActive(true)) when they are used.
-	static readonly string[] s_hiddenPanels = { "UI_Combat_User" };
+	static readonly string[] s_hiddenPanels = { "UI_Combat_User", "1StorePanel" };
 
 	static KeyValuePair<string, System.Type> Panel<T>(string _name)
 	{
