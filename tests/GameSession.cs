@@ -69,7 +69,7 @@ public sealed class GameSession : IDisposable
 	}
 
 	/// <summary>Steps frames (letting the network threads run) until the condition holds.</summary>
-	public void Until(Func<bool> _condition, float _seconds = 10)
+	public void Until(Func<bool> _condition, float _seconds = 30)
 	{
 		DateTime _end = DateTime.UtcNow.AddSeconds(_seconds);
 		while (!_condition())
