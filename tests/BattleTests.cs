@@ -173,9 +173,13 @@ public class BattleTests
 
 			// The AI commanders capture the points and fight on until a headquarters falls or the
 			// countdown ends.
-			RunUntil(() => Combat.m_hasShowCombatReport, 700f);
+			float _captured = 0;
+			RunUntil(() => {
+				_captured = System.Math.Max(_captured, Combat.m_fac0OwnProduct + Combat.m_fac1OwnProduct);
+				return Combat.m_hasShowCombatReport;
+			}, 700f);
 			Assert.NotEqual(KCombatState.EEndCombat.eUndetermined, Combat.m_eEndCombat);
-			Assert.True(Combat.m_fac0OwnProduct + Combat.m_fac1OwnProduct > 0, "no capture point was taken");
+			Assert.True(_captured > 0, "no capture point was taken");
 			Assert.Contains("m_combatReport/m_exp", g.Screen());
 
 			int _exp = KGameManager.Get().m_dbUserInfo.GetUserConfigOfflineExp(KGameManager.Get().m_curSelectServer, KGameManager.Get().m_dbUserInfo.m_userID);
