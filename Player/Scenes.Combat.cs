@@ -328,6 +328,9 @@ public static partial class Scenes
 			_unit.m_nv = _view;
 			_unit.m_eUnitType = _param.m_eUnitType == KInitUnitParam.EUnitType.eAircraftUnit ? EUnitType.eSkyUnit : EUnitType.eSurfaceUnit;
 			_unit.m_isFixedUnit = _isHQ;
+			// The point above the unit that its head label follows.
+			_unit.m_lockTrans = Child(_go, "Lock").transform;
+			_unit.m_lockTrans.localPosition = new Vector3(0f, 4f, 0f);
 
 			GameObject _body = Child(_go, "Body");
 			_body.transform.localPosition = new Vector3(0f, 1f, 0f);

@@ -1,6 +1,7 @@
 // What the game's absent scenes would hold, built with the game's own classes. Only the values that
 // matter are set here (which states, which panels, which buttons send which message, the settings);
-// the engine stand-in fills every other serialized field the way a saved scene holds it.
+// the engine stand-in fills every other serialized field the way a saved scene holds it, and makes up
+// the interface's views that the scenes wire (Wires).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,6 +31,7 @@ public static partial class Scenes
 
 	public static void Register(PlayerSettings _settings)
 	{
+		Engine.SceneWires = Wires;
 		Engine.RegisterScene(Boot, () => {
 			new GameObject("Loading").AddComponent<KLoadLoginScene>();
 		});
@@ -40,6 +42,21 @@ public static partial class Scenes
 		Engine.RegisterScene("Empty", () => { });
 		foreach (string _map in s_maps)
 			Engine.RegisterScene(_map, () => Notice("InitCombatScene"));
+	}
+
+	/// <summary>The scenes wire their interface: a state's, view's or widget's references to objects,
+	/// engine parts, widgets and KGui views. The world's references (units, buildings, players, cameras,
+	/// services) are empty unless set here or by the game.</summary>
+	static bool Wires(Component _owner, System.Type _type)
+	{
+		return IsInterface(_owner.GetType()) && (Engine.IsStub(_type) || _type.Name.StartsWith("KGui"));
+	}
+
+	static bool IsInterface(System.Type _type)
+	{
+		return Engine.IsStub(_type) || _type.Name.StartsWith("KGui") || typeof(KGameState).IsAssignableFrom(_type)
+			|| _type == typeof(KHintService) || _type == typeof(KServerItem) || _type == typeof(KLoadLoginScene)
+			|| _type == typeof(KLocalizeManager);
 	}
 
 	static void Notice(string _msg)

@@ -187,6 +187,10 @@ public class Lobby2Tests
 			g.Do("set Effects UISlider.sliderValue 0.5");
 			g.Do("set Resolution UIPopupList.selection 800x600");
 			g.Do("set Language UIPopupList.selection CN");
+			// Auto-fire outside a battle: no local player yet; the switch reaches the server.
+			g.Do("click AutoFire");
+			g.Until(() => (AccountOf(g).m_newStatus & (int)KDBUserInfo.EUserState.eUseAutoFire) != 0);
+			Assert.DoesNotContain("Exception", g.m_output.ToString());
 			g.Do("click Logout");
 			g.Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_loginState);
 			Assert.Contains("CenterPanel/Login: button", g.Screen());

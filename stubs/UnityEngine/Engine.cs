@@ -35,6 +35,10 @@ namespace UnityEngine
         /// world is left to the fall-through object, as NGUI leaves it.</summary>
         public static int UIEventMask = ~(1 << 2);
 
+        /// <summary>Which empty reference fields (owner, field type) the absent scene wires: those get a new
+        /// child at build time. In a saved scene any other reference that the scene does not set is null.</summary>
+        public static Func<Component, Type, bool> SceneWires = (owner, type) => false;
+
         public static float FramesPerSecond = 30f;
         public static float MaxDeltaTime = 0.1f;
 

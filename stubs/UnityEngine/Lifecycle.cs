@@ -90,7 +90,8 @@ namespace UnityEngine
             lock (s_types) return Methods(type, info, name);
         }
 
-        internal static bool IsStub(Type t)
+        /// <summary>Whether a type is one of the stand-ins (engine, NGUI, plug-ins).</summary>
+        public static bool IsStub(Type t)
         {
             Assembly a = t.Assembly;
             bool r;
@@ -673,8 +674,8 @@ namespace UnityEngine
 
         const int kFillDepth = 3;
 
-        /// <summary>Fills a game MonoBehaviour's empty serialized fields (see ENGINE_API.md); at build time
-        /// also null GameObject/Component fields, with new children, up to kFillDepth levels.</summary>
+        /// <summary>Fills a game MonoBehaviour's empty serialized fields; at build time also the null
+        /// GameObject/Component fields that the scene wires (Engine.SceneWires), with new children, up to kFillDepth levels.</summary>
         static void Fill(Component c, bool buildTime, int depth)
         {
             if (c.m_filled) return;
@@ -688,7 +689,7 @@ namespace UnityEngine
                     if (v == null)
                     {
                         object n = NewEmpty(f.FieldType, 0);
-                        if (n == null && buildTime && depth < kFillDepth) n = NewChild(c, f.Name, f.FieldType, depth + 1);
+                        if (n == null && buildTime && depth < kFillDepth && SceneWires(c, f.FieldType)) n = NewChild(c, f.Name, f.FieldType, depth + 1);
                         if (n != null) f.SetValue(c, n);
                     }
                     else FillExisting(v, 0);
