@@ -243,8 +243,11 @@ public class LobbyTests
 			Engine.Platform = RuntimePlatform.Android;
 			g.Do("click OpenStore");
 			g.Do("click Tab_Gold");
+			Assert.Contains("Gold1/Price: \"¥10\"", g.Screen());
 			g.Do("click Gold1");
-			Assert.Contains("StoreHint: hud: \"BuyGoldInvoke() - failed\"", g.Screen());
+			g.Do("wait 1");
+			Assert.Contains("GDTMainActivity.purchaseItem(YOUR_APP_ID, YOUR_APP_KEY, 90000678)", g.m_output.ToString());
+			Assert.Contains("m_goldLabel: \"200\"", g.Screen());
 			Assert.Equal(200, Account(g).m_coins);
 		}
 	}

@@ -5,8 +5,8 @@ using ElnoRa;
 /// The build's platform settings (inspector values) and the platform glue around login, accounts
 /// and purchases. ePC logs in with the device GUID or the saved password
 /// (KLoginState.OnLoginWithGuid); ePlatformRelease goes through KLoginState.OnAOSLogin and eUC
-/// through the UC sign-in (OnUCLogin). No billing service is linked, so a payment request always
-/// answers unpaid.
+/// through the UC sign-in (OnUCLogin). A payment request goes to the Android billing service
+/// through KNetworkService.PurchaseItem.
 /// </summary>
 public class KPlatform : MonoBehaviour
 {
@@ -115,12 +115,11 @@ public class KPlatform : MonoBehaviour
     }
 
     /// <summary>
-    /// No billing service: the request answers unpaid, and the store shows its failure hint.
+    /// The store's gold item: its product id goes to the billing service.
     /// </summary>
     public void OnSubmitPay(int _buyIdx)
     {
-        Debug.Log("KPlatform.OnSubmitPay() - no billing service, item " + _buyIdx.ToString() + " not paid");
-        KGameManager.GetGuiStorePanel().BuyGoldInvoke(false, 0, 0, 0);
+        KGameManager.Get().m_networkService.PurchaseItem(GameClient.PurchasedManager.instance.GetPosIapID(_buyIdx));
     }
 
     /// <summary>
