@@ -28,6 +28,8 @@ public class LoginTests
 		using (GameSession _game = new GameSession(true, _server => _server.m_data.m_version = 2))
 		{
 			_game.Until(() => KGameManager.Get().m_loginState.m_upgradePanel.activeSelf);
+			_game.Do("click UpgradePanel/Download");
+			Assert.Contains("Application.OpenURL: http://example.com/download/windows/", _game.m_output.ToString());
 		}
 	}
 

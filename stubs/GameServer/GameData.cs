@@ -36,6 +36,8 @@ namespace GameServer
 	public class GameData
 	{
 		public string m_title = "", m_context = "", m_lastUrl = "";
+		// Where the upgrade panel downloads a newer client, by platform.
+		public string m_urlMac = "", m_urlWin = "", m_urlAndroid = "", m_urlIos = "";
 		public int m_version = 1, m_buyRatio = 100, m_aiNums, m_maxPlayers = 8, m_waitingTime;
 		public NewUserRow m_newUser = new NewUserRow();
 		public List<KeyValuePair<string, string>> m_accounts = new List<KeyValuePair<string, string>>();
@@ -78,6 +80,10 @@ namespace GameServer
 			_data.m_context = Str(_info, "context");
 			_data.m_lastUrl = Str(_info, "lasturl");
 			_data.m_version = Int(_info, "version", 1);
+			_data.m_urlMac = Str(_info, "urlmac");
+			_data.m_urlWin = Str(_info, "urlwin");
+			_data.m_urlAndroid = Str(_info, "urlandroid");
+			_data.m_urlIos = Str(_info, "urlios");
 
 			JsonData _rules = _root["rules"];
 			_data.m_buyRatio = Int(_rules, "buyratio", 100);

@@ -44,7 +44,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The page: start notice, server list (updateflag 1 makes the client replace its list) and
-		/// the current client version, with no download addresses.
+		/// the current client version with the addresses its upgrade downloads from.
 		/// </summary>
 		public string BuildJson()
 		{
@@ -60,10 +60,10 @@ namespace GameServer
 			_page["statuslist"] = List("0");
 			_page["updateflag"] = 1;
 			_page["version"] = _data.m_version;
-			_page["urlmac"] = "";
-			_page["urlwin"] = "";
-			_page["urlandroid"] = "";
-			_page["urlios"] = "";
+			_page["urlmac"] = _data.m_urlMac;
+			_page["urlwin"] = _data.m_urlWin;
+			_page["urlandroid"] = _data.m_urlAndroid;
+			_page["urlios"] = _data.m_urlIos;
 			return _page.ToJson();
 		}
 
