@@ -1,6 +1,8 @@
 // The start program: it does Unity's part for the game, and no more. It reads the settings,
 // registers what each scene of the game would hold (the scenes themselves are absent), loads the
 // boot scene and runs the engine stand-in's frame loop, which takes the player's console input.
+// When the loop ends (the player quits) the process ends, as Unity's player does, whatever threads
+// the game still runs.
 using System;
 using System.IO;
 using UnityEngine;
@@ -18,6 +20,7 @@ public static class Program
 		Scenes.Register(_settings);
 		Engine.LoadScene(Scenes.Boot);
 		Engine.Run(Console.In, Console.Out);
+		Environment.Exit(0);
 		return 0;
 	}
 }
