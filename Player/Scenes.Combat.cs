@@ -190,8 +190,17 @@ public static partial class Scenes
 		_hud.m_resourceBuildingInfoPrefab = Engine.Prefab(() => {
 			GameObject _go = new GameObject("ResourceBuildingInfo");
 			KGuiResourceBuilding _rb = _go.AddComponent<KGuiResourceBuilding>();
-			_rb.m_resBuildingName = Label(_go, "Name", "");
-			_rb.m_resProduction = Label(_go, "Production", "");
+			GameObject _scale = Child(_go, "Scale");
+			_rb.m_scaleTrans = _scale.transform;
+			_rb.m_resBuildingName = Label(_scale, "Name", "");
+			_rb.m_resProduction = Label(_scale, "Production", "");
+			// A captured point's name and bonus: green for one's own side, red for the enemy's.
+			_rb.m_friendClr = Color.green;
+			_rb.m_enemyClr = Color.red;
+			// The capture bar shows while a capture goes on.
+			_rb.m_captureUI = Child(_scale, "Capture");
+			_rb.m_captureProgress = Child(_rb.m_captureUI, "Progress").AddComponent<UISlider>();
+			_rb.m_captureUI.SetActive(false);
 			return _go;
 		});
 		_hud.m_teleportPrefab = Engine.Prefab(() => {
