@@ -468,6 +468,7 @@ public static partial class Scenes
 				_pos.transform.rotation = Quaternion.Euler(0f, _fac == 0 ? 0f : 180f, 0f);
 			}
 			KHQPos _hq = Child(_base, "HQ").AddComponent<KHQPos>();
+			_hq.transform.position = _base.transform.position;
 			_hq.m_facID = _fac;
 			_hq.m_factorySlot = 0;
 			_hq.m_rdr = _hq.gameObject.AddComponent<MeshRenderer>();
@@ -479,7 +480,6 @@ public static partial class Scenes
 		for (int i = 0; i != 3; ++i)
 		{
 			GameObject _go = Child(_rbs, "ResourceBuilding" + i);
-			_go.transform.position = new Vector3(-50f + 50f * i, 0f, 0f);
 			_go.AddComponent<GameClient.NetworkView>().tid = 101 + i;
 			KResourceBuilding _rb = _go.AddComponent<KResourceBuilding>();
 			_rb.m_name = _rbNames[i];
@@ -496,6 +496,8 @@ public static partial class Scenes
 			_zone.AddComponent<KTrigger>().m_notifyGO = _go;
 			if (i == 1)
 				_rb.m_teleportTrans = Child(_go, "Teleport").transform;
+			// Placed with its parts (a new child keeps its world position, the origin).
+			_go.transform.position = new Vector3(-50f + 50f * i, 0f, 0f);
 		}
 
 		// The computer commanders, one per faction, on the faction's layer.

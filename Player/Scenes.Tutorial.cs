@@ -111,11 +111,6 @@ public static partial class Scenes
 	/// </summary>
 	static void BuildTutorialMap()
 	{
-		// Each headquarters stands on its base (BuildMap leaves the HQ mark at the world's origin,
-		// inside the middle capture point).
-		foreach (KHQPos _hqPos in Object.FindObjectsOfType(typeof(KHQPos)) as KHQPos[])
-			_hqPos.transform.position = _hqPos.transform.parent.position;
-
 		GameObject _root = new GameObject("Tutorial");
 		_root.AddComponent<KTutorialCombatLogic>();
 		_root.AddComponent<KTutorialModifyHealth>().m_health = 300;

@@ -171,15 +171,32 @@ public class BattleTests
 			StartOfflineBattle(g);
 			Assert.Equal(KCombatState.EPlayMode.eOfflineGame, Combat.m_ePlayMode);
 
-			// The AI commanders capture the points and fight on until a headquarters falls or the
-			// countdown ends.
-			float _captured = 0;
+			// The AI commanders capture the points and take them from each other while both
+			// headquarters stand, each at its own base. A taken point's label shows its owner: green
+			// for the player's side, red for the enemy's.
+			KResourceBuilding[] _points = (KResourceBuilding[])UnityEngine.Object.FindObjectsOfType(typeof(KResourceBuilding));
+			int[] _owners = System.Array.ConvertAll(_points, _p => _p.m_ownFacLayer);
+			bool _changedHands = false;
 			RunUntil(() => {
-				_captured = System.Math.Max(_captured, Combat.m_fac0OwnProduct + Combat.m_fac1OwnProduct);
-				return Combat.m_hasShowCombatReport;
-			}, 700f);
-			Assert.NotEqual(KCombatState.EEndCombat.eUndetermined, Combat.m_eEndCombat);
-			Assert.True(_captured > 0, "no capture point was taken");
+				for (int i = 0; i != _points.Length; ++i)
+				{
+					int _owner = _points[i].m_ownFacLayer;
+					if (_owners[i] != -1 && _owner != _owners[i])
+					{
+						_changedHands = true;
+						Assert.Equal(_owner == Combat.m_localPI.m_facLayer ? Color.green : Color.red, _points[i].m_uiRB.m_resBuildingName.color);
+					}
+					_owners[i] = _owner;
+				}
+				return _changedHands;
+			}, 300f);
+			Assert.NotNull(FindUnit(0, KPlayerInfo.EPlayerRole.eHQUnit));
+			Assert.NotNull(FindUnit(1, KPlayerInfo.EPlayerRole.eHQUnit));
+
+			// The battle goes on until the countdown ends (brought forward here).
+			Combat.m_cutdownTimer.m_fElps = Combat.m_cutdownTimer.m_fInterval - 0.05;
+			RunUntil(() => Combat.m_hasShowCombatReport, 20f);
+			Assert.Equal(KCombatState.EEndCombat.eBaseOnScore, Combat.m_eEndCombat);
 			Assert.Contains("m_combatReport/m_exp", g.Screen());
 
 			int _exp = KGameManager.Get().m_dbUserInfo.GetUserConfigOfflineExp(KGameManager.Get().m_curSelectServer, KGameManager.Get().m_dbUserInfo.m_userID);
@@ -225,10 +242,10 @@ public class BattleTests
 		}
 	}
 
-	static KUnit FindUnit(int _facID)
+	static KUnit FindUnit(int _facID, KPlayerInfo.EPlayerRole _role = KPlayerInfo.EPlayerRole.eMobileUnit)
 	{
 		foreach (KUnit _unit in Combat.m_unitList)
-			if (_unit.m_pi.m_facID == _facID && _unit.m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eMobileUnit && _unit.m_eUnitState == KUnit.EUnitState.eAlive)
+			if (_unit.m_pi.m_facID == _facID && _unit.m_pi.m_ePlayerRole == _role && _unit.m_eUnitState == KUnit.EUnitState.eAlive)
 				return _unit;
 		return null;
 	}
