@@ -32,6 +32,8 @@ public static partial class Scenes
 		KConstructState _state = _mgr.m_constructState;
 		_mgr.m_hitLayerMask = _mgr.m_hitLayerMask | (1 << GroundLayer);
 		_state.m_buildingTriggerLayerMask = 1 << BuildingLayer;
+		// The buildings stand on the ground, which does not block a placement.
+		Physics.IgnoreLayerCollision(GroundLayer, BuildingLayer);
 		// NGUI's camera sees the screens only: taps on the ground and the buildings fall through to the state.
 		_mgr.GetComponentInChildren<UICamera>().eventReceiverMask &= ~((1 << GroundLayer) | (1 << BuildingLayer));
 
@@ -114,6 +116,9 @@ public static partial class Scenes
 		_box.isTrigger = true;
 		_box.center = new Vector3(0, 5, 0);
 		_box.size = new Vector3(20, 10, 20);
+		// The trigger tells the building what it overlaps (the placing check); a kinematic body raises its events.
+		_trigger.AddComponent<Rigidbody>().isKinematic = true;
+		_trigger.AddComponent<KTrigger>().m_notifyGO = _go;
 		KDBBuilding _none = Child(_go, "NoRecord").AddComponent<KDBBuilding>();
 		_none.m_eState = KDBBuilding.EState.eInitial;
 		_building.m_dbBuilding = _none;

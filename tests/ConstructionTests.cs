@@ -78,6 +78,12 @@ public class ConstructionTests
 			g.Do("click Build");
 			g.Do("click Buildings/Refinery");
 			g.Do("click BuildingPanel(Clone)/Build");
+			// Dropped onto the HQ it is not accepted: it stays being placed, nothing goes to the server.
+			Tap(g, "HQ");
+			g.Do("click Confirm");
+			Assert.NotNull(State.m_curPlaceBuilding);
+			Assert.False(KGameManager.Get().m_hintService.m_hintBusy.activeSelf);
+			g.Do("tap 640 360");
 			g.Do("click Confirm");
 			Until(g, "Name: \"Refinery   [Under construction]\"");
 			Assert.Contains("Ore: \"2800\"", g.Screen());
