@@ -190,8 +190,17 @@ public static partial class Scenes
 		_hud.m_resourceBuildingInfoPrefab = Engine.Prefab(() => {
 			GameObject _go = new GameObject("ResourceBuildingInfo");
 			KGuiResourceBuilding _rb = _go.AddComponent<KGuiResourceBuilding>();
-			_rb.m_resBuildingName = Label(_go, "Name", "");
-			_rb.m_resProduction = Label(_go, "Production", "");
+			GameObject _scale = Child(_go, "Scale");
+			_rb.m_scaleTrans = _scale.transform;
+			_rb.m_resBuildingName = Label(_scale, "Name", "");
+			_rb.m_resProduction = Label(_scale, "Production", "");
+			// A captured point's name and bonus: green for one's own side, red for the enemy's.
+			_rb.m_friendClr = Color.green;
+			_rb.m_enemyClr = Color.red;
+			// The capture bar shows while a capture goes on.
+			_rb.m_captureUI = Child(_scale, "Capture");
+			_rb.m_captureProgress = Child(_rb.m_captureUI, "Progress").AddComponent<UISlider>();
+			_rb.m_captureUI.SetActive(false);
 			return _go;
 		});
 		_hud.m_teleportPrefab = Engine.Prefab(() => {
@@ -462,6 +471,7 @@ public static partial class Scenes
 				_pos.transform.rotation = Quaternion.Euler(0f, _fac == 0 ? 0f : 180f, 0f);
 			}
 			KHQPos _hq = Child(_base, "HQ").AddComponent<KHQPos>();
+			_hq.transform.position = _base.transform.position;
 			_hq.m_facID = _fac;
 			_hq.m_factorySlot = 0;
 			_hq.m_rdr = _hq.gameObject.AddComponent<MeshRenderer>();
@@ -473,7 +483,6 @@ public static partial class Scenes
 		for (int i = 0; i != 3; ++i)
 		{
 			GameObject _go = Child(_rbs, "ResourceBuilding" + i);
-			_go.transform.position = new Vector3(-50f + 50f * i, 0f, 0f);
 			_go.AddComponent<GameClient.NetworkView>().tid = 101 + i;
 			KResourceBuilding _rb = _go.AddComponent<KResourceBuilding>();
 			_rb.m_name = _rbNames[i];
@@ -490,6 +499,8 @@ public static partial class Scenes
 			_zone.AddComponent<KTrigger>().m_notifyGO = _go;
 			if (i == 1)
 				_rb.m_teleportTrans = Child(_go, "Teleport").transform;
+			// Placed with its parts (a new child keeps its world position, the origin).
+			_go.transform.position = new Vector3(-50f + 50f * i, 0f, 0f);
 		}
 
 		// The computer commanders, one per faction, on the faction's layer.
