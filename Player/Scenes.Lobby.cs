@@ -248,6 +248,7 @@ public static partial class Scenes
 			_item.m_priceLabel = Label(_offer, "Price", "$" + s_goldPrices[i].ToString(System.Globalization.CultureInfo.InvariantCulture));
 			_item.m_dollar = s_goldPrices[i];
 			_item.m_btn = _offer.GetComponent<UIButton>();
+			_store.m_guiBuyGoldItemList[i] = _item;
 		}
 
 		// Ore for gold, single-player tickets, double-exp cards: one frame with a slider each.
