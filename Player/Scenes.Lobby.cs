@@ -1,7 +1,7 @@
 // The lobby's screens (KEntryState) that the scenes would hold, first half: the profile panel, the
-// garage (unit list, unit view with its mount slots, the unit purchase panel), the equipment panel,
-// the store with its VIP page and its tactical-card page, and the inspector data they read (VIP
-// table, permanent unit prices, the tactical-card catalogue).
+// garage (unit list, unit view with its mount slots and property tabs, the unit purchase panel), the
+// equipment panel, the store with its VIP page and its tactical-card page, and the inspector data
+// they read (VIP table, permanent unit prices, the tactical-card catalogue).
 // The button messages are the ones the game's code subscribes.
 using UnityEngine;
 
@@ -86,15 +86,14 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The unit list (factory page), the unit view with its twelve mount slots (six by rank, six to
-	/// buy) and the way back.
+	/// The unit list (factory page, one tab), the unit view with its twelve mount slots (six by rank,
+	/// six to buy) over the property tabs (parameters, attributes, ammunition) and the way back.
 	/// </summary>
 	static void BuildGarage(KGameManager _mgr, KEntryState _entry)
 	{
 		// Both pages are on the bottom panel, which the other panels hide.
-		_entry.m_uiFactoryTabMgr.transform.parent = _entry.m_bottomPanel.transform;
-		_entry.m_uiUnitPropertyTabMgr.transform.parent = _entry.m_bottomPanel.transform;
-		GameObject _units = _entry.m_uiFactoryTabMgr.gameObject;
+		_entry.m_uiFactoryTabMgr = Child(_entry.m_bottomPanel, "Factory").AddComponent<KGuiTabManager>();
+		GameObject _units = Child(_entry.m_uiFactoryTabMgr.gameObject, "Units");
 		foreach (KInitUnitParam _unit in _mgr.m_dbUserInfo.m_initUnitList)
 		{
 			// Each entry shows its lock: price, rank required or time left.
@@ -109,12 +108,13 @@ public static partial class Scenes
 			_lock.m_rankLabel = Label(_lock.m_requireGO, "Rank", "");
 			_lock.HideGuiLockItem();
 		}
+		_entry.m_defaultFactoryTab = Tab(_entry.m_uiFactoryTabMgr, "AllUnits", _units);
 
+		_entry.m_uiUnitPropertyTabMgr = Child(_entry.m_bottomPanel, "UnitView").AddComponent<KGuiTabManager>();
 		GameObject _view = _entry.m_uiUnitPropertyTabMgr.gameObject;
 		AlsoSend(Button(_view, "BackToUnits", "OnBackToUnitGrp"), "UpdateResource");
-		KGuiCptSlotList _slotList = _entry.m_guiCptSlotList;
-		_slotList.transform.parent = _view.transform;
-		_slotList.gameObject.name = "Slots";
+		KGuiCptSlotList _slotList = Child(_view, "Slots").AddComponent<KGuiCptSlotList>();
+		_entry.m_guiCptSlotList = _slotList;
 		_slotList.m_guiSlot = new KGuiSlot[12];
 		for (int i = 0; i != _slotList.m_guiSlot.Length; ++i)
 		{
@@ -134,9 +134,39 @@ public static partial class Scenes
 				_slot.m_buySlotBtn = Button1(_go, "BuySlot", "OnBuySlot", i + 1);
 			_slotList.m_guiSlot[i] = _slot;
 		}
-		_slotList.gameObject.SetActive(true);
-		_entry.m_guiAmmoList.transform.parent = _view.transform;
+
+		// The unit's values with their bonuses.
+		KGuiUnitParamPanel _params = Child(_view, "Parameters").AddComponent<KGuiUnitParamPanel>();
+		GameObject _p = _params.gameObject;
+		_params.m_labelArmorRate = Label(_p, "ArmorBonus", "");
+		_params.m_labelArmorValue = Label(_p, "Armor", "");
+		_params.m_labelSpeedRate = Label(_p, "SpeedBonus", "");
+		_params.m_labelSpeedValue = Label(_p, "Speed", "");
+		_params.m_labelReloadRate = Label(_p, "ReloadBonus", "");
+		_params.m_labelHitRate = Label(_p, "HitBonus", "");
+		_params.m_labelDetectRate = Label(_p, "DetectBonus", "");
+		_params.m_labelDetectValue = Label(_p, "Detect", "");
+		_params.m_labelRepairRate = Label(_p, "RepairBonus", "");
+		_params.m_labelRepairValue = Label(_p, "Repair", "");
+		_params.m_labelLaserSightCpt = Label(_p, "LaserSight", "");
+		_params.m_labelLaserInterceptorCpt = Label(_p, "LaserInterceptor", "");
+		_params.m_labelPlasmaStealthCpt = Label(_p, "PlasmaStealth", "");
+		_entry.m_guiUnitParamPanel = _params;
+
+		// Its description, origin and star ratings.
+		KGuiUnitAttrPanel _attrs = Child(_view, "Attributes").AddComponent<KGuiUnitAttrPanel>();
+		GameObject _a = _attrs.gameObject;
+		_attrs.m_unitDesc = Label(_a, "Description", "");
+		_attrs.m_orignCountry = Label(_a, "Origin", "");
+		_attrs.m_armorStar = Stars(_a, "Armor");
+		_attrs.m_speedStar = Stars(_a, "Speed");
+		_attrs.m_antiArmorStar = Stars(_a, "AntiArmor");
+		_attrs.m_antiAir = Stars(_a, "AntiAir");
+		_attrs.m_fireRangeStar = Stars(_a, "FireRange");
+		_entry.m_guiUnitAttrPanel = _attrs;
+
 		// The unit's ammunition, one row each, with a button to buy more in the store.
+		_entry.m_guiAmmoList = Child(_view, "Ammunition").AddComponent<KGuiAmmoList>();
 		_entry.m_guiAmmoList.m_guiUnitAmmoItemList = new KGuiUnitAmmoItem[3];
 		for (int i = 0; i != _entry.m_guiAmmoList.m_guiUnitAmmoItemList.Length; ++i)
 		{
@@ -144,10 +174,34 @@ public static partial class Scenes
 			KGuiUnitAmmoItem _item = _row.AddComponent<KGuiUnitAmmoItem>();
 			_item.m_btn = _row.GetComponent<UIButton>();
 			_item.m_ammoNameParam = _row.GetComponent<KGuiString>();
+			_item.m_bkIcon = _row.AddComponent<UISprite>();
+			_item.m_ammoIcon = Child(_row, "Icon").AddComponent<UISprite>();
 			_item.m_ammoNameLabel = Label(_row, "Name", "");
 			_item.m_ammoCntLabel = Label(_row, "Count", "");
+			_item.m_buyHintIcon = Child(_row, "BuyIcon").AddComponent<UISprite>();
+			_item.m_buyHintText = Label(_row, "Buy", "buy more");
 			_entry.m_guiAmmoList.m_guiUnitAmmoItemList[i] = _item;
 		}
+
+		// The parameters show first; the tab last chosen shows on the next unit.
+		_entry.m_defaultUnitPropertyTab = Tab(_entry.m_uiUnitPropertyTabMgr, "ParametersTab", _p);
+		_entry.m_uiUnitPropertyTabMgr.m_curTab = _entry.m_defaultUnitPropertyTab;
+		Tab(_entry.m_uiUnitPropertyTabMgr, "AttributesTab", _a);
+		Tab(_entry.m_uiUnitPropertyTabMgr, "AmmunitionTab", _entry.m_guiAmmoList.gameObject);
+		_view.SetActive(false);
+	}
+
+	/// <summary>Five stars rating a unit's attribute (KGuiStarManager).</summary>
+	static KGuiStarManager Stars(GameObject _parent, string _name)
+	{
+		KGuiStarManager _stars = Child(_parent, _name).AddComponent<KGuiStarManager>();
+		_stars.m_fullStarSpriteName = "star_full";
+		_stars.m_halfStarSpriteName = "star_half";
+		_stars.m_emptyStarSpriteName = "star_empty";
+		_stars.m_starSprites = new UISprite[5];
+		for (int i = 0; i != _stars.m_starSprites.Length; ++i)
+			_stars.m_starSprites[i] = Child(_stars.gameObject, "Star" + (i + 1)).AddComponent<UISprite>();
+		return _stars;
 	}
 
 	/// <summary>
