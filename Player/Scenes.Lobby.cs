@@ -1,7 +1,7 @@
 // The lobby's screens (KEntryState) that the scenes would hold, first half: the profile panel, the
 // garage (unit list, unit view with its mount slots and property tabs, the unit purchase panel), the
-// equipment panel, the store with its VIP page and its tactical-card page, and the inspector data
-// they read (VIP table, permanent unit prices, the tactical-card catalogue).
+// promotion panel, the equipment panel, the store with its VIP page and its tactical-card page, and
+// the inspector data they read (VIP table, permanent unit prices, the tactical-card catalogue).
 // The button messages are the ones the game's code subscribes.
 using UnityEngine;
 
@@ -40,6 +40,7 @@ public static partial class Scenes
 		Button(_entry.m_topPanel, "OpenStore", "OnOpenStorePanel");
 		BuildProfiles(_entry);
 		BuildGarage(_mgr, _entry);
+		BuildPromotion(_entry);
 
 		s_panelSetUps["UnitPurchasePanel"] = SetUpUnitPurchase;
 		s_panelSetUps["EquipmentPanel"] = SetUpEquipment;
@@ -202,6 +203,30 @@ public static partial class Scenes
 		for (int i = 0; i != _stars.m_starSprites.Length; ++i)
 			_stars.m_starSprites[i] = Child(_stars.gameObject, "Star" + (i + 1)).AddComponent<UISprite>();
 		return _stars;
+	}
+
+	/// <summary>
+	/// The promotion panel the lobby shows after a rank-up in place of its other panels: what the new
+	/// rank unlocks, the next rank's unlocks and back, and the button that brings the lobby back.
+	/// </summary>
+	static void BuildPromotion(KEntryState _entry)
+	{
+		GameObject _go = Child(_entry.m_ui, "PromotionPanel");
+		KGuiPromotion _panel = _go.AddComponent<KGuiPromotion>();
+		_panel.m_rankLabel = Label(_go, "Rank", "");
+		_panel.m_rankIcon = Child(_go, "RankIcon").AddComponent<UISprite>();
+		_panel.m_expLabel = Label(_go, "Exp", "");
+		_panel.m_availableSlotsLabel = Label(_go, "Slots", "");
+		_panel.m_unlockTechLabel = Label(_go, "Tech", "");
+		_panel.m_researchDescLabel = Label(_go, "ResearchIn", "");
+		_panel.m_unitLabel = Label(_go, "Unit", "");
+		_panel.m_unitIcon = Child(_go, "UnitIcon").AddComponent<UISprite>();
+		_panel.m_topLevelDesc = Label(_go, "TopRank", "highest rank").gameObject;
+		_panel.m_viewNextBtn = Call(_go, "NextRank", _go, "ViewNextRankInfo");
+		_panel.m_returnBtn = Call(_go, "Back", _go, "Return");
+		Button(_go, "Close", "HideUpgradeRankUI");
+		_entry.m_guiPromotion = _panel;
+		_go.SetActive(false);
 	}
 
 	/// <summary>

@@ -87,6 +87,14 @@ public class BattleTests
 			g.Until(() => KGameManager.Get().m_actGameState == KGameManager.Get().m_entryState && KGameManager.Get().m_entryState.m_guiPromotion.gameObject.activeSelf);
 			Assert.Equal("PFC", KGameManager.Get().m_dbUserInfo.m_rank);
 			Assert.Equal(KGuiMapItem.EState.eFinished, KGameManager.Get().m_entryState.m_guiSinglePlayerPanel.m_mapItemGrp[0].m_guiMapItemList[0].m_eState);
+
+			// The promotion panel stands in for the lobby's panels; closing it brings them back.
+			Assert.Contains("PromotionPanel/Rank: \"Private First Class\"", g.Screen());
+			g.Do("click PromotionPanel/Close");
+			string _lobby = g.Screen();
+			Assert.Contains("/Battle: button", _lobby);
+			Assert.Contains("/Mail: button", _lobby);
+			Assert.Contains("/Tasks: button", _lobby);
 		}
 	}
 
