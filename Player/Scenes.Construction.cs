@@ -261,7 +261,7 @@ public static partial class Scenes
 			Hide(_panel.m_btnUpgradeGO, _panel.m_finishUpgradingBtn, _panel.m_topLevelGO, _panel.m_notEnoughOre, _panel.m_notEnoughPower,
 				_panel.m_requireRankGO, _panel.m_requireHQLevel, _panel.m_producingOreGO, _panel.m_producingPowerGO, _panel.m_producingAmmoGO,
 				_panel.m_researchingGO);
-			Button(_go, "Close", "OnCloseBuildingUpgradePanel");
+			Refreshing(Button(_go, "Close", "OnCloseBuildingUpgradePanel"));
 		};
 
 		s_panelSetUps["BuildingResearchPanel"] = _go => {
@@ -306,7 +306,7 @@ public static partial class Scenes
 				_panel.m_upgradingGO, _panel.m_guiTechInfoGO);
 			foreach (KGuiTechInfo _info in _panel.m_techInfoList)
 				Hide(_info.m_techOKGO, _info.m_InProgressGO);
-			Button(_go, "Close", "OnCloseBuildingResearchPanel");
+			Refreshing(Button(_go, "Close", "OnCloseBuildingResearchPanel"));
 		};
 
 		s_panelSetUps["BuildingProductionPanel"] = _go => {
@@ -378,7 +378,7 @@ public static partial class Scenes
 			Hide(_panel.m_produceBtnGO, _panel.m_producingGO, _panel.m_mustResearchGO, _panel.m_notEnoughOreGO, _panel.m_notEnoughPowerGO,
 				_panel.m_OnlyOneAmmoCanSimultaneouslyProduceGO, _panel.m_upgradingGO, _ore.m_btnProduce, _ore.m_producingGO, _ore.m_upgradingGO,
 				_power.m_btnProduce, _power.m_producingGO, _power.m_upgradingGO);
-			Button(_go, "Close", "OnCloseBuildingProductionPanel");
+			Refreshing(Button(_go, "Close", "OnCloseBuildingProductionPanel"));
 		};
 	}
 

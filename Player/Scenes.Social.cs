@@ -259,5 +259,6 @@ public static partial class Scenes
 		UIButtonActivate _hide = _close.AddComponent<UIButtonActivate>();
 		_hide.target = _go;
 		_hide.state = false;
+		Refreshing(_close);
 	}
 }
