@@ -24,15 +24,20 @@ public static class Program
 
 /// <summary>
 /// What the game's platform settings and inspector hold on this machine: the game server's address
-/// and port, the server-info page and the folder of the local database. Read from a settings file
-/// (key=value lines, --settings FILE, default player.cfg beside the program) and then from
-/// --key value arguments.
+/// and port, the server-info page, the web pages of the link buttons and the folder of the local
+/// database. Read from a settings file (key=value lines, --settings FILE, default player.cfg beside
+/// the program) and then from --key value arguments.
 /// </summary>
 public class PlayerSettings
 {
 	public string m_serverIP = "127.0.0.1";
 	public string m_serverPort = "12809";
 	public string m_infoURL = "http://127.0.0.1:12810/";
+	// The game's forum (the login screen's website button, one per language) and donation page (the
+	// settings panel's, on Android).
+	public string m_bbsURL_CN = "http://127.0.0.1:12810/bbs/cn";
+	public string m_bbsURL_EN = "http://127.0.0.1:12810/bbs/en";
+	public string m_donateURL = "http://127.0.0.1:12810/donate";
 	public string m_dataFolder = "userdata";
 	public string m_language = "EN";
 	// The player the game believes it runs on (a RuntimePlatform name); the mobile ones take their
@@ -67,6 +72,9 @@ public class PlayerSettings
 		case "server": m_serverIP = _value; break;
 		case "port": m_serverPort = _value; break;
 		case "info": m_infoURL = _value; break;
+		case "bbs-cn": m_bbsURL_CN = _value; break;
+		case "bbs-en": m_bbsURL_EN = _value; break;
+		case "donate": m_donateURL = _value; break;
 		case "data": m_dataFolder = _value; break;
 		case "language": m_language = _value; break;
 		case "platform": m_platform = _value; break;

@@ -211,6 +211,7 @@ public static partial class Scenes
 		_panel.m_autoFireSprite = Switch(_go, "AutoFire", "OnSwitchAutoFire");
 		_panel.m_aiProxySprite = Switch(_go, "AIProxy", "OnSwitchAIProxy");
 		Button(_go, "Logout", "LoginOut");
+		_panel.m_btnDenote = Button1(_go, "Donate", "OpenDonateURL", s_settings.m_donateURL);
 		Button(_go, "Close", "OnCloseSettingPanel");
 	}
 

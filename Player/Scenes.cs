@@ -28,6 +28,9 @@ public static partial class Scenes
 
 	static readonly string[] s_maps = { "Map01", "Map02" };
 
+	// The settings of the game being built (the link buttons' addresses).
+	static PlayerSettings s_settings;
+
 	public static void Register(PlayerSettings _settings)
 	{
 		Engine.RegisterScene(Boot, () => {
@@ -49,6 +52,7 @@ public static partial class Scenes
 
 	static void BuildLogin(PlayerSettings _settings)
 	{
+		s_settings = _settings;
 		KLocalizeManager _localize = new GameObject("LocalizeManager").AddComponent<KLocalizeManager>();
 		_localize.m_langID_CN = "CN";
 		_localize.m_langID_EN = "EN";
@@ -229,6 +233,10 @@ public static partial class Scenes
 		_state.m_bottomPanel = Child(_ui, "BottomPanel");
 		Button(_state.m_bottomPanel, "Offline", "OnOpenOfflineGamePanel");
 		Button(_state.m_bottomPanel, "Quit", "QuitGame");
+		// The game's forum, the button of the current language.
+		KLocalizeSelect _website = Child(_state.m_bottomPanel, "Website").AddComponent<KLocalizeSelect>();
+		_state.m_officalWebsiteCN = _website.m_goCN = Button1(_website.gameObject, "CN", "OpenGameBBS", s_settings.m_bbsURL_CN);
+		_state.m_officalWebsiteEN = _website.m_goEN = Button1(_website.gameObject, "EN", "OpenGameBBS", s_settings.m_bbsURL_EN);
 
 		_state.m_changeAccountPanel = Child(_ui, "AccountPanel");
 		_state.m_guiAccountPopupList = Child(_state.m_changeAccountPanel, "Accounts").AddComponent<KGuiEditPopupList>();
