@@ -218,7 +218,7 @@ namespace UnityEngine
 		{
 			StringBuilder sb = new StringBuilder();
 			if (args != null) foreach (object a in args) { if (sb.Length > 0) sb.Append(", "); sb.Append(a == null ? "null" : a.ToString()); }
-			Debug.Log("[Android] " + m_className + "." + what + "(" + sb + ") ignored (not on Android)");
+			Debug.Log("[Android] " + m_className + "." + what + "(" + sb + ") ignored (stand-in: no Android service here)");
 		}
 
 		public void Call(string methodName, params object[] args) { Log(methodName, args); }
