@@ -82,7 +82,7 @@ public static partial class Scenes
 		}
 		Button(_panel, "ChangeIcon", "OnChangeHeadIcon");
 		Button(_panel, "Submit", "OnRenameUser");
-		AlsoSend(Button(_panel, "Close", "OnCloseProfilesPanel"), "UpdateResource");
+		Refreshing(Button(_panel, "Close", "OnCloseProfilesPanel"));
 		_panel.SetActive(false);
 	}
 
@@ -113,7 +113,7 @@ public static partial class Scenes
 
 		_entry.m_uiUnitPropertyTabMgr = Child(_entry.m_bottomPanel, "UnitView").AddComponent<KGuiTabManager>();
 		GameObject _view = _entry.m_uiUnitPropertyTabMgr.gameObject;
-		AlsoSend(Button(_view, "BackToUnits", "OnBackToUnitGrp"), "UpdateResource");
+		Refreshing(Button(_view, "BackToUnits", "OnBackToUnitGrp"));
 		KGuiCptSlotList _slotList = Child(_view, "Slots").AddComponent<KGuiCptSlotList>();
 		_entry.m_guiCptSlotList = _slotList;
 		_slotList.m_guiSlot = new KGuiSlot[12];
@@ -241,7 +241,7 @@ public static partial class Scenes
 			Button(_go, _periods[i, 0], _periods[i, 1]);
 		_panel.m_btnPurchaseUnit = Button(_go, "Buy", "OnBuyUnit");
 		_panel.m_btnRechargeGold = Button(_go, "Recharge", "OpenStoreWithGoldPage");
-		AlsoSend(Button(_go, "Close", "OnCloseUnitPurchasePanel"), "UpdateResource");
+		Refreshing(Button(_go, "Close", "OnCloseUnitPurchasePanel"));
 		_panel.m_guiUnitHandselAmmoList = new KGuiUnitHandselAmmoItem[3];
 		for (int i = 0; i != _panel.m_guiUnitHandselAmmoList.Length; ++i)
 		{
@@ -281,7 +281,7 @@ public static partial class Scenes
 				_state.SetActive(false);
 			_panel.m_guiEquipments[i] = _equip;
 		}
-		AlsoSend(Button(_go, "Close", "OnCloseEquipmentPanel"), "UpdateResource");
+		Refreshing(Button(_go, "Close", "OnCloseEquipmentPanel"));
 	}
 
 	/// <summary>
@@ -293,7 +293,7 @@ public static partial class Scenes
 		_store.m_storeUI = Child(_go, "Store");
 		_store.m_vipUI = Child(_go, "Vip");
 		GameObject _ui = _store.m_storeUI;
-		AlsoSend(Button(_ui, "Close", "OnCloseStorePanel"), "UpdateResource");
+		Refreshing(Button(_ui, "Close", "OnCloseStorePanel"));
 		_store.m_hudText = Child(_go, "StoreHint").AddComponent<HUDText>();
 		_store.m_oreCntLabel = Label(_ui, "Ore", "");
 		_store.m_vipSprite = Child(_ui, "VipLevel").AddComponent<UISprite>();
@@ -388,7 +388,7 @@ public static partial class Scenes
 		for (int i = 0; i != _vipPanel.m_upgradeBtnList.Length; ++i)
 			_vipPanel.m_upgradeBtnList[i] = Button1(_vipUI, "BuyVIP" + (i + 1), "OnBuyVIP", i + 1);
 		Call(_vipUI, "Back", _go, "InitGuiStore");
-		AlsoSend(Button(_vipUI, "Close", "OnCloseStorePanel"), "UpdateResource");
+		Refreshing(Button(_vipUI, "Close", "OnCloseStorePanel"));
 		_vipUI.SetActive(false);
 	}
 
@@ -501,16 +501,6 @@ public static partial class Scenes
 			_rows[i] = _item;
 		}
 		return _rows;
-	}
-
-	/// <summary>
-	/// A second message on a button's click. Closing a panel also sends "UpdateResource", which
-	/// redraws the lobby's ore and gold (no code of the game sends it).
-	/// </summary>
-	static GameObject AlsoSend(GameObject _button, string _msg)
-	{
-		_button.AddComponent<KGuiEvent>().m_msgOnClick = _msg;
-		return _button;
 	}
 
 	/// <summary>Makes an existing object a button sending _msg.</summary>
