@@ -216,7 +216,7 @@ public static partial class Scenes
 	};
 
 	// Panels saved hidden: the game shows them itself (gameObject.SetActive(true)) when they are used.
-	static readonly string[] s_hiddenPanels = { "UI_Combat_User", "1StorePanel" };
+	static readonly string[] s_hiddenPanels = { "UI_Combat_User", "1StorePanel", "BuildingResearchPanel", "BuildingProductionPanel" };
 
 	static KeyValuePair<string, System.Type> Panel<T>(string _name)
 	{

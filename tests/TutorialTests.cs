@@ -100,4 +100,19 @@ public class TutorialTests
 			g.Until(() => { lock (g.m_server.m_sync) return g.m_server.m_accounts.ByGuid(User.m_userID).m_newStatus == 0x4700; });
 		}
 	}
+
+	[Fact]
+	public void TheConstructionTutorialStartsWithNoExceptionInTheLobby()
+	{
+		const int _allButConstruction = 0x4700 & ~(int)KDBUserInfo.EUserState.eFinishConstructTutorial;
+		using (GameSession g = new GameSession(true, _server => _server.m_data.m_newUser.m_newStatus = _allButConstruction))
+		{
+			EnterAsNewPlayer(g);
+			KGuiTutorialPanel _gtp = null;
+			g.Until(() => (_gtp = KGameManager.QueryGuiTutorialPanel("ConstructTutorial")) != null && Shows(_gtp, "EnterBase"));
+			// The production and research panels loaded ahead wait hidden until a building binds them.
+			g.Do("wait 1");
+			Assert.DoesNotContain("Exception", g.m_output.ToString());
+		}
+	}
 }
