@@ -3054,7 +3054,10 @@ public class KCombatState : KGameState
         ammo.m_quantity.EncryptVar += _ammoCount;
 
         
-        m_localPI.m_unit.m_fireCtlSysCpt.AddAmmo(ammo.m_ammoName, _ammoCount);
+        if (m_localPI.m_unit != null)
+        {
+            m_localPI.m_unit.m_fireCtlSysCpt.AddAmmo(ammo.m_ammoName, _ammoCount);
+        }
         KGameManager.GetGuiCombatUser().UpdateAmmoCount();
         m_nv.RPC("BroadcastLotteryInfo", RPCMode.All, this.m_localPI.name, _ammoID, _ammoCount);
     }
