@@ -346,14 +346,15 @@ public class KConstructState : KGameState
         if(hitTrans == null){
           return;
         }
-        m_curSelectBuilding = hitTrans.GetComponent<KBuilding>();
+        KBuilding hitBuilding = hitTrans.GetComponent<KBuilding>();
         // Buildings that refuse clicks, or are still in their initial state, are ignored, and the
         // existing menu is kept.
-        if (m_curSelectBuilding == null ||
-            m_curSelectBuilding.m_acceptClick == false ||
-            m_curSelectBuilding.m_dbBuilding.m_eState == KDBBuilding.EState.eInitial) {
+        if (hitBuilding == null ||
+            hitBuilding.m_acceptClick == false ||
+            hitBuilding.m_dbBuilding.m_eState == KDBBuilding.EState.eInitial) {
           return;
         }
+        m_curSelectBuilding = hitBuilding;
         m_buildingMenu.SetBuilding(m_curSelectBuilding);
       } else {
         m_buildingMenu.Reset();
@@ -514,6 +515,7 @@ public class KConstructState : KGameState
       m_bottomLeftPanel.SetActive(true);
       m_bottomRightPanel.SetActive(true);
       m_topLeftPanel.SetActive(true);
+      m_hudPanel.SetActive(true);
     }
   }
 
@@ -580,6 +582,7 @@ public class KConstructState : KGameState
     m_bottomLeftPanel.SetActive(true);
     m_bottomRightPanel.SetActive(true);
     m_topLeftPanel.SetActive(true);
+    m_hudPanel.SetActive(true);
   }
 
   private void OnCCWBuild()
