@@ -98,7 +98,7 @@ public class KDBPerson
     public void AddPersonChat(string _userName, string _rank, string _chat, string _sendTime, bool _hasNewMsg = true, bool _insertFirst = false)
     {
         // With _hasNewMsg the person moves to the front of their current list. An eUndetermine
-        // person is then added to the offline list through the Remove/AddFirst pair.
+        // person stays out of both lists until IsOnline is first set.
         m_hasNewMsg = _hasNewMsg;
 
         // 收到的消息插入到聊天列表的首位
@@ -109,7 +109,7 @@ public class KDBPerson
                 KGameManager.Get().m_dbUserInfo.m_dbOnlineFriendList.Remove(this);
                 KGameManager.Get().m_dbUserInfo.m_dbOnlineFriendList.AddFirst(this);
             }
-            else
+            else if (m_eState == EState.eOffline)
             {
                 KGameManager.Get().m_dbUserInfo.m_dbOfflineFriendList.Remove(this);
                 KGameManager.Get().m_dbUserInfo.m_dbOfflineFriendList.AddFirst(this);
