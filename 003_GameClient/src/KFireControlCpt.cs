@@ -60,7 +60,7 @@ public class KFireControlCpt : KUnitComponent
 
 		if ( m_unit.m_pi == KGameManager.Get().m_combatState.m_localPI )
 		{
-			if ( m_unit.m_detectCpt!= null )
+			if ( m_unit.m_detectCpt!= null && m_weaponList.Length > 0 )
 			{
 				m_unit.m_detectCpt.m_eTargetType = m_weaponList[0].GetFirstAmmoTargetType();
 			}
@@ -74,7 +74,7 @@ public class KFireControlCpt : KUnitComponent
 
     public override void NotifyInitUnitComponent(GameClient.NetworkPlayer _np)
     {
-		if ( m_unit.m_detectCpt.m_targetInfo.m_targetGO != null )
+		if ( m_unit.m_detectCpt != null && m_unit.m_detectCpt.m_targetInfo.m_targetGO != null )
 		{
 			m_nv.RPC("SyncDetectTarget", _np);
 		}
