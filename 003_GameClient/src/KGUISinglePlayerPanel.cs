@@ -144,7 +144,7 @@ public class KGuiSinglePlayerPanel : MonoBehaviour
                     // Finishing the first slot of a map unlocks the first slot of the next map.
                     // The bound of 4 assumes five map groups, the same count as in
                     // UpdateMissionProgress.
-                    if (_mapID < 4)
+                    if (_mapID < 4 && m_mapItemGrp[_mapID + 1].m_guiMapItemList[0].m_eState != KGuiMapItem.EState.eFinish)
                     {
                         m_mapItemGrp[_mapID + 1].m_guiMapItemList[0].ShowUnLockUI();
                     }
