@@ -27,6 +27,7 @@ public class KGuiAutoStrench : MonoBehaviour
 
     public Transform[] m_watchTransList;
     public KAutoStrenchScrollViewItem[] m_strenchScrollViewItems;
+    Vector3[] m_orgScrollPanelPos;
 
     /// <summary>
     /// Original clip ranges are saved once so later rescales start from them rather than
@@ -36,9 +37,11 @@ public class KGuiAutoStrench : MonoBehaviour
     {
         m_onUpdateUIScale = new KMsgHandler2<int, int>(this.OnUpdateUIScale);
         m_onUpdateUIScale.SubscribeMsg("OnUpdateUIScale");
+        m_orgScrollPanelPos = new Vector3[m_strenchScrollViewItems.Length];
         for (int i = 0; i != m_strenchScrollViewItems.Length; ++i)
         {
             m_strenchScrollViewItems[i].m_orgClipRange = m_strenchScrollViewItems[i].m_scrollPanel.clipRange;
+            m_orgScrollPanelPos[i] = m_strenchScrollViewItems[i].m_scrollPanel.transform.localPosition;
         }
     }
 
@@ -70,7 +73,7 @@ public class KGuiAutoStrench : MonoBehaviour
         }
         for (int i = 0; i != m_strenchScrollViewItems.Length; ++i)
         {
-            Vector3 pos = m_strenchScrollViewItems[i].m_scrollPanel.transform.localPosition;
+            Vector3 pos = m_orgScrollPanelPos[i];
             pos.x *= m_heightRatio;
             pos.y *= m_heightRatio;
             m_strenchScrollViewItems[i].m_scrollPanel.transform.localPosition = pos;
