@@ -218,7 +218,7 @@ public class KGuiCombatReport : MonoBehaviour
             //offline mode 
             int exp = KGameManager.Get().m_dbUserInfo.GetUserConfigOfflineExp(KGameManager.Get().m_curSelectServer,
                 KGameManager.Get().m_dbUserInfo.m_userID);
-            exp = exp + _exp;
+            exp = exp + (_useExp2 ? 2 * _exp : _exp);
             KGameManager.Get().m_dbUserInfo.SetUserConfigOfflineExp(KGameManager.Get().m_curSelectServer,
                 KGameManager.Get().m_dbUserInfo.m_userID, exp );
         }
