@@ -228,14 +228,14 @@ public class KGuiCombatUser : MonoBehaviour
 								if(unitAmmo.m_dbAmmo == null)
 								{
 									// no need
-									bEnoughAmmo = false;
+									continue;
 								}
-								else if(unitAmmo.m_minLoad <= unitAmmo.m_dbAmmo.m_quantity.EncryptVar)
+								else if(unitAmmo.m_minLoad > unitAmmo.m_dbAmmo.m_quantity.EncryptVar)
 								{
 									bEnoughAmmo = false;
 								}
 							}
-							if(bEnoughAmmo)
+							if(!bEnoughAmmo)
 							{
 								kvp.Value.m_ePurchaseState = KGuiUnitBuyInfo.EPurchaseState.eNotEnoughAmmo;
 							}
