@@ -226,10 +226,12 @@ public class KGuiHeadInfo : KGui3DFollowTarget
         {
             if (m_showBloodBarTimer.Update())
             {
-                m_bloodBar.SetActive(false);
                 m_needShowBloodBar = false;
-
-                m_lockSprite.enabled = false;
+                if (m_eLockState != EState.eIsLocked)
+                {
+                    m_bloodBar.SetActive(false);
+                    m_lockSprite.enabled = m_eLockState == EState.eCanLock;
+                }
             }
         }
 
