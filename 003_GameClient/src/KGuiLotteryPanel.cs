@@ -147,6 +147,7 @@ public class KGuiLotteryPanel : MonoBehaviour
         {
             KGameManager.Get().m_hintService.AddStackGameObject(gameObject);
             KGameManager.Get().m_hintService.ShowError(KLocalizeManager.EMsgID.eDesc_LotteryFailed);
+            Reset();
         }
     }
 }
