@@ -70,6 +70,7 @@ public class KGuiMove : MonoBehaviour
                     if (m_moveTimer.Update())
                     {
                         m_eState = EState.eAtPos2;
+                        m_selfTrans.localPosition = m_pos2;
                         // Arrival message names must not be null; an empty name sends nothing.
                         if (m_arrivePos2Msg.Length > 0)
                         {
@@ -94,6 +95,7 @@ public class KGuiMove : MonoBehaviour
                     if (m_moveTimer.Update())
                     {
                         m_eState = EState.eAtPos1;
+                        m_selfTrans.localPosition = m_pos1;
                         if (m_arrivePos1Msg.Length > 0)
                         {
                             KMsg msg = new KMsg(m_arrivePos1Msg);
