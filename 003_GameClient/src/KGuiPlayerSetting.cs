@@ -202,10 +202,14 @@ public class KGuiPlayerSetting : MonoBehaviour
             Resolution res = Screen.resolutions[i];
 
             string item = res.width.ToString() + "x" + res.height.ToString();
+            // A width and height listed again at another refresh rate is skipped, so the first
+            // entry for that size is kept.
+            if (m_mapResolution.ContainsKey(item))
+            {
+                continue;
+            }
             m_uiPopupList.items.Add(item);
 
-            // Dictionary.Add throws on a repeated key, so this relies on Screen.resolutions never
-            // listing the same width and height twice.
             m_mapResolution.Add(item, res);
 
 
