@@ -428,24 +428,29 @@ public class KGuiRelationPanel : MonoBehaviour
         }
 
         KDBUserInfo.m_isSendingRequest = true;
+        m_pendingChatDBP = m_curSelDBP;
+        m_pendingChatText = m_friendChatInput.text;
         GameClient.NetworkHelper.SendMessageToUser(m_curSelDBP.m_id, m_friendChatInput.text);
     }
+
+    private KDBPerson m_pendingChatDBP;
+    private string m_pendingChatText;
 
 	void SendMessageToUserInvoke(bool _isOK , bool _isOnline)
     {
         KDBUserInfo kselfDB = KGameManager.Get().m_dbUserInfo;
-        if(_isOK)
+        if(_isOK && m_pendingChatDBP != null)
         {
-			m_curSelDBP.IsOnline = _isOnline;
-			// The text is taken from the input field when the reply arrives, so the input must not
-			// change while a send is pending.
-			m_curSelDBP.AddPersonChat(kselfDB.m_userName, kselfDB.m_rank, m_friendChatInput.text, System.DateTime.Now.ToString(), false, false);
+			m_pendingChatDBP.IsOnline = _isOnline;
+			// The text and friend are those recorded when the message was sent.
+			m_pendingChatDBP.AddPersonChat(kselfDB.m_userName, kselfDB.m_rank, m_pendingChatText, System.DateTime.Now.ToString(), false, false);
         }
         else
         {
         }
 
         KDBUserInfo.m_isSendingRequest = false;
+        m_pendingChatDBP = null;
         m_friendChatInput.text = string.Empty;
         // Input focus is returned to the field only on non-mobile platforms.
         m_friendChatInput.selected = !KGameManager.GetGuiPlayerSetting().m_isMobile;
