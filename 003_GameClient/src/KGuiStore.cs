@@ -1272,6 +1272,11 @@ public class KGuiStore : MonoBehaviour
 				return;
 			}
 		}
+		else if (m_dbUserInfo.m_tacticalCardFragCnt < 3)
+		{
+			m_hintService.ShowHUDHint("eNotEnoughTacCardFrag", Color.red, 1.0f, true);
+			return;
+		}
 
 
 		AnimationState state = m_synthesisAnim[m_synthesisAnim.clip.name];
@@ -1279,8 +1284,8 @@ public class KGuiStore : MonoBehaviour
 		state.speed = 1;
 		m_synthesisAnim.Play();
 
-		// The result is obtained before the inputs are consumed. The input cards' m_selCnt is not
-		// reset here.
+		// The result is obtained before the inputs are consumed. Each input slot gives back its
+		// selection and is emptied once its card is consumed.
 		KDBTacticalCard newTacCard = m_dbUserInfo.SynthesisTacCard(m_curTacCardLevel);
 		m_synthesisCards[4].m_dbTacCard = newTacCard;
 		m_synthesisCards[4].m_cardNameLabel.text = KLocalizeManager.GetLocalizeText(newTacCard.m_eCardType.ToString());
@@ -1291,6 +1296,8 @@ public class KGuiStore : MonoBehaviour
 			{
 				// Each slot removes one copy, so a card used in two slots loses two.
 				m_synthesisCards[i].m_dbTacCard.m_amount--;
+				m_synthesisCards[i].m_dbTacCard.m_selCnt--;
+				m_synthesisCards[i].m_dbTacCard = null;
 			}
 		}
 		else
