@@ -10,6 +10,7 @@ public class KGuiStrench : MonoBehaviour
     public float m_scaleCoef = 1.0f;
     public float m_heightRatio;
     private KMsgHandler2<int,int> m_onUpdateUIScale;
+    private float[] m_orgPanelY;
 
 
     public KStrenchItem[] m_strenchItems;
@@ -22,9 +23,11 @@ public class KGuiStrench : MonoBehaviour
 
         // The original clip ranges are captured once here, before the first rescale, so every
         // later rescale starts from the authored values instead of compounding.
+        m_orgPanelY = new float[ m_strenchScrollViewItems.Length ];
         for( int ii = 0 ; ii != m_strenchScrollViewItems.Length ; ++ii )
         {
             m_strenchScrollViewItems[ ii ].m_orgClipRange = m_strenchScrollViewItems[ ii ].m_scrollPanel.clipRange;
+            m_orgPanelY[ ii ] = m_strenchScrollViewItems[ ii ].m_scrollPanel.transform.localPosition.y;
         }
 
         OnUpdateUIScale( Screen.width , Screen.height );
@@ -54,9 +57,8 @@ public class KGuiStrench : MonoBehaviour
         {
             Vector3 localPos = m_strenchScrollViewItems[ ii ].m_scrollPanel.transform.localPosition;
 
-            // The panel's y position is multiplied by the current value on every call, so repeated
-            // scale messages compound the offset.
-            localPos.y *= m_heightRatio;
+            // The panel's y position is the authored value scaled by the current ratio.
+            localPos.y = m_orgPanelY[ ii ] * m_heightRatio;
 
             m_strenchScrollViewItems[ ii ].m_scrollPanel.transform.localPosition = localPos;
 
