@@ -69,7 +69,7 @@ public class KLaserSight : KUnitComponent
                 if (m_requireSeeTarget)
                 {
                     KUnitCollider uc = hit.collider.GetComponent<KUnitCollider>();
-                    if (uc != null && uc.m_unit == m_unit.m_detectCpt.m_targetInfo.m_uc.m_unit)
+                    if (uc != null && m_unit.m_detectCpt.m_targetInfo.m_uc != null && uc.m_unit == m_unit.m_detectCpt.m_targetInfo.m_uc.m_unit)
                     {
                         m_lineRdr.enabled = true;
                     }
