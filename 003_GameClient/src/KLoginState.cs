@@ -398,6 +398,7 @@ public class KLoginState : KGameState
         else
         {
             Debug.Log("Failed connect to server!");
+            m_isLogging = false;
         }
     }
 
