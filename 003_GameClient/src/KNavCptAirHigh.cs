@@ -105,10 +105,8 @@ public class KNavCptAirHigh : KNavigationCpt
 
     public override void NotifyInitUnitComponent(GameClient.NetworkPlayer _np)
     {
-        // Sent only when no waypoints are queued; with pending waypoints the new player is not
-        // given this initial state.
-        if (m_waypoints.Count == 0)
-            m_nv.RPC("SyncInitNavCptLand", _np, m_unit.m_selfTrans.position, m_unit.m_selfTrans.rotation, m_destPos, m_curRoll);
+        // Sent whether or not waypoints are queued, so the new player always gets this initial state.
+        m_nv.RPC("SyncInitNavCptLand", _np, m_unit.m_selfTrans.position, m_unit.m_selfTrans.rotation, m_destPos, m_curRoll);
     }
 
     [RPC]
@@ -127,9 +125,8 @@ public class KNavCptAirHigh : KNavigationCpt
         m_xzVelSpd *= 1 + _rate * 0.01f;
         m_rotSpd *= 1 + _rate * 0.01f;
 
-        m_orgVelSpd.x = m_xzVelSpd;
-        m_orgVelSpd.y = m_yVelSpd;
-        m_orgVelSpd.z = m_rotSpd;
+        m_orgVelSpd.x *= 1 + _rate * 0.01f;
+        m_orgVelSpd.z *= 1 + _rate * 0.01f;
     }
 
     public override bool SetDestination(Vector3 _destPos, int _flag = 1)
