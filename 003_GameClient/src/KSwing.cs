@@ -36,11 +36,11 @@ public class KSwing : MonoBehaviour
           m_curSwingAngle += rotAngle;
           if (m_curSwingAngle > m_maxSwingAngle)
           {
-            // On overshoot only the excess is applied and the count restarts at zero, so each
-            // half-swing is measured from the turn point; the sweep therefore runs a full max
-            // angle each way.
-            rotAngle = m_curSwingAngle - m_maxSwingAngle;
-            m_curSwingAngle = 0.0f;
+            // On overshoot the step is trimmed so the angle stops exactly at the limit, and the
+            // count is kept, so each half-swing is measured from the centre; the sweep therefore
+            // runs between +max and -max.
+            rotAngle -= m_curSwingAngle - m_maxSwingAngle;
+            m_curSwingAngle = m_maxSwingAngle;
             m_eDir = EDirection.eNegative;
           }
           m_selfTrans.Rotate(m_selfTrans.right, rotAngle);
@@ -53,8 +53,8 @@ public class KSwing : MonoBehaviour
           m_curSwingAngle += rotAngle;
           if (m_curSwingAngle < -m_maxSwingAngle)
           {
-            rotAngle = m_curSwingAngle + m_maxSwingAngle;
-            m_curSwingAngle = 0.0f;
+            rotAngle -= m_curSwingAngle + m_maxSwingAngle;
+            m_curSwingAngle = -m_maxSwingAngle;
             m_eDir = EDirection.ePositive;
           }
           m_selfTrans.Rotate(m_selfTrans.right, rotAngle);
