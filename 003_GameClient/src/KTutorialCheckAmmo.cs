@@ -53,6 +53,12 @@ public class KTutorialCheckAmmo : MonoBehaviour
 
 			GameClient.NetworkHelper.AddAmmo(this.m_requestAAI[_idx].m_needSupply, ammo.m_ammoID);
 		}
+		else
+		{
+			this.m_curAAI = _idx + 1;
+			if (this.m_curAAI < this.m_requestAAI.Length)
+				this.SendRequestAmmoSupply(this.m_curAAI);
+		}
 	}
 	
 	/// <summary>
