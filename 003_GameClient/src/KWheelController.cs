@@ -71,12 +71,12 @@ public class KWheelController : MonoBehaviour
 				// Only movement along the forward of the last step counts; sideways sliding does
 				// not spin the wheel.
 				float posMove = Vector3.Dot(deltaMove, m_lastForward);
-				// Distance over circumference gives turns, then Rad2Deg scales them; e.g. radius
-				// 0.5 and move 3.14 gives 1 turn, about 57.3 degrees.
+				// Distance over circumference gives turns, then 360 scales them; e.g. radius
+				// 0.5 and move 3.14 gives 1 turn, 360 degrees.
 				float angleMove = posMove / (2f * Mathf.PI * m_radius);
-				float eulerAngle = angleMove * Mathf.Rad2Deg;
+				float eulerAngle = angleMove * 360f;
 
-				m_trans.RotateAroundLocal(Vector3.right, eulerAngle);
+				m_trans.Rotate(Vector3.right, eulerAngle, Space.Self);
 			}
 			
 			m_lastPos = m_trans.position;
