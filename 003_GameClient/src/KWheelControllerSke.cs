@@ -74,10 +74,10 @@ public class KWheelControllerSke : MonoBehaviour
 			if (deltaMove != Vector3.zero)
 			{
 				float posMove = Vector3.Dot(deltaMove, m_lastForward);
-				float angleMove = posMove / (2f * Mathf.PI * m_radius);
+				float angleMove = posMove / m_radius;
 				float eulerAngle = angleMove * Mathf.Rad2Deg;
 
-				m_trans.RotateAroundLocal(Vector3.right, eulerAngle);
+				m_trans.Rotate(Vector3.right, eulerAngle, Space.Self);
 			}
 			
 			m_lastPos = m_trans.position;
