@@ -74,6 +74,7 @@ public class ConstructionTests
 			Assert.Equal(5f, State.m_curPlaceBuilding.transform.localEulerAngles.y, 2);
 			g.Do("click Cancel");
 			Assert.Null(State.m_curPlaceBuilding);
+			Assert.True(State.m_hudPanel.activeSelf);
 
 			g.Do("click Build");
 			g.Do("click Buildings/Refinery");
@@ -87,6 +88,7 @@ public class ConstructionTests
 			g.Do("click Confirm");
 			Until(g, "Name: \"Refinery   [Under construction]\"");
 			Assert.Contains("Ore: \"2800\"", g.Screen());
+			Assert.True(State.m_hudPanel.activeSelf);
 			Assert.Equal("C", Player(g).m_buildings.Find(b => b.m_name == "Refinery").m_status);
 		}
 	}
