@@ -279,9 +279,11 @@ public class LobbyTests
 			Assert.Contains("Fragments/Count: \"10\"", g.Screen());
 			g.Do("click Tab_Star1");
 			g.Do("click Synthesise");
-			for (int i = 0; i != 3; ++i)
+			for (int i = 0; i != 4; ++i)
 				g.Do("click Combine");
+			// The fourth press, with one fragment left, is refused and makes no card.
 			Assert.Equal(3, User.GetTacticalCardNum(1));
+			Assert.Equal(1, User.m_tacticalCardFragCnt);
 			g.Do("click Synthesis/Close");
 			g.Do("click CardList/Card1");
 			Assert.Matches("CardList/Description: \".*5%.* for 30 s\"", g.Screen());
@@ -295,6 +297,8 @@ public class LobbyTests
 				g.Do("click SelectCard/Cards/Card1");
 				g.Do("click Select");
 			}
+			// A second press finds the slots emptied and uses no card twice.
+			g.Do("click Combine");
 			g.Do("click Combine");
 			Assert.Equal(0, User.GetTacticalCardNum(1));
 			Assert.Equal(1, User.GetTacticalCardNum(2));
