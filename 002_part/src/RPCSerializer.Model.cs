@@ -106,209 +106,209 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(userid != null)
 			if(userid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(userid, writer);
 		}
 		string  username = obj.username;
 			if(username != null)
 			if(username != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(username, writer);
 		}
 		string  password = obj.password;
 			if(password != null)
 			if(password != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(password, writer);
 		}
 		string  isonline = obj.isonline;
 			if(isonline != null)
 			if(isonline != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(isonline, writer);
 		}
 		int  energy = obj.energy;
 			if(energy != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(energy, writer);
 		}
 		int  energyvalue = obj.energyvalue;
 			if(energyvalue != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(energyvalue, writer);
 		}
 		int  oreprice = obj.oreprice;
 			if(oreprice != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(oreprice, writer);
 		}
 		int  power = obj.power;
 			if(power != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(power, writer);
 		}
 		int  experience = obj.experience;
 			if(experience != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(experience, writer);
 		}
 		int  messagenum = obj.messagenum;
 			if(messagenum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(messagenum, writer);
 		}
 		string  registerip = obj.registerip;
 			if(registerip != null)
 			if(registerip != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(registerip, writer);
 		}
 		string  registertimer = obj.registertimer;
 			if(registertimer != null)
 			if(registertimer != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(registertimer, writer);
 		}
 		string  lasttime = obj.lasttime;
 			if(lasttime != null)
 			if(lasttime != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(lasttime, writer);
 		}
 		string  isstop = obj.isstop;
 			if(isstop != null)
 			if(isstop != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(isstop, writer);
 		}
 		int  slots = obj.slots;
 			if(slots != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(slots, writer);
 		}
 		int  doublenum = obj.doublenum;
 			if(doublenum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)16, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(doublenum, writer);
 		}
 		int  newstatus = obj.newstatus;
 			if(newstatus != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)17, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(newstatus, writer);
 		}
 		string  freedate = obj.freedate;
 			if(freedate != null)
 			if(freedate != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)18, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(18, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(freedate, writer);
 		}
 		bool  isfree = obj.isfree;
 			if(isfree != default(bool)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)19, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(19, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isfree, writer);
 		}
 		int  coins = obj.coins;
 			if(coins != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)20, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(20, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(coins, writer);
 		}
 		int  singlenums = obj.singlenums;
 			if(singlenums != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)21, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(21, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(singlenums, writer);
 		}
 		int  buynums = obj.buynums;
 			if(buynums != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)22, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(22, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(buynums, writer);
 		}
 		int  nowaitingnums = obj.nowaitingnums;
 			if(nowaitingnums != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)23, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(23, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(nowaitingnums, writer);
 		}
 		int  loginins = obj.loginins;
 			if(loginins != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)24, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(24, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(loginins, writer);
 		}
 		int  renames = obj.renames;
 			if(renames != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)25, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(25, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(renames, writer);
 		}
 		int  friendnum = obj.friendnum;
 			if(friendnum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)26, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(26, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(friendnum, writer);
 		}
 		int  waitingnum = obj.waitingnum;
 			if(waitingnum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)27, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(27, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(waitingnum, writer);
 		}
 		int  unreadnum = obj.unreadnum;
 			if(unreadnum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)28, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(28, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(unreadnum, writer);
 		}
 		string  invisible = obj.invisible;
 			if(invisible != null)
 			if(invisible != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)29, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(29, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(invisible, writer);
 		}
 		int  levels = obj.levels;
 			if(levels != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)30, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(30, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(levels, writer);
 		}
 		int  whitecard = obj.whitecard;
 			if(whitecard != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)31, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(31, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(whitecard, writer);
 		}
 		int  diamonds = obj.diamonds;
 			if(diamonds != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)32, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(32, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(diamonds, writer);
 		}
 		string  viplevel = obj.viplevel;
 			if(viplevel != null)
 			if(viplevel != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)33, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(33, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(viplevel, writer);
 		}
 		int  viptime = obj.viptime;
 			if(viptime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)34, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(34, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(viptime, writer);
 		}
 		string  adid = obj.adid;
 			if(adid != null)
 			if(adid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)35, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(35, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(adid, writer);
 		}
 		int  recordvalue = obj.recordvalue;
 			if(recordvalue != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)36, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(36, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(recordvalue, writer);
 		}
 		bool  isover = obj.isover;
 			if(isover != default(bool)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)37, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(37, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isover, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -325,89 +325,89 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(buildingid != null)
 			if(buildingid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(buildingid, writer);
 		}
 		string  buildingname = obj.buildingname;
 			if(buildingname != null)
 			if(buildingname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(buildingname, writer);
 		}
 		string  buildingmemo = obj.buildingmemo;
 			if(buildingmemo != null)
 			if(buildingmemo != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(buildingmemo, writer);
 		}
 		int  buildingtype = obj.buildingtype;
 			if(buildingtype != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(buildingtype, writer);
 		}
 		string  modelname = obj.modelname;
 			if(modelname != null)
 			if(modelname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(modelname, writer);
 		}
 		int  initlevel = obj.initlevel;
 			if(initlevel != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(initlevel, writer);
 		}
 		int  mineral = obj.mineral;
 			if(mineral != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(mineral, writer);
 		}
 		int  power = obj.power;
 			if(power != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(power, writer);
 		}
 		int  costtime = obj.costtime;
 			if(costtime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(costtime, writer);
 		}
 		int  treeid = obj.treeid;
 			if(treeid != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(treeid, writer);
 		}
 		int  poweradd = obj.poweradd;
 			if(poweradd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(poweradd, writer);
 		}
 		int  oreadd = obj.oreadd;
 			if(oreadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(oreadd, writer);
 		}
 		int  totlelevels = obj.totlelevels;
 			if(totlelevels != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(totlelevels, writer);
 		}
 		int  productivity = obj.productivity;
 			if(productivity != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(productivity, writer);
 		}
 		int  producttime = obj.producttime;
 			if(producttime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(producttime, writer);
 		}
 		System.Collections.Generic.List<ElnoRa.DBMessageAttachment> messageattachmentList = obj.messageattachment;
 			if(messageattachmentList != null)
 			foreach(ElnoRa.DBMessageAttachment messageattachmentItem in messageattachmentList) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)16, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.String, writer);
 			ProtoBuf.SubItemToken messageattachmentItemToken = ProtoBuf.ProtoWriter.StartSubItem(messageattachmentItem, writer);
 			Write(messageattachmentItem, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(messageattachmentItemToken, writer);
@@ -424,75 +424,75 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 		if(obj.GetType() != typeof(ElnoRa.DBBuildingCore)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(ElnoRa.DBBuildingCore), obj.GetType());
 		long  kid = obj.kid;
 			if(kid != default(long)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.Fixed64, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Fixed64, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(kid, writer);
 		}
 		string  userid = obj.userid;
 			if(userid != null)
 			if(userid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(userid, writer);
 		}
 		int  treeid = obj.treeid;
 			if(treeid != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(treeid, writer);
 		}
 		float  mapx = obj.mapx;
 			if(mapx != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(mapx, writer);
 		}
 		float  mapz = obj.mapz;
 			if(mapz != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(mapz, writer);
 		}
 		int  powerall = obj.powerall;
 			if(powerall != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(powerall, writer);
 		}
 		int  protect = obj.protect;
 			if(protect != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(protect, writer);
 		}
 		string  status = obj.status;
 			if(status != null)
 			if(status != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(status, writer);
 		}
 		string  productid = obj.productid;
 			if(productid != null)
 			if(productid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(productid, writer);
 		}
 		string  lasttime = obj.lasttime;
 			if(lasttime != null)
 			if(lasttime != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(lasttime, writer);
 		}
 		int  seconds = obj.seconds;
 			if(seconds != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(seconds, writer);
 		}
 		float  mapy = obj.mapy;
 			if(mapy != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(mapy, writer);
 		}
 		float  mapangle = obj.mapangle;
 			if(mapangle != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(mapangle, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -509,141 +509,141 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(userid != null)
 			if(userid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(userid, writer);
 		}
 		long  kid = obj.kid;
 			if(kid != default(long)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.Fixed64, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Fixed64, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(kid, writer);
 		}
 		int  treeid = obj.treeid;
 			if(treeid != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(treeid, writer);
 		}
 		float  mapx = obj.mapx;
 			if(mapx != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(mapx, writer);
 		}
 		float  mapz = obj.mapz;
 			if(mapz != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(mapz, writer);
 		}
 		int  powerall = obj.powerall;
 			if(powerall != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(powerall, writer);
 		}
 		int  protect = obj.protect;
 			if(protect != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(protect, writer);
 		}
 		string  buildingid = obj.buildingid;
 			if(buildingid != null)
 			if(buildingid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(buildingid, writer);
 		}
 		int  levels = obj.levels;
 			if(levels != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(levels, writer);
 		}
 		string  buildingname = obj.buildingname;
 			if(buildingname != null)
 			if(buildingname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(buildingname, writer);
 		}
 		string  buildingmemo = obj.buildingmemo;
 			if(buildingmemo != null)
 			if(buildingmemo != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(buildingmemo, writer);
 		}
 		int  buildingtype = obj.buildingtype;
 			if(buildingtype != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(buildingtype, writer);
 		}
 		string  modelname = obj.modelname;
 			if(modelname != null)
 			if(modelname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(modelname, writer);
 		}
 		int  initlevel = obj.initlevel;
 			if(initlevel != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(initlevel, writer);
 		}
 		string  status = obj.status;
 			if(status != null)
 			if(status != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(status, writer);
 		}
 		string  productid = obj.productid;
 			if(productid != null)
 			if(productid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)16, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(productid, writer);
 		}
 		string  lasttime = obj.lasttime;
 			if(lasttime != null)
 			if(lasttime != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)17, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(lasttime, writer);
 		}
 		int  seconds = obj.seconds;
 			if(seconds != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)18, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(18, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(seconds, writer);
 		}
 		float  mapy = obj.mapy;
 			if(mapy != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)19, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(19, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(mapy, writer);
 		}
 		float  mapangle = obj.mapangle;
 			if(mapangle != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)20, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(20, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(mapangle, writer);
 		}
 		int  totletime = obj.totletime;
 			if(totletime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)21, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(21, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(totletime, writer);
 		}
 		int  costtime = obj.costtime;
 			if(costtime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)22, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(22, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(costtime, writer);
 		}
 		int  poweradd = obj.poweradd;
 			if(poweradd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)23, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(23, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(poweradd, writer);
 		}
 		int  oreadd = obj.oreadd;
 			if(oreadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)24, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(24, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(oreadd, writer);
 		}
 		int  producttime = obj.producttime;
 			if(producttime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)25, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(25, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(producttime, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -658,66 +658,66 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 		if(obj.GetType() != typeof(ElnoRa.DBGradeTree)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(ElnoRa.DBGradeTree), obj.GetType());
 		int  treeid = obj.treeid;
 			if(treeid != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(treeid, writer);
 		}
 		string  buildingid = obj.buildingid;
 			if(buildingid != null)
 			if(buildingid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(buildingid, writer);
 		}
 		int  levels = obj.levels;
 			if(levels != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(levels, writer);
 		}
 		int  parentid = obj.parentid;
 			if(parentid != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(parentid, writer);
 		}
 		string  treename = obj.treename;
 			if(treename != null)
 			if(treename != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(treename, writer);
 		}
 		int  efficiency = obj.efficiency;
 			if(efficiency != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(efficiency, writer);
 		}
 		int  mineral = obj.mineral;
 			if(mineral != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(mineral, writer);
 		}
 		int  power = obj.power;
 			if(power != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(power, writer);
 		}
 		int  costtime = obj.costtime;
 			if(costtime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(costtime, writer);
 		}
 		int  experience = obj.experience;
 			if(experience != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(experience, writer);
 		}
 		int  poweradd = obj.poweradd;
 			if(poweradd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(poweradd, writer);
 		}
 		int  oreadd = obj.oreadd;
 			if(oreadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(oreadd, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -734,94 +734,94 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(ammocode != null)
 			if(ammocode != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammocode, writer);
 		}
 		string  ammotypecode = obj.ammotypecode;
 			if(ammotypecode != null)
 			if(ammotypecode != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammotypecode, writer);
 		}
 		string  ammoname = obj.ammoname;
 			if(ammoname != null)
 			if(ammoname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammoname, writer);
 		}
 		int  productspeed = obj.productspeed;
 			if(productspeed != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(productspeed, writer);
 		}
 		int  killvalue = obj.killvalue;
 			if(killvalue != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(killvalue, writer);
 		}
 		int  flyspeed = obj.flyspeed;
 			if(flyspeed != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(flyspeed, writer);
 		}
 		float  explosionrange = obj.explosionrange;
 			if(explosionrange != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(explosionrange, writer);
 		}
 		string  unit = obj.unit;
 			if(unit != null)
 			if(unit != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(unit, writer);
 		}
 		string  ammoicon = obj.ammoicon;
 			if(ammoicon != null)
 			if(ammoicon != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammoicon, writer);
 		}
 		int  mineral = obj.mineral;
 			if(mineral != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(mineral, writer);
 		}
 		int  power = obj.power;
 			if(power != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(power, writer);
 		}
 		int  costtime = obj.costtime;
 			if(costtime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(costtime, writer);
 		}
 		int  fireangle = obj.fireangle;
 			if(fireangle != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(fireangle, writer);
 		}
 		int  reach = obj.reach;
 			if(reach != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(reach, writer);
 		}
 		string  ammotypename = obj.ammotypename;
 			if(ammotypename != null)
 			if(ammotypename != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammotypename, writer);
 		}
 		string  ammomemo = obj.ammomemo;
 			if(ammomemo != null)
 			if(ammomemo != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)16, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammomemo, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -838,148 +838,148 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(skillid != null)
 			if(skillid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(skillid, writer);
 		}
 		string  skilltypeid = obj.skilltypeid;
 			if(skilltypeid != null)
 			if(skilltypeid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(skilltypeid, writer);
 		}
 		string  skillname = obj.skillname;
 			if(skillname != null)
 			if(skillname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(skillname, writer);
 		}
 		int  studylevel = obj.studylevel;
 			if(studylevel != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(studylevel, writer);
 		}
 		int  mineral = obj.mineral;
 			if(mineral != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(mineral, writer);
 		}
 		int  power = obj.power;
 			if(power != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(power, writer);
 		}
 		int  costtime = obj.costtime;
 			if(costtime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(costtime, writer);
 		}
 		string  resultname = obj.resultname;
 			if(resultname != null)
 			if(resultname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(resultname, writer);
 		}
 		int  hitrateadd = obj.hitrateadd;
 			if(hitrateadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(hitrateadd, writer);
 		}
 		int  dodgerateadd = obj.dodgerateadd;
 			if(dodgerateadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(dodgerateadd, writer);
 		}
 		int  attackadd = obj.attackadd;
 			if(attackadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(attackadd, writer);
 		}
 		int  critcoefficientadd = obj.critcoefficientadd;
 			if(critcoefficientadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(critcoefficientadd, writer);
 		}
 		int  repairadd = obj.repairadd;
 			if(repairadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(repairadd, writer);
 		}
 		int  supplyadd = obj.supplyadd;
 			if(supplyadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(supplyadd, writer);
 		}
 		int  armoradd = obj.armoradd;
 			if(armoradd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(armoradd, writer);
 		}
 		int  productadd = obj.productadd;
 			if(productadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)16, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(productadd, writer);
 		}
 		int  motility = obj.motility;
 			if(motility != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)17, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(motility, writer);
 		}
 		int  armadd = obj.armadd;
 			if(armadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)18, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(18, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(armadd, writer);
 		}
 		int  experienceadd = obj.experienceadd;
 			if(experienceadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)19, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(19, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(experienceadd, writer);
 		}
 		int  oreadd = obj.oreadd;
 			if(oreadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)20, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(20, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(oreadd, writer);
 		}
 		string  unit = obj.unit;
 			if(unit != null)
 			if(unit != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)21, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(21, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(unit, writer);
 		}
 		string  skilltypename = obj.skilltypename;
 			if(skilltypename != null)
 			if(skilltypename != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)22, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(22, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(skilltypename, writer);
 		}
 		string  skilltypememo = obj.skilltypememo;
 			if(skilltypememo != null)
 			if(skilltypememo != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)23, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(23, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(skilltypememo, writer);
 		}
 		string  clothing = obj.clothing;
 			if(clothing != null)
 			if(clothing != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)24, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(24, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(clothing, writer);
 		}
 		int  slotcode = obj.slotcode;
 			if(slotcode != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)25, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(25, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(slotcode, writer);
 		}
 		string  weaponid = obj.weaponid;
 			if(weaponid != null)
 			if(weaponid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)26, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(26, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(weaponid, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -996,85 +996,85 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(ammocode != null)
 			if(ammocode != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammocode, writer);
 		}
 		string  ammotypecode = obj.ammotypecode;
 			if(ammotypecode != null)
 			if(ammotypecode != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammotypecode, writer);
 		}
 		string  ammoname = obj.ammoname;
 			if(ammoname != null)
 			if(ammoname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammoname, writer);
 		}
 		int  productspeed = obj.productspeed;
 			if(productspeed != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(productspeed, writer);
 		}
 		int  killvalue = obj.killvalue;
 			if(killvalue != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(killvalue, writer);
 		}
 		int  flyspeed = obj.flyspeed;
 			if(flyspeed != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(flyspeed, writer);
 		}
 		float  explosionrange = obj.explosionrange;
 			if(explosionrange != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(explosionrange, writer);
 		}
 		string  unit = obj.unit;
 			if(unit != null)
 			if(unit != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(unit, writer);
 		}
 		string  ammoicon = obj.ammoicon;
 			if(ammoicon != null)
 			if(ammoicon != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammoicon, writer);
 		}
 		int  mineral = obj.mineral;
 			if(mineral != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(mineral, writer);
 		}
 		int  power = obj.power;
 			if(power != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(power, writer);
 		}
 		int  costtime = obj.costtime;
 			if(costtime != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(costtime, writer);
 		}
 		int  fireangle = obj.fireangle;
 			if(fireangle != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(fireangle, writer);
 		}
 		int  reach = obj.reach;
 			if(reach != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(reach, writer);
 		}
 		int  ammonum = obj.ammonum;
 			if(ammonum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(ammonum, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1089,52 +1089,52 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 		if(obj.GetType() != typeof(ElnoRa.DBUserAttackEquipment)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(ElnoRa.DBUserAttackEquipment), obj.GetType());
 		int  hitrate = obj.hitrate;
 			if(hitrate != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(hitrate, writer);
 		}
 		int  dodgerate = obj.dodgerate;
 			if(dodgerate != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(dodgerate, writer);
 		}
 		int  attack = obj.attack;
 			if(attack != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(attack, writer);
 		}
 		int  critcoefficient = obj.critcoefficient;
 			if(critcoefficient != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(critcoefficient, writer);
 		}
 		int  repairspeed = obj.repairspeed;
 			if(repairspeed != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(repairspeed, writer);
 		}
 		int  supplyspeed = obj.supplyspeed;
 			if(supplyspeed != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(supplyspeed, writer);
 		}
 		int  armorall = obj.armorall;
 			if(armorall != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(armorall, writer);
 		}
 		int  productspeed = obj.productspeed;
 			if(productspeed != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(productspeed, writer);
 		}
 		int  motility = obj.motility;
 			if(motility != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(motility, writer);
 		}
 		int  arm = obj.arm;
 			if(arm != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(arm, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1151,96 +1151,96 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(experienceid != null)
 			if(experienceid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(experienceid, writer);
 		}
 		int  levels = obj.levels;
 			if(levels != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(levels, writer);
 		}
 		string  nextid = obj.nextid;
 			if(nextid != null)
 			if(nextid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(nextid, writer);
 		}
 		string  treename = obj.treename;
 			if(treename != null)
 			if(treename != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(treename, writer);
 		}
 		int  slotnum = obj.slotnum;
 			if(slotnum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(slotnum, writer);
 		}
 		int  experiencevalue = obj.experiencevalue;
 			if(experiencevalue != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(experiencevalue, writer);
 		}
 		int  hitrateadd = obj.hitrateadd;
 			if(hitrateadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(hitrateadd, writer);
 		}
 		int  dodgerateadd = obj.dodgerateadd;
 			if(dodgerateadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(dodgerateadd, writer);
 		}
 		int  attackadd = obj.attackadd;
 			if(attackadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(attackadd, writer);
 		}
 		int  critcoefficientadd = obj.critcoefficientadd;
 			if(critcoefficientadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(critcoefficientadd, writer);
 		}
 		int  repairadd = obj.repairadd;
 			if(repairadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(repairadd, writer);
 		}
 		int  supplyadd = obj.supplyadd;
 			if(supplyadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(supplyadd, writer);
 		}
 		int  armoradd = obj.armoradd;
 			if(armoradd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(armoradd, writer);
 		}
 		int  productadd = obj.productadd;
 			if(productadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(productadd, writer);
 		}
 		int  motility = obj.motility;
 			if(motility != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(motility, writer);
 		}
 		int  armadd = obj.armadd;
 			if(armadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)16, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(armadd, writer);
 		}
 		int  experienceadd = obj.experienceadd;
 			if(experienceadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)17, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(experienceadd, writer);
 		}
 		int  oreadd = obj.oreadd;
 			if(oreadd != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)18, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(18, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(oreadd, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1255,31 +1255,31 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 		if(obj.GetType() != typeof(ElnoRa.DBUserUnit)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(ElnoRa.DBUserUnit), obj.GetType());
 		long  wid = obj.wid;
 			if(wid != default(long)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.Fixed64, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Fixed64, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(wid, writer);
 		}
 		string  unitcode = obj.unitcode;
 			if(unitcode != null)
 			if(unitcode != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(unitcode, writer);
 		}
 		string  isactive = obj.isactive;
 			if(isactive != null)
 			if(isactive != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(isactive, writer);
 		}
 		int  unitnum = obj.unitnum;
 			if(unitnum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(unitnum, writer);
 		}
 		int  unitprice = obj.unitprice;
 			if(unitprice != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(unitprice, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1296,55 +1296,55 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(friendid != null)
 			if(friendid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(friendid, writer);
 		}
 		string  friendname = obj.friendname;
 			if(friendname != null)
 			if(friendname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(friendname, writer);
 		}
 		string  friendimg = obj.friendimg;
 			if(friendimg != null)
 			if(friendimg != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(friendimg, writer);
 		}
 		string  friendmsg = obj.friendmsg;
 			if(friendmsg != null)
 			if(friendmsg != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(friendmsg, writer);
 		}
 		long  fmid = obj.fmid;
 			if(fmid != default(long)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Fixed64, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Fixed64, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(fmid, writer);
 		}
 		int  msgtype = obj.msgtype;
 			if(msgtype != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(msgtype, writer);
 		}
 		string  treename = obj.treename;
 			if(treename != null)
 			if(treename != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(treename, writer);
 		}
 		int  victory = obj.victory;
 			if(victory != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(victory, writer);
 		}
 		int  failure = obj.failure;
 			if(failure != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(failure, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1361,102 +1361,102 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(requestcode != null)
 			if(requestcode != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(requestcode, writer);
 		}
 		int  number = obj.number;
 			if(number != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(number, writer);
 		}
 		string  tasktypeid = obj.tasktypeid;
 			if(tasktypeid != null)
 			if(tasktypeid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(tasktypeid, writer);
 		}
 		string  taskname = obj.taskname;
 			if(taskname != null)
 			if(taskname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(taskname, writer);
 		}
 		string  taskmemo = obj.taskmemo;
 			if(taskmemo != null)
 			if(taskmemo != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(taskmemo, writer);
 		}
 		int  totlenums = obj.totlenums;
 			if(totlenums != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(totlenums, writer);
 		}
 		int  tasktype = obj.tasktype;
 			if(tasktype != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(tasktype, writer);
 		}
 		int  endhour = obj.endhour;
 			if(endhour != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(endhour, writer);
 		}
 		int  validdate = obj.validdate;
 			if(validdate != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(validdate, writer);
 		}
 		int  attachmentnums = obj.attachmentnums;
 			if(attachmentnums != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(attachmentnums, writer);
 		}
 		long  utid = obj.utid;
 			if(utid != default(long)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Fixed64, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Fixed64, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(utid, writer);
 		}
 		string  userid = obj.userid;
 			if(userid != null)
 			if(userid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(userid, writer);
 		}
 		int  currnums = obj.currnums;
 			if(currnums != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(currnums, writer);
 		}
 		string  startdate = obj.startdate;
 			if(startdate != null)
 			if(startdate != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(startdate, writer);
 		}
 		string  enddate = obj.enddate;
 			if(enddate != null)
 			if(enddate != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(enddate, writer);
 		}
 		string  flag = obj.flag;
 			if(flag != null)
 			if(flag != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)16, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(flag, writer);
 		}
 		System.Collections.Generic.List<ElnoRa.DBMessageAttachment> attachmentsList = obj.attachments;
 			if(attachmentsList != null)
 			foreach(ElnoRa.DBMessageAttachment attachmentsItem in attachmentsList) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)17, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.String, writer);
 			ProtoBuf.SubItemToken attachmentsItemToken = ProtoBuf.ProtoWriter.StartSubItem(attachmentsItem, writer);
 			Write(attachmentsItem, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(attachmentsItemToken, writer);
@@ -1475,26 +1475,26 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(attachment != null)
 			if(attachment != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(attachment, writer);
 		}
 		string  attachmenttype = obj.attachmenttype;
 			if(attachmenttype != null)
 			if(attachmenttype != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(attachmenttype, writer);
 		}
 		int  attachmentnum = obj.attachmentnum;
 			if(attachmentnum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(attachmentnum, writer);
 		}
 		string  attachmentcode = obj.attachmentcode;
 			if(attachmentcode != null)
 			if(attachmentcode != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(attachmentcode, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1511,104 +1511,104 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(guid != null)
 			if(guid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(guid, writer);
 		}
 		float  x = obj.x;
 			if(x != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(x, writer);
 		}
 		float  z = obj.z;
 			if(z != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(z, writer);
 		}
 		int  treeid = obj.treeid;
 			if(treeid != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(treeid, writer);
 		}
 		string  buildingid = obj.buildingid;
 			if(buildingid != null)
 			if(buildingid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(buildingid, writer);
 		}
 		int  levels = obj.levels;
 			if(levels != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(levels, writer);
 		}
 		long  kid = obj.kid;
 			if(kid != default(long)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Fixed64, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Fixed64, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(kid, writer);
 		}
 		string  productid = obj.productid;
 			if(productid != null)
 			if(productid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(productid, writer);
 		}
 		string  ammocode = obj.ammocode;
 			if(ammocode != null)
 			if(ammocode != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(ammocode, writer);
 		}
 		string  user = obj.user;
 			if(user != null)
 			if(user != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(user, writer);
 		}
 		string  pwd = obj.pwd;
 			if(pwd != null)
 			if(pwd != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(pwd, writer);
 		}
 		string  skillid = obj.skillid;
 			if(skillid != null)
 			if(skillid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(skillid, writer);
 		}
 		string  experienceid = obj.experienceid;
 			if(experienceid != null)
 			if(experienceid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)13, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(experienceid, writer);
 		}
 		string  weaponid = obj.weaponid;
 			if(weaponid != null)
 			if(weaponid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)14, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(weaponid, writer);
 		}
 		float  y = obj.y;
 			if(y != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)15, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(y, writer);
 		}
 		float  angle = obj.angle;
 			if(angle != default(float)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)16, ProtoBuf.WireType.Fixed32, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.Fixed32, writer);
 			ProtoBuf.ProtoWriter.WriteSingle(angle, writer);
 		}
 		System.Collections.Generic.List<ElnoRa.BatchInfo> batchinfoList = obj.batchinfo;
 			if(batchinfoList != null)
 			foreach(ElnoRa.BatchInfo batchinfoItem in batchinfoList) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)17, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.String, writer);
 			ProtoBuf.SubItemToken batchinfoItemToken = ProtoBuf.ProtoWriter.StartSubItem(batchinfoItem, writer);
 			Write(batchinfoItem, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(batchinfoItemToken, writer);
@@ -1616,26 +1616,26 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<ElnoRa.DBMessageAttachment> attachmentsList = obj.attachments;
 			if(attachmentsList != null)
 			foreach(ElnoRa.DBMessageAttachment attachmentsItem in attachmentsList) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)18, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(18, ProtoBuf.WireType.String, writer);
 			ProtoBuf.SubItemToken attachmentsItemToken = ProtoBuf.ProtoWriter.StartSubItem(attachmentsItem, writer);
 			Write(attachmentsItem, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(attachmentsItemToken, writer);
 		}
 		int  status = obj.status;
 			if(status != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)19, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(19, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(status, writer);
 		}
 		int  record = obj.record;
 			if(record != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)20, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(20, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(record, writer);
 		}
 		string  codenumber = obj.codenumber;
 			if(codenumber != null)
 			if(codenumber != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)21, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(21, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(codenumber, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1652,69 +1652,69 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(source != null)
 			if(source != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(source, writer);
 		}
 		int  targetLen = obj.targetLen;
 			if(targetLen != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(targetLen, writer);
 		}
 		System.Collections.Generic.List<string> targetsList = obj.targets;
 			if(targetsList != null)
 			foreach(string targetsItem in targetsList) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(targetsItem, writer);
 		}
 		string  funcname = obj.funcname;
 			if(funcname != null)
 			if(funcname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(funcname, writer);
 		}
 		int  rpcmode = obj.rpcmode;
 			if(rpcmode != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(rpcmode, writer);
 		}
 		string  type = obj.type;
 			if(type != null)
 			if(type != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(type, writer);
 		}
 		int  id = obj.id;
 			if(id != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)7, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(id, writer);
 		}
 		string  owner = obj.owner;
 			if(owner != null)
 			if(owner != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)8, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(owner, writer);
 		}
 		byte[]  param = obj.param;
 			if(param != null) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)9, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteBytes(param, writer);
 		}
 		int  fromid = obj.fromid;
 			if(fromid != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)10, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(fromid, writer);
 		}
 		int  toid = obj.toid;
 			if(toid != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)11, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(toid, writer);
 		}
 		long  ping = obj.ping;
 			if(ping != default(long)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)12, ProtoBuf.WireType.Fixed64, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Fixed64, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(ping, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1731,35 +1731,35 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(guid != null)
 			if(guid != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(guid, writer);
 		}
 		string  roomname = obj.roomname;
 			if(roomname != null)
 			if(roomname != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(roomname, writer);
 		}
 		int  limitnum = obj.limitnum;
 			if(limitnum != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(limitnum, writer);
 		}
 		int  connected = obj.connected;
 			if(connected != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(connected, writer);
 		}
 		bool  waiting = obj.waiting;
 			if(waiting != default(bool)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)5, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(waiting, writer);
 		}
 		System.Collections.Generic.List<string> otherguidList = obj.otherguid;
 			if(otherguidList != null)
 			foreach(string otherguidItem in otherguidList) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)6, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(otherguidItem, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1775,14 +1775,14 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<ElnoRa.Room> roomsList = obj.rooms;
 			if(roomsList != null)
 			foreach(ElnoRa.Room roomsItem in roomsList) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.SubItemToken roomsItemToken = ProtoBuf.ProtoWriter.StartSubItem(roomsItem, writer);
 			Write(roomsItem, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(roomsItemToken, writer);
 		}
 		int  status = obj.status;
 			if(status != default(int)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.Variant, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(status, writer);
 		}
 		ProtoBuf.ProtoWriter.AppendExtensionData(obj, writer);
@@ -1799,23 +1799,23 @@ public sealed partial class RPCSerializer : ProtoBuf.Meta.TypeModel
 			if(result != null)
 			if(result != "")
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(result, writer);
 		}
 		System.Collections.Generic.List<string> faillistList = obj.faillist;
 			if(faillistList != null)
 			foreach(string faillistItem in faillistList) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(faillistItem, writer);
 		}
 		long  ping = obj.ping;
 			if(ping != default(long)) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)3, ProtoBuf.WireType.Fixed64, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Fixed64, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(ping, writer);
 		}
 		ElnoRa.RoomList roomlist = obj.roomlist;
 			if(roomlist != null) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader((int)4, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.SubItemToken roomlistToken = ProtoBuf.ProtoWriter.StartSubItem(roomlist, writer);
 			Write(roomlist, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(roomlistToken, writer);
