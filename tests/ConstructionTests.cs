@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The base (issue 12): from the lobby into the construction scene, building, selecting, upgrading,
+/// The base: from the lobby into the construction scene, building, selecting, upgrading,
 /// research, production, speed-ups and the camera, against the game server stand-in; then the
 /// refusals the screens make.
 /// </summary>
