@@ -50,8 +50,8 @@ public class RoomTests
 			});
 			_reader.IsBackground = true;
 			_reader.Start();
-			Send(72, 82, new RequestMessage { guid = m_guid, weaponid = "TestOS" });
-			Receive<DBResponseMessage>(72, DataTransfer.PK_SB_MESSAGE, _m => true);
+			Send(GameServer.Server.CHANNEL_DB, GameServer.Server.RQ_REGISTERGUID, new RequestMessage { guid = m_guid, weaponid = "TestOS" });
+			Receive<DBResponseMessage>(GameServer.Server.CHANNEL_DB, DataTransfer.PK_SB_MESSAGE, _m => true);
 		}
 
 		public void Send(byte _channel, byte _type, object _msg)
@@ -66,7 +66,7 @@ public class RoomTests
 		{
 			RPCMessage _msg = new RPCMessage { source = m_guid, type = "I", funcname = _func, rpcmode = _mode, id = _viewID, owner = m_guid, param = Utility.Write(_args) };
 			_msg.targets.AddRange(_targets);
-			Send(65, 84, _msg);
+			Send(GameServer.Server.CHANNEL_RELAY, GameServer.Server.RQ_TRANSMIT, _msg);
 		}
 
 		/// <summary>A room message ("R", "D") as NetworkHelper.TransmitMsgToUser sends it.</summary>
@@ -74,7 +74,7 @@ public class RoomTests
 		{
 			RPCMessage _msg = new RPCMessage { source = m_guid, type = _type, fromid = _fromID, toid = _toID };
 			_msg.targets.Add(_to);
-			Send(65, 84, _msg);
+			Send(GameServer.Server.CHANNEL_RELAY, GameServer.Server.RQ_TRANSMIT, _msg);
 		}
 
 		/// <summary>
@@ -113,7 +113,7 @@ public class RoomTests
 
 		public RPCMessage ReceiveRpc(string _func)
 		{
-			return Receive<RPCMessage>(65, DataTransfer.PK_SB_MESSAGE, _m => _m.type == "I" && _m.funcname == _func);
+			return Receive<RPCMessage>(GameServer.Server.CHANNEL_RELAY, DataTransfer.PK_SB_MESSAGE, _m => _m.type == "I" && _m.funcname == _func);
 		}
 
 		public void Dispose()
@@ -131,7 +131,7 @@ public class RoomTests
 	static RPCMessage JoinAsPlayer(Peer _b, string _host)
 	{
 		_b.RoomMessage(_host, "R");
-		RPCMessage _accepted = _b.Receive<RPCMessage>(65, DataTransfer.PK_SB_MESSAGE, _m => _m.type == "R");
+		RPCMessage _accepted = _b.Receive<RPCMessage>(GameServer.Server.CHANNEL_RELAY, DataTransfer.PK_SB_MESSAGE, _m => _m.type == "R");
 		Assert.Equal(_host, _accepted.source);
 		Assert.True(_accepted.toid > _accepted.fromid);
 		Assert.Equal(_host, ((NetworkViewID[])Utility.Read(_b.ReceiveRpc("SyncCreatePlayerInfo").param)[0])[0].owner_guid);
@@ -152,8 +152,8 @@ public class RoomTests
 			using (Peer b = new Peer(g))
 			{
 				// The server offers the first player's room to the second.
-				b.Send(65, 77, new Room { guid = b.m_guid });
-				ResponseMessage _offer = b.Receive<ResponseMessage>(65, DataTransfer.PK_SB_REQONESERVER, _m => true);
+				b.Send(GameServer.Server.CHANNEL_RELAY, GameServer.Server.RQ_REQUESTONESERVER, new Room { guid = b.m_guid });
+				ResponseMessage _offer = b.Receive<ResponseMessage>(GameServer.Server.CHANNEL_RELAY, DataTransfer.PK_SB_REQONESERVER, _m => true);
 				Assert.Equal("OK", _offer.result);
 				Assert.Equal(Guid0(), _offer.roomlist.rooms[0].guid);
 
@@ -201,8 +201,8 @@ public class RoomTests
 
 			using (Peer b = new Peer(g))
 			{
-				b.Send(65, 77, new Room { guid = b.m_guid });
-				Assert.Equal("OK", b.Receive<ResponseMessage>(65, DataTransfer.PK_SB_REQONESERVER, _m => true).result);
+				b.Send(GameServer.Server.CHANNEL_RELAY, GameServer.Server.RQ_REQUESTONESERVER, new Room { guid = b.m_guid });
+				Assert.Equal("OK", b.Receive<ResponseMessage>(GameServer.Server.CHANNEL_RELAY, DataTransfer.PK_SB_REQONESERVER, _m => true).result);
 				RPCMessage _accepted = JoinAsPlayer(b, Guid0());
 				int _fac = (int)Utility.Read(b.ReceiveRpc("SyncPlayerInfo").param)[0];
 				NetworkViewID _piID = new NetworkViewID(_accepted.fromid, b.m_guid);
@@ -252,17 +252,17 @@ public class RoomTests
 			{
 				string _bName = "Guest" + b.m_guid.Substring(0, 6);
 				// Opening and closing a room shows and removes it on the other player's list.
-				b.Send(65, 81, new Room { guid = b.m_guid });
-				Assert.Equal("OK", b.Receive<ResponseMessage>(65, DataTransfer.PK_SB_HOSTLIST, _m => true).result);
+				b.Send(GameServer.Server.CHANNEL_RELAY, GameServer.Server.RQ_REGISTERHOST, new Room { guid = b.m_guid });
+				Assert.Equal("OK", b.Receive<ResponseMessage>(GameServer.Server.CHANNEL_RELAY, DataTransfer.PK_SB_HOSTLIST, _m => true).result);
 				g.Until(() => g.Screen().Contains("RoomItem0/Host: \"" + _bName + "\""));
-				b.Send(65, 85, new Room { guid = b.m_guid });
+				b.Send(GameServer.Server.CHANNEL_RELAY, GameServer.Server.RQ_UNREGISTERHOST, new Room { guid = b.m_guid });
 				g.Until(() => !g.Screen().Contains("RoomItem0"));
-				b.Send(65, 81, new Room { guid = b.m_guid });
+				b.Send(GameServer.Server.CHANNEL_RELAY, GameServer.Server.RQ_REGISTERHOST, new Room { guid = b.m_guid });
 				g.Until(() => g.Screen().Contains("RoomItem0"));
 
 				// Joining: the host lets the player in and tells it the room's map, mode and players.
 				g.Do("click RoomItem0");
-				b.Receive<RPCMessage>(65, DataTransfer.PK_SB_MESSAGE, _m => _m.type == "R" && _m.source == Guid0());
+				b.Receive<RPCMessage>(GameServer.Server.CHANNEL_RELAY, DataTransfer.PK_SB_MESSAGE, _m => _m.type == "R" && _m.source == Guid0());
 				b.RoomMessage(Guid0(), "R", 20000, 30000);
 				b.Rpc(Scenes.CombatStateViewID, "SyncCreatePlayerInfo", 3, new[] { Guid0() },
 					new NetworkViewID[] { new NetworkViewID(10000, b.m_guid) }, 0, "PVT", "HostB", 1, 0, 0, 0);

@@ -58,7 +58,7 @@ public class SocialTests
 		public void Send(byte _type, RequestMessage _msg)
 		{
 			byte[] _body = GameServer.Codec.Encode(_msg);
-			byte[] _header = DataTransfer.createHeader(72, _type, 0, _body.Length);
+			byte[] _header = DataTransfer.createHeader(GameServer.Server.CHANNEL_DB, _type, 0, _body.Length);
 			m_stream.Write(_header, 0, _header.Length);
 			m_stream.Write(_body, 0, _body.Length);
 		}
