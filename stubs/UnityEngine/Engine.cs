@@ -394,12 +394,12 @@ namespace UnityEngine
                 if (p == path) exact.Add(go);
                 else if (p.EndsWith("/" + path)) suffix.Add(go);
             }
-            List<GameObject> c = exact.Count > 0 ? exact : suffix;
-            if (c.Count == 1) return c[0];
-            if (c.Count == 0) { Print("no object at '" + path + "'"); return null; }
-            List<GameObject> active = c.FindAll(g => g.activeInHierarchy);
+            List<GameObject> candidates = exact.Count > 0 ? exact : suffix;
+            if (candidates.Count == 1) return candidates[0];
+            if (candidates.Count == 0) { Print("no object at '" + path + "'"); return null; }
+            List<GameObject> active = candidates.FindAll(g => g.activeInHierarchy);
             if (active.Count == 1) return active[0];
-            Print("'" + path + "' is ambiguous: " + string.Join(", ", c.ConvertAll(PathOf).ToArray()));
+            Print("'" + path + "' is ambiguous: " + string.Join(", ", candidates.ConvertAll(PathOf).ToArray()));
             return null;
         }
 
