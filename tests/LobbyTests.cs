@@ -107,7 +107,7 @@ public class LobbyTests
 			g.Do("click BackToUnits");
 			Assert.Equal(KDBUnit.ELockType.eUnlockByTime, User.GetUnitByName("Hornet").m_eLockType);
 			Assert.Equal(4700, Account(g).m_coins);
-			string _screen = g.Screen(); System.IO.File.WriteAllText("/tmp/garage-screen.txt", _screen + "\n----\n" + g.m_output);
+			string _screen = g.Screen();
 			Assert.Contains("m_goldLabel: \"4700\"", _screen);
 			Assert.Contains("Unit_Hornet/Rented", _screen);
 		}
