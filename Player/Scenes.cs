@@ -147,7 +147,7 @@ public static partial class Scenes
 		};
 
 		BuildLobby(_mgr);
-		BuildLobby2(_mgr);
+		BuildLobbyTopBar(_mgr);
 		BuildSocial(_mgr);
 		BuildConstruction(_mgr);
 		BuildCombat(_mgr);
@@ -192,7 +192,7 @@ public static partial class Scenes
 	// set-up for a GUI prefab to s_panelSetUps; it runs on the new panel before the engine fills the
 	// rest of its fields.
 	static partial void BuildLobby(KGameManager _mgr);
-	static partial void BuildLobby2(KGameManager _mgr);
+	static partial void BuildLobbyTopBar(KGameManager _mgr);
 	static partial void BuildSocial(KGameManager _mgr);
 	static partial void BuildConstruction(KGameManager _mgr);
 	static partial void BuildCombat(KGameManager _mgr);

@@ -287,7 +287,7 @@ namespace GameServer
 					_pack.messageattachment.Add(ToAttachment(_a));
 				_reply.packagetype.Add(_pack);
 			}
-			AddLobby2Login(_account, _reply);
+			AddRewardLogin(_account, _reply);
 			AddSocialLogin(_account, _reply);
 			return _reply;
 		}

@@ -43,7 +43,7 @@ namespace GameServer
 			m_accounts = new AccountStore(m_data);
 			RegisterLoginHandlers();
 			RegisterLobbyHandlers();
-			RegisterLobby2Handlers();
+			RegisterRewardHandlers();
 			RegisterSocialHandlers();
 			RegisterBuildingHandlers();
 			RegisterBattleHandlers();
@@ -52,9 +52,9 @@ namespace GameServer
 
 		// The handlers of each part of the game, in their own files (a part not written yet has none).
 		partial void RegisterLobbyHandlers();
-		partial void RegisterLobby2Handlers();
+		partial void RegisterRewardHandlers();
 		/// <summary>The lobby's part of the login reply (mail count, free draw, tasks, gift packs).</summary>
-		partial void AddLobby2Login(Account _account, DBResponseMessage _reply);
+		partial void AddRewardLogin(Account _account, DBResponseMessage _reply);
 		partial void RegisterSocialHandlers();
 		partial void RegisterBuildingHandlers();
 		partial void RegisterBattleHandlers();

@@ -59,7 +59,7 @@ namespace GameServer
 		private readonly Dictionary<Account, LobbyRecord> m_lobbyRecords = new Dictionary<Account, LobbyRecord>();
 		private readonly Random m_lotteryRandom = new Random();
 
-		partial void RegisterLobby2Handlers()
+		partial void RegisterRewardHandlers()
 		{
 			On(CHANNEL_DB, RQ_READSYSTEMMESSAGE, OnReadSystemMessage);
 			On(CHANNEL_DB, RQ_ADDOREORCOINS, OnAddOreOrCoins);
@@ -98,7 +98,7 @@ namespace GameServer
 		/// The lobby's part of the login reply: the count of new mail, today's free draw, the task
 		/// in progress and the gift packs not claimed yet.
 		/// </summary>
-		partial void AddLobby2Login(Account _account, DBResponseMessage _reply)
+		partial void AddRewardLogin(Account _account, DBResponseMessage _reply)
 		{
 			LobbyRecord _record = LobbyOf(_account);
 			_reply.userinfo.messagenum = _record.m_newMail.Count;

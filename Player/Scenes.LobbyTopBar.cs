@@ -13,7 +13,7 @@ public static partial class Scenes
 	const int RankRows = 21;
 	const int LotteryBoxes = 3;
 
-	static partial void BuildLobby2(KGameManager _mgr)
+	static partial void BuildLobbyTopBar(KGameManager _mgr)
 	{
 		KEntryState _entry = _mgr.m_entryState;
 

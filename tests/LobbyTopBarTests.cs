@@ -6,7 +6,7 @@ using Xunit;
 /// The lobby's mail, gifts, starter grants, tasks, lottery, leaderboard and settings, played through
 /// the start program's screens against the server stand-in.
 /// </summary>
-public class Lobby2Tests
+public class LobbyTopBarTests
 {
 	static KDBUserInfo User { get { return KGameManager.Get().m_dbUserInfo; } }
 
