@@ -115,8 +115,8 @@ public class KLauncherLOS : KWeapon
 	{
 		// Two thirds of the interval scale with the bonus. For example, 3 s with a 50% bonus gives
 		// 1 + 2 * 0.5 = 2 s; a bonus over 150% would go negative, hence the clamp.
-		float num = (float)this.m_reloadTimer.m_fInterval / 3f;
-		this.m_reloadTimer.m_fInterval = (double)(num + num * 2f * (1f - _totalBonusReloadSpeed * 0.01f));
+		float thirdInterval = (float)this.m_reloadTimer.m_fInterval / 3f;
+		this.m_reloadTimer.m_fInterval = (double)(thirdInterval + thirdInterval * 2f * (1f - _totalBonusReloadSpeed * 0.01f));
 		if (this.m_reloadTimer.m_fInterval < 0.0)
 		{
 			this.m_reloadTimer.m_fInterval = 0.0;
@@ -148,18 +148,18 @@ public class KLauncherLOS : KWeapon
 	{
 		// Distance is measured to the target's surface when it has a collider radius. For example,
 		// 60 m to the centre with a 12 m radius gives 48 m, which is within the default 50 m.
-		Vector3 a = this.m_targetInfo.m_uc.GetAimPos() - this.m_mainLaunchTrans.position;
-		float num = 0f;
+		Vector3 toTarget = this.m_targetInfo.m_uc.GetAimPos() - this.m_mainLaunchTrans.position;
+		float distanceSqr = 0f;
 		if (this.m_targetInfo.m_uc.m_colliderR == 0f)
 		{
-			num = a.sqrMagnitude;
+			distanceSqr = toTarget.sqrMagnitude;
 		}
 		else
 		{
-			float num2 = a.magnitude - this.m_targetInfo.m_uc.m_colliderR;
-			num = num2 * num2;
+			float surfaceDistance = toTarget.magnitude - this.m_targetInfo.m_uc.m_colliderR;
+			distanceSqr = surfaceDistance * surfaceDistance;
 		}
-		if (num <= this.m_strikeRangeSqr)
+		if (distanceSqr <= this.m_strikeRangeSqr)
 		{
 			this.m_isInStrikeRange = true;
 		}
@@ -234,11 +234,11 @@ public class KLauncherLOS : KWeapon
 			this.m_eWpnState = KWeapon.EWeaponState.eTrigger;
 			if (this.m_targetInfo.m_targetGO != null)
 			{
-				int num = (int)this.m_ammoList[this.m_curAmmoID].m_eTargetType;
+				int ammoTargetType = (int)this.m_ammoList[this.m_curAmmoID].m_eTargetType;
 				int eUnitType = (int)this.m_targetInfo.m_uc.m_unit.m_eUnitType;
 				// Target type and unit type are bit flags; no shared bit means this ammo cannot
 				// hit the target.
-				if ((num & eUnitType) == 0)
+				if ((ammoTargetType & eUnitType) == 0)
 				{
 					return;
 				}
@@ -274,9 +274,9 @@ public class KLauncherLOS : KWeapon
 
 	protected override bool IsInTolerateTriggerAngle()
 	{
-		Vector3 a = this.m_targetInfo.m_uc.GetAimPos() - this.m_mainLaunchTrans.position;
-		float num = Vector3.Angle(this.m_mainLaunchTrans.forward, a);
-		return num < this.m_tolerateFireAngle;
+		Vector3 toTarget = this.m_targetInfo.m_uc.GetAimPos() - this.m_mainLaunchTrans.position;
+		float angle = Vector3.Angle(this.m_mainLaunchTrans.forward, toTarget);
+		return angle < this.m_tolerateFireAngle;
 	}
 
 	protected override void Trigger()
@@ -381,10 +381,10 @@ public class KLauncherLOS : KWeapon
 				this.m_eWpnState = KWeapon.EWeaponState.eReload;
 				if (this.m_unit.m_pi == KGameManager.Get().m_combatState.m_localPI)
 				{
-					KDBAmmo ammo2 = KGameManager.Get().m_dbUserInfo.GetAmmo(kAmmoInfo.m_ammo.m_prefabGO.name);
-					if (ammo2 != null)
+					KDBAmmo ammo = KGameManager.Get().m_dbUserInfo.GetAmmo(kAmmoInfo.m_ammo.m_prefabGO.name);
+					if (ammo != null)
 					{
-						ammo2.AddConsume(kAmmoInfo.m_burstCnt);
+						ammo.AddConsume(kAmmoInfo.m_burstCnt);
 					}
 					kAmmoInfo.m_ammoCnt.EncryptVar -= kAmmoInfo.m_burstCnt;
 					KGameManager.GetGuiCombatUser().UpdateAmmoCount();
@@ -472,38 +472,38 @@ public class KLauncherLOS : KWeapon
 		KAmmoInfo kAmmoInfo = this.m_ammoList[this.m_curAmmoID];
 		kAmmoInfo.m_ammo.SelectTransform();
 		Transform selectTransform = kAmmoInfo.m_ammo.GetSelectTransform();
-		Vector3 vector = selectTransform.forward;
+		Vector3 launchDir = selectTransform.forward;
 		if (this.m_targetInfo.m_targetGO != null)
 		{
 			// Non-NLOS ammo aims straight at the target whatever m_useAimLineTrans is; NLOS ammo
 			// keeps the barrel's forward unless m_useAimLineTrans is set.
 			if (kAmmoInfo.m_useAimLineTrans)
 			{
-				vector = this.m_targetInfo.m_uc.GetAimPos() - selectTransform.position;
+				launchDir = this.m_targetInfo.m_uc.GetAimPos() - selectTransform.position;
 			}
 			if (!kAmmoInfo.m_isNLOS)
 			{
-				vector = this.m_targetInfo.m_uc.GetAimPos() - selectTransform.position;
+				launchDir = this.m_targetInfo.m_uc.GetAimPos() - selectTransform.position;
 			}
 		}
 		if (kAmmoInfo.m_scatterCoef != 0f)
 		{
 			if (this.m_targetInfo.m_targetGO == null)
 			{
-				vector = KAuxLib.GetScatterDir(selectTransform.position, vector, kAmmoInfo.m_scatterCoef);
+				launchDir = KAuxLib.GetScatterDir(selectTransform.position, launchDir, kAmmoInfo.m_scatterCoef);
 			}
 			else if (this.m_targetInfo.m_uc.m_unit.m_eUnitType == EUnitType.eSkyUnit)
 			{
 				// Against sky units the scatter is scaled by the per-ammo sky ratio.
-				vector = KAuxLib.GetScatterDir(selectTransform.position, vector, kAmmoInfo.m_scatterCoef * kAmmoInfo.m_targetSkyUnitScatterRatio);
+				launchDir = KAuxLib.GetScatterDir(selectTransform.position, launchDir, kAmmoInfo.m_scatterCoef * kAmmoInfo.m_targetSkyUnitScatterRatio);
 			}
 			else
 			{
-				vector = KAuxLib.GetScatterDir(selectTransform.position, vector, kAmmoInfo.m_scatterCoef);
+				launchDir = KAuxLib.GetScatterDir(selectTransform.position, launchDir, kAmmoInfo.m_scatterCoef);
 			}
 		}
-		vector.Normalize();
-		return vector;
+		launchDir.Normalize();
+		return launchDir;
 	}
 
 	protected void LaunchSyncAmmo()
@@ -525,27 +525,27 @@ public class KLauncherLOS : KWeapon
 		// m_curAmmoID.
 		KAmmoInfo kAmmoInfo = this.m_ammoList[this.m_curAmmoID];
 		Transform selectTransform = kAmmoInfo.m_ammo.GetSelectTransform();
-		Vector3 vector = selectTransform.position;
+		Vector3 launchPos = selectTransform.position;
 		if (kAmmoInfo.m_offsetZFromLaunchTrans != 0f)
 		{
-			vector += _scatterDir * kAmmoInfo.m_offsetZFromLaunchTrans;
+			launchPos += _scatterDir * kAmmoInfo.m_offsetZFromLaunchTrans;
 		}
 		Quaternion q = Quaternion.LookRotation(_scatterDir);
-		this.m_curLaunchAmmo = (UnityEngine.Object.Instantiate(kAmmoInfo.m_ammo.m_prefabGO, vector, q) as GameObject);
-		KProjectile component = this.m_curLaunchAmmo.GetComponent<KProjectile>();
+		this.m_curLaunchAmmo = (UnityEngine.Object.Instantiate(kAmmoInfo.m_ammo.m_prefabGO, launchPos, q) as GameObject);
+		KProjectile projectile = this.m_curLaunchAmmo.GetComponent<KProjectile>();
 		if (this.m_targetInfo.m_targetGO != null)
 		{
-			component.m_targetTrans = this.m_targetInfo.m_uc.transform;
+			projectile.m_targetTrans = this.m_targetInfo.m_uc.transform;
 		}
 		// Only the owner's projectile counts as the owner copy.
-		component.m_isOwner = this.m_nv.isMine;
-		component.m_hitInfo.m_isOwner = component.m_isOwner;
-		component.m_hitInfo.m_wpnUserPI = this.m_unit.m_pi;
-		component.m_hitInfo.m_wpnUserLayer = this.m_unit.gameObject.layer;
-		component.m_hitInfo.m_decHealth = kAmmoInfo.m_decHealth;
-		component.SetEjectSpeed(kAmmoInfo.m_ejectSpd);
-		component.IgnoreCollider(this.m_ignoreColliders);
-		component.m_launchTrans = selectTransform;
+		projectile.m_isOwner = this.m_nv.isMine;
+		projectile.m_hitInfo.m_isOwner = projectile.m_isOwner;
+		projectile.m_hitInfo.m_wpnUserPI = this.m_unit.m_pi;
+		projectile.m_hitInfo.m_wpnUserLayer = this.m_unit.gameObject.layer;
+		projectile.m_hitInfo.m_decHealth = kAmmoInfo.m_decHealth;
+		projectile.SetEjectSpeed(kAmmoInfo.m_ejectSpd);
+		projectile.IgnoreCollider(this.m_ignoreColliders);
+		projectile.m_launchTrans = selectTransform;
 		if (kAmmoInfo.m_recoil != null)
 		{
 			kAmmoInfo.m_recoil.AddRecoil();
@@ -638,7 +638,7 @@ public class KLauncherLOS : KWeapon
 
 	public override int GenerateWeaponTargetType()
 	{
-		int num = 0;
+		int targetType = 0;
 		for (int i = 0; i != this.m_ammoList.Length; i++)
 		{
 			KAmmoInfo kAmmoInfo = this.m_ammoList[i];
@@ -647,7 +647,7 @@ public class KLauncherLOS : KWeapon
 			// appended to, not cleared, so repeat calls add duplicates.
 			if (kAmmoInfo.m_ammoCnt.EncryptVar != 0)
 			{
-				num |= (int)kAmmoInfo.m_eTargetType;
+				targetType |= (int)kAmmoInfo.m_eTargetType;
 				// Bit 1 means surface targets and bit 2 means sky targets, matching the AI ammo
 				// lists.
 				if ((1 & (int)kAmmoInfo.m_eTargetType) != 0)
@@ -660,7 +660,7 @@ public class KLauncherLOS : KWeapon
 				}
 			}
 		}
-		return num;
+		return targetType;
 	}
 
 	public override void AddAmmo(string _ammoName, int _count)
