@@ -82,7 +82,7 @@ public class KLauncherLOS : KWeapon
 					{
 						if (this.m_unit.m_pi.m_isReinforce)
 						{
-							kAmmoInfo.m_ammoCnt.EncryptVar = 2147483647;
+							kAmmoInfo.m_ammoCnt.EncryptVar = int.MaxValue;
 						}
 						else
 						{
@@ -93,7 +93,7 @@ public class KLauncherLOS : KWeapon
 							}
 							else
 							{
-								kAmmoInfo.m_ammoCnt.EncryptVar = 2147483647;
+								kAmmoInfo.m_ammoCnt.EncryptVar = int.MaxValue;
 							}
 						}
 					}
@@ -650,11 +650,11 @@ public class KLauncherLOS : KWeapon
 				targetType |= (int)kAmmoInfo.m_eTargetType;
 				// Bit 1 means surface targets and bit 2 means sky targets, matching the AI ammo
 				// lists.
-				if ((1 & (int)kAmmoInfo.m_eTargetType) != 0)
+				if (((int)ETargetType.eTargetSurface & (int)kAmmoInfo.m_eTargetType) != 0)
 				{
 					this.m_surfaceTargetAmmoList.Add(kAmmoInfo);
 				}
-				if ((2 & (int)kAmmoInfo.m_eTargetType) != 0)
+				if (((int)ETargetType.eTargetSky & (int)kAmmoInfo.m_eTargetType) != 0)
 				{
 					this.m_skyTargetAmmoList.Add(kAmmoInfo);
 				}
