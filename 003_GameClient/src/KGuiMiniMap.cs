@@ -35,10 +35,9 @@ public class KGuiMiniMap : MonoBehaviour
         KGuiMiniMapUnit markUnit = null;
         if (m_guiMiniMapUnitList.Count == 0)
         {
-            GameObject tempObj = (GameObject)Object.Instantiate(m_unitMarkPrefab);
-            Transform tempTrans = tempObj.transform;
-            tempTrans.parent = m_parentTrans;
-            markUnit = tempObj.GetComponent<KGuiMiniMapUnit>();
+            GameObject markGO = (GameObject)Object.Instantiate(m_unitMarkPrefab);
+            markGO.transform.parent = m_parentTrans;
+            markUnit = markGO.GetComponent<KGuiMiniMapUnit>();
         }
         else
         {

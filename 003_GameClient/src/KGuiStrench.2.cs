@@ -42,7 +42,7 @@ public class KGuiStrench : MonoBehaviour
     {
         m_scaleCoef = 1.0f;
         // Example: a 1200-high screen gives 1200 / 800 = 1.5, and a 600-high screen gives 0.75.
-        m_heightRatio = (float)( m_scaleCoef * _height ) / 800.0f;
+        m_heightRatio = ( m_scaleCoef * _height ) / 800.0f;
         
         for( int ii = 0 ; ii != m_strenchItems.Length ; ++ii )
         {
