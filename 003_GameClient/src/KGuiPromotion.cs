@@ -27,12 +27,12 @@ public class KGuiPromotion : MonoBehaviour
 	/// </summary>
 	public void OnUpdatePromotion(KDBRank _dbRank, bool _isCurrent = true)
 	{
-		var kdbUserInfo = KGameManager.Get().m_dbUserInfo;
+		var dbUserInfo = KGameManager.Get().m_dbUserInfo;
 
         if (_isCurrent)
         {
             this.m_curRank = _dbRank;
-            this.m_nextRank = kdbUserInfo.GetUserNextRank();
+            this.m_nextRank = dbUserInfo.GetUserNextRank();
             // At the top rank there is no next rank, so only the top-level note is shown.
             if (this.m_nextRank == null)
             {
@@ -68,7 +68,7 @@ public class KGuiPromotion : MonoBehaviour
             dbRank = this.m_nextRank;
         }
         this.m_rankLabel.text = KLocalizeManager.GetLocalizeText("eRank_" + dbRank.m_rankName);
-        this.m_rankIcon.spriteName = kdbUserInfo.GetRankSpriteID(dbRank.m_rankName);
+        this.m_rankIcon.spriteName = dbUserInfo.GetRankSpriteID(dbRank.m_rankName);
 
         this.m_availableSlotsLabel.text = dbRank.m_availableSlotNum.ToString();
 
@@ -93,7 +93,7 @@ public class KGuiPromotion : MonoBehaviour
             }            
         }
         
-        var dbUnit = kdbUserInfo.GetUnlockUnit(dbRank.m_rankLevel);
+        var dbUnit = dbUserInfo.GetUnlockUnit(dbRank.m_rankLevel);
         if (dbUnit == null)
         {
             this.m_unitLabel.text = KLocalizeManager.GetLocalizeText("eDesc_None");

@@ -10,8 +10,8 @@ public class KGuiResourcePanel : MonoBehaviour
 
     void Update()
     {
-        KDBUserInfo dbPNode = KGameManager.Get().m_dbUserInfo;
-        m_oreLabel.text = dbPNode.m_ore.EncryptVar.ToString();  
-        m_goldLabel.text = dbPNode.m_gold.EncryptVar.ToString();
+        KDBUserInfo dbUserInfo = KGameManager.Get().m_dbUserInfo;
+        m_oreLabel.text = dbUserInfo.m_ore.EncryptVar.ToString();  
+        m_goldLabel.text = dbUserInfo.m_gold.EncryptVar.ToString();
     }
 }

@@ -386,8 +386,8 @@ public class KGuiStore : MonoBehaviour
 		// This hides the info panel of the previous selection before switching.
 		if (m_curSelectAmmo.Length != 0)
 		{
-			KGuiBuyAmmoItem guiAmmoCountItem = m_mapAmmoItem[m_curSelectAmmo];
-			guiAmmoCountItem.m_ammoInfo.SetActive(false);
+			KGuiBuyAmmoItem guiBuyAmmoItem = m_mapAmmoItem[m_curSelectAmmo];
+			guiBuyAmmoItem.m_ammoInfo.SetActive(false);
 		}
 		
 		m_curSelectAmmo = _ammoName;
@@ -1036,7 +1036,7 @@ public class KGuiStore : MonoBehaviour
 	}
 	
 	//--------------------------------------------------------------------------
-	void UpdateTacCard(int _cardLevel, KGuiTacCardItem[] _m_guiTacCardList )
+	void UpdateTacCard(int _cardLevel, KGuiTacCardItem[] _guiTacCardList )
 	{
 		int i = 0;
 		foreach (KeyValuePair<string, KDBTacticalCard> keyValue in m_dbUserInfo.m_mapDBTacCards)
@@ -1050,16 +1050,16 @@ public class KGuiStore : MonoBehaviour
 				int restCnt = dbTacCard.m_amount - dbTacCard.m_selCnt;
 				if(restCnt > 0)
 				{
-					_m_guiTacCardList[i].BindTacCard(dbTacCard);
-					_m_guiTacCardList[i].gameObject.SetActive(true);
+					_guiTacCardList[i].BindTacCard(dbTacCard);
+					_guiTacCardList[i].gameObject.SetActive(true);
 					++i;
 				}
 			}
 		}
 		
-		for (; i < _m_guiTacCardList.Length; ++i)
+		for (; i < _guiTacCardList.Length; ++i)
 		{
-			_m_guiTacCardList[i].gameObject.SetActive(false);
+			_guiTacCardList[i].gameObject.SetActive(false);
 		}
 	}
 	

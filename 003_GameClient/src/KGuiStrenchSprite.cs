@@ -26,9 +26,9 @@ public class KGuiStrenchSprite : MonoBehaviour
     {
         // Example: at 1280 by 800 this gives 1280 / 1.0 = 1280, and at 1280 by 400 it gives 1280 /
         // 0.5 = 2560.
-        float heightRatio = (float)_width / ((float)_height / 800.0f);
+        float scaleX = (float)_width / ((float)_height / 800.0f);
 
         float scaleY = m_selfTrans.localScale.y;
-        m_selfTrans.localScale = new Vector3(heightRatio, scaleY, 1.0f);
+        m_selfTrans.localScale = new Vector3(scaleX, scaleY, 1.0f);
     }  
 }

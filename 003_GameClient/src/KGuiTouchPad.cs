@@ -132,7 +132,7 @@ public class KGuiTouchPad : MonoBehaviour
         // x is taken as the scale for all axes.
         float scale = m_scaleTrans.localScale.x;
 
-        float r = m_touchBtnR * scale;
+        float scaledRadius = m_touchBtnR * scale;
         Vector3 touchPos = GetTouchPos();
 
         Vector3 offset = m_offsetTrans.localPosition * scale;
@@ -141,7 +141,7 @@ public class KGuiTouchPad : MonoBehaviour
 
         // The clamp test uses the scaled radius but places the knob at the unscaled radius,
         // because knob local space is unscaled.
-        if (fromCenter.magnitude > r)
+        if (fromCenter.magnitude > scaledRadius)
         {
             m_touchBtnTrans.localPosition = fromCenter.normalized * m_touchBtnR;
         }
@@ -177,14 +177,14 @@ public class KGuiTouchPad : MonoBehaviour
     {
         float scale = m_scaleTrans.localScale.x;
 
-        float r = m_touchBtnR * scale;
+        float scaledRadius = m_touchBtnR * scale;
         Vector3 touchPos = GetTouchPos();
 
         Vector3 offset = m_offsetTrans.localPosition * scale;
 
         Vector3 fromCenter = touchPos - offset;
 
-        if (fromCenter.magnitude > r)
+        if (fromCenter.magnitude > scaledRadius)
         {
             m_touchBtnTrans.localPosition = fromCenter.normalized * m_touchBtnR;
         }
@@ -211,10 +211,10 @@ public class KGuiTouchPad : MonoBehaviour
         {
             leftAngle = leftAngle + 360f;
         }
-        float right = angle + 22.5f;
-        if (right > 360f)
+        float rightAngle = angle + 22.5f;
+        if (rightAngle > 360f)
         {
-            right = right - 360f;
+            rightAngle = rightAngle - 360f;
         }
 
         bool isForward = false;
@@ -227,7 +227,7 @@ public class KGuiTouchPad : MonoBehaviour
         {
             isForward = true;
         }
-        if (right < 45f || right >= 315)
+        if (rightAngle < 45f || rightAngle >= 315)
         {
             isForward = true;
         }
@@ -236,7 +236,7 @@ public class KGuiTouchPad : MonoBehaviour
         {
             isCamLeft = true;            
         }
-        if (right >= 45 && right < 135)
+        if (rightAngle >= 45 && rightAngle < 135)
         {
             isCamLeft = true;
         }
@@ -245,7 +245,7 @@ public class KGuiTouchPad : MonoBehaviour
         {
             isReverse = true;            
         }
-        if (right >= 135 && right < 225)
+        if (rightAngle >= 135 && rightAngle < 225)
         {
             isReverse = true;
         }
@@ -254,7 +254,7 @@ public class KGuiTouchPad : MonoBehaviour
         {
             isCamRight = true;
         }
-        if (right >= 225 && right < 315)
+        if (rightAngle >= 225 && rightAngle < 315)
         {
             isCamRight = true;
         }
