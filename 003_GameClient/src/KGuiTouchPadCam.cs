@@ -117,15 +117,15 @@ public class KGuiTouchPadCam : MonoBehaviour
 				float scale = this.m_touchBtnTrans.localScale.x;
 				// Knob travel is capped at m_touchBtnR scaled by the knob's scale, e.g. 88 * 0.5 =
 				// 44 units.
-				float magtitude = this.m_touchBtnR * scale;
+				float maxMagnitude = this.m_touchBtnR * scale;
 				Vector3 touchPos = GetTouchPos();
 				touchPos.x -= Screen.width / 2;
 				// Horizontal mode pins y to the start point, so only left/right drag counts.
 				touchPos.y = this.m_orgTouchPos.y;
 				Vector3 touchBtnPos = (touchPos - this.m_offsetTrans.localPosition);
-				if (touchBtnPos.magnitude > magtitude)
+				if (touchBtnPos.magnitude > maxMagnitude)
 				{
-					this.m_touchBtnTrans.localPosition = touchBtnPos.normalized * magtitude;
+					this.m_touchBtnTrans.localPosition = touchBtnPos.normalized * maxMagnitude;
 				}
 				else
 				{
@@ -149,11 +149,11 @@ public class KGuiTouchPadCam : MonoBehaviour
 				KRTSCamera cam = KGameManager.Get().m_combatState.m_rtsCam;
 				// With a start of 0 the right half (0..180) rotates clockwise and the left half
 				// (180..360) counter-clockwise; exactly 0 and 180 satisfy both checks.
-				float stratDegree = 0f;
-				float endDegree = 360f - stratDegree;
-				float minHorDegree = 180 - stratDegree;
-				float maxHorDegree = 180 + stratDegree;
-				if (ang >= stratDegree && ang <= minHorDegree)
+				float startDegree = 0f;
+				float endDegree = 360f - startDegree;
+				float minHorDegree = 180 - startDegree;
+				float maxHorDegree = 180 + startDegree;
+				if (ang >= startDegree && ang <= minHorDegree)
 				{
 					cam.OnRotCamCW(true);
 				}
@@ -204,13 +204,13 @@ public class KGuiTouchPadCam : MonoBehaviour
 				KRTSCamera vcam = KGameManager.Get().m_combatState.m_rtsCam;
 				// With 90 degrees, the upper half zooms out and the lower half zooms in; exactly
 				// 90 and 270 do neither.
-				float vstratDegrees = 90f;
-				float vendDegrees = 360 - vstratDegrees;
-				float vminVerDegree = 180 - vstratDegrees;
-				float vmaxVerDegree = 180 + vstratDegrees;
+				float vstartDegrees = 90f;
+				float vendDegrees = 360 - vstartDegrees;
+				float vminVerDegree = 180 - vstartDegrees;
+				float vmaxVerDegree = 180 + vstartDegrees;
 
 				// zoom in/out
-				if (vang < vstratDegrees || vang > vendDegrees)
+				if (vang < vstartDegrees || vang > vendDegrees)
 				{
 					vcam.OnCamZoomOut(true);
 				}
@@ -230,43 +230,43 @@ public class KGuiTouchPadCam : MonoBehaviour
 				break;
 
 			case EState.eUpdateTouchPosition:
-				float scalse = this.m_touchBtnTrans.localScale.x;
-				float magtidude = m_touchBtnR * scalse;
-				Vector3 sacou = GetTouchPos();
-				sacou.x -= Screen.width / 2;
-				sacou.y -= Screen.height / 2;
-				Vector3 scalsacl = (sacou - this.m_offsetTrans.localPosition);
-				if (scalsacl.magnitude > magtidude)
+				float sscale = this.m_touchBtnTrans.localScale.x;
+				float smaxMagnitude = m_touchBtnR * sscale;
+				Vector3 stouchPos = GetTouchPos();
+				stouchPos.x -= Screen.width / 2;
+				stouchPos.y -= Screen.height / 2;
+				Vector3 stouchBtnPos = (stouchPos - this.m_offsetTrans.localPosition);
+				if (stouchBtnPos.magnitude > smaxMagnitude)
 				{
-					this.m_touchBtnTrans.localPosition = scalsacl.normalized * magtidude;
+					this.m_touchBtnTrans.localPosition = stouchBtnPos.normalized * smaxMagnitude;
 				}
 				else
 				{
-					this.m_touchBtnTrans.localPosition = scalsacl;
+					this.m_touchBtnTrans.localPosition = stouchBtnPos;
 				}
-				float sang = Vector3.Angle(this.m_offsetTrans.up, scalsacl);
-				Vector3 scross = Vector3.Cross(this.m_offsetTrans.up, scalsacl);
+				float sang = Vector3.Angle(this.m_offsetTrans.up, stouchBtnPos);
+				Vector3 scross = Vector3.Cross(this.m_offsetTrans.up, stouchBtnPos);
 				if (scross.z <= 0)
 				{
 					// degree
-					sang = Vector3.Angle(Vector3.up, scalsacl);
+					sang = Vector3.Angle(Vector3.up, stouchBtnPos);
 				}
 				else
 				{
-					sang = 360 - Vector3.Angle(Vector3.up, scalsacl);
+					sang = 360 - Vector3.Angle(Vector3.up, stouchBtnPos);
 				}
 
 				// determine zoom
 				KRTSCamera scam = KGameManager.Get().m_combatState.m_rtsCam;
 				// Each 45 degree wedge centred on up or down zooms out or in; the sides rotate.
 				// E.g. 100 degrees rotates clockwise, 10 zooms out.
-				float sstratDegrees = 22.5f;
-				float sendDegrees = 360 - sstratDegrees;
-				float sminVerDegree = 180 - sstratDegrees;
-				float smaxVerDegree = 180 + sstratDegrees;
+				float sstartDegrees = 22.5f;
+				float sendDegrees = 360 - sstartDegrees;
+				float sminVerDegree = 180 - sstartDegrees;
+				float smaxVerDegree = 180 + sstartDegrees;
 
 				// zoom in/out
-				if (sang < sstratDegrees || sang > sendDegrees)
+				if (sang < sstartDegrees || sang > sendDegrees)
 				{
 					scam.OnCamZoomOut(true);
 				}
@@ -285,7 +285,7 @@ public class KGuiTouchPadCam : MonoBehaviour
 				}
 
 				// determine rotation
-				if (sang >= sstratDegrees && sang <= sminVerDegree)
+				if (sang >= sstartDegrees && sang <= sminVerDegree)
 				{
 					scam.OnRotCamCW(true);
 				}

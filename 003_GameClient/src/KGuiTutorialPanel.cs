@@ -29,21 +29,21 @@ public class KGuiTutorialPanel : MonoBehaviour
 		this.m_mapStep.Clear();
 		if (KGameManager.GetGuiPlayerSetting().m_isMobile)
 		{
-			KGuiTutorialStep[] pc = this.m_stepMobile.GetComponentsInChildren<KGuiTutorialStep>(true);
-			for (int i = 0; i != pc.Length; i++)
+			KGuiTutorialStep[] steps = this.m_stepMobile.GetComponentsInChildren<KGuiTutorialStep>(true);
+			for (int i = 0; i != steps.Length; i++)
 			{
 				// Step object names are the step keys and must be unique; Add throws on a
 				// duplicate.
-				this.m_mapStep.Add(pc[i].gameObject.name, pc[i]);
-				Debug.Log(pc[i].gameObject.name);
+				this.m_mapStep.Add(steps[i].gameObject.name, steps[i]);
+				Debug.Log(steps[i].gameObject.name);
 			}
 		}
 		else
 		{
-			KGuiTutorialStep[] pc = this.m_stepPC.GetComponentsInChildren<KGuiTutorialStep>(true);
-			for (int i = 0; i != pc.Length; i++)
+			KGuiTutorialStep[] steps = this.m_stepPC.GetComponentsInChildren<KGuiTutorialStep>(true);
+			for (int i = 0; i != steps.Length; i++)
 			{
-				this.m_mapStep.Add(pc[i].gameObject.name, pc[i]);
+				this.m_mapStep.Add(steps[i].gameObject.name, steps[i]);
 			}
 		}
 		this.m_isInit = true;
@@ -68,9 +68,9 @@ public class KGuiTutorialPanel : MonoBehaviour
 
 	public void Reset()
 	{
-		foreach (var unit in this.m_mapStep)
+		foreach (var pair in this.m_mapStep)
 		{
-			unit.Value.gameObject.SetActive(false);
+			pair.Value.gameObject.SetActive(false);
 		}
 		this.ShowTutorial(this.m_firstStepName);
 	}
