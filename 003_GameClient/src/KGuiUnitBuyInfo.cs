@@ -23,8 +23,8 @@ public class KGuiUnitBuyInfo : MonoBehaviour
 	{
 		// The unit is looked up by the label's displayed text, so the label must hold the unit
 		// name.
-		KDBUnit db = KGameManager.Get().m_dbUserInfo.GetUnitByName(this.m_labelUnitName.text);
-		this.m_unitAttrPanel.OnBindUnit(db);
+		KDBUnit dbUnit = KGameManager.Get().m_dbUserInfo.GetUnitByName(this.m_labelUnitName.text);
+		this.m_unitAttrPanel.OnBindUnit(dbUnit);
 		this.m_unitAttrPanel.gameObject.SetActive(true);
 	}
 }

@@ -23,7 +23,7 @@ public class KGuiUnitParam : MonoBehaviour
 	/// <summary>
 	/// Health bar refreshes every 0.1 seconds rather than every frame.
 	/// </summary>
-	KTimer m_upateTimer = new KTimer(0.1f);
+	KTimer m_updateTimer = new KTimer(0.1f);
 
 
 	void Awake()
@@ -54,7 +54,7 @@ public class KGuiUnitParam : MonoBehaviour
 
 	public void Update()
 	{
-		if (this.m_upateTimer.Update())
+		if (this.m_updateTimer.Update())
 		{
 			if (m_unit == null)
 			{

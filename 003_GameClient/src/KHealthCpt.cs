@@ -15,7 +15,7 @@ public class KHealthCpt : KUnitComponent
 	public KDamageEffect[] m_damageEffects = null;
 
 	// private data
-	private float m_recoveySpd = 10.0f;
+	private float m_recoverySpd = 10.0f;
 	private KTimer m_recoveryTimer = new KTimer(1.0f);
 	private float m_curHealthLoss = 0.0f;
 	private bool m_isAlive = true;
@@ -62,7 +62,7 @@ public class KHealthCpt : KUnitComponent
 		{
 			m_maxHealth = m_unit.m_dbUnit.m_health;
 			m_curHealth = m_maxHealth;
-			m_recoveySpd = m_unit.m_dbUnit.m_repairSpeed;
+			m_recoverySpd = m_unit.m_dbUnit.m_repairSpeed;
 		}
 	}
 
@@ -75,20 +75,20 @@ public class KHealthCpt : KUnitComponent
     {
         m_maxHealth *= 1.0f + _healthRate * 0.01f;
         m_curHealth = m_maxHealth;
-        m_recoveySpd *= 1.0f + _repairRate * 0.01f;
+        m_recoverySpd *= 1.0f + _repairRate * 0.01f;
     }
 
 	protected override void OnUpdate()
     {
         if (m_startRecovery)
         {
-            m_curHealth += m_recoveySpd * Time.deltaTime;
+            m_curHealth += m_recoverySpd * Time.deltaTime;
             float rate = m_curHealth / m_maxHealth;
             m_unit.m_uiHeadInfo.m_bloodSlider.sliderValue = rate;
-            float dis = 1.0f - rate;
-            foreach (KDamageEffect de in m_damageEffects)
+            float damageRate = 1.0f - rate;
+            foreach (KDamageEffect damageEffect in m_damageEffects)
             {
-                de.OnDamage(dis);
+                damageEffect.OnDamage(damageRate);
             }
             if (m_curHealth > m_maxHealth)
             {
@@ -137,10 +137,10 @@ public class KHealthCpt : KUnitComponent
 
         float rate = m_curHealth / m_maxHealth;
         m_unit.m_uiHeadInfo.m_bloodSlider.sliderValue = rate;
-        float dis = 1.0f - rate;
+        float damageRate = 1.0f - rate;
         for (int i = 0; i != m_damageEffects.Length; i++)
         {
-            m_damageEffects[i].OnDamage(dis);
+            m_damageEffects[i].OnDamage(damageRate);
         }
 
 		if ( m_unit.m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eHQUnit &&
@@ -185,9 +185,9 @@ public class KHealthCpt : KUnitComponent
 
     private float ComputeExp(float _decHealth)
     {
-        float p = _decHealth / m_unit.m_dbUnit.m_health;
-        float r = m_unit.m_pi.m_curUnitPrice * p * ((KGameManager.Get().m_dbUserInfo.GetRankLevel(m_unit.m_pi.m_rank) - 1) * 0.01f + 1.0f);
-        return r;
+        float damageRatio = _decHealth / m_unit.m_dbUnit.m_health;
+        float exp = m_unit.m_pi.m_curUnitPrice * damageRatio * ((KGameManager.Get().m_dbUserInfo.GetRankLevel(m_unit.m_pi.m_rank) - 1) * 0.01f + 1.0f);
+        return exp;
     }
 
 	[RPC]
@@ -276,11 +276,11 @@ public class KHealthCpt : KUnitComponent
     [RPC]
     private void SyncBroadcastKillInfo(GameClient.NetworkViewID _killerID, int _ammoType, GameClient.NetworkViewID _deadID)
     {
-        KPlayerInfo _killerPI = KPlayerInfo.CovertFromNetworkViewID(_killerID);
-        KPlayerInfo _deadPI = KPlayerInfo.CovertFromNetworkViewID(_deadID);
+        KPlayerInfo killerPI = KPlayerInfo.CovertFromNetworkViewID(_killerID);
+        KPlayerInfo deadPI = KPlayerInfo.CovertFromNetworkViewID(_deadID);
 
-        KGameManager.Get().m_combatState.m_guiKillInfoPanel.ShowInfo(_killerPI,
-            KGameManager.Get().m_ammoPrefabLibrary.GetSpecificPrefab(_ammoType).name, _deadPI);
+        KGameManager.Get().m_combatState.m_guiKillInfoPanel.ShowInfo(killerPI,
+            KGameManager.Get().m_ammoPrefabLibrary.GetSpecificPrefab(_ammoType).name, deadPI);
         
     }
 
