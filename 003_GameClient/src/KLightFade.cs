@@ -15,8 +15,7 @@ public class KLightFade : MonoBehaviour
 	private void Update()
 	{
 		// Intensity falls linearly to zero over the timer, then the light is turned off.
-		bool flag = this.m_fadeTimer.Update();
-		if (flag)
+		if (this.m_fadeTimer.Update())
 		{
 			this.m_lit.enabled = false;
 		}
