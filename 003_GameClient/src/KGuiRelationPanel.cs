@@ -438,12 +438,12 @@ public class KGuiRelationPanel : MonoBehaviour
 
 	void SendMessageToUserInvoke(bool _isOK , bool _isOnline)
     {
-        KDBUserInfo kselfDB = KGameManager.Get().m_dbUserInfo;
+        KDBUserInfo dbUserInfo = KGameManager.Get().m_dbUserInfo;
         if(_isOK && m_pendingChatDBP != null)
         {
 			m_pendingChatDBP.IsOnline = _isOnline;
 			// The text and friend are those recorded when the message was sent.
-			m_pendingChatDBP.AddPersonChat(kselfDB.m_userName, kselfDB.m_rank, m_pendingChatText, System.DateTime.Now.ToString(), false, false);
+			m_pendingChatDBP.AddPersonChat(dbUserInfo.m_userName, dbUserInfo.m_rank, m_pendingChatText, System.DateTime.Now.ToString(), false, false);
         }
         else
         {
@@ -495,7 +495,7 @@ public class KGuiRelationPanel : MonoBehaviour
 			m_lastStartIdx = startIdx;
 		}
 
-        int wndIdx2 = 0;
+        int rowIdx = 0;
 
         int totalIdx = 0;
 
@@ -505,12 +505,12 @@ public class KGuiRelationPanel : MonoBehaviour
         {
             if (totalIdx >= startIdx && totalIdx <= endIdx)
             {
-                m_guiPersonList[wndIdx2].ShowPersonItem(dbPerson);
-                wndIdx2++;
+                m_guiPersonList[rowIdx].ShowPersonItem(dbPerson);
+                rowIdx++;
             }
             totalIdx++;
 
-            if (wndIdx2 == m_guiPersonList.Count)
+            if (rowIdx == m_guiPersonList.Count)
             {
                 break;
             }
@@ -520,22 +520,22 @@ public class KGuiRelationPanel : MonoBehaviour
         {
             if (totalIdx >= startIdx && totalIdx <= endIdx)
             {
-                m_guiPersonList[wndIdx2].ShowPersonItem(dbPerson);
-                wndIdx2++;
+                m_guiPersonList[rowIdx].ShowPersonItem(dbPerson);
+                rowIdx++;
             }
 
             totalIdx++;
 
-            if (wndIdx2 == m_guiPersonList.Count)
+            if (rowIdx == m_guiPersonList.Count)
             {
                 break;
             }
         }
 
         // Any rows left over after the last friend are hidden.
-        for (; wndIdx2 != m_guiPersonList.Count; ++wndIdx2)
+        for (; rowIdx != m_guiPersonList.Count; ++rowIdx)
         {
-            m_guiPersonList[wndIdx2].HidePersonItem();
+            m_guiPersonList[rowIdx].HidePersonItem();
         }
     }
 

@@ -17,13 +17,13 @@ public class KLaser : KProjectile
 		m_laserMtl = m_lineRdrer.material;
 		m_orgClr = m_laserMtl.GetColor("_TintColor");
 
-		RaycastHit hitPoint;
+		RaycastHit hit;
 		Ray ray = new Ray();
 		ray.origin = m_selfTrans.position;
 		ray.direction = m_selfTrans.forward;
-		if ( Physics.Raycast(ray, out hitPoint, Mathf.Infinity, KGameManager.Get().m_hitLayerMask.value ) )
+		if ( Physics.Raycast(ray, out hit, Mathf.Infinity, KGameManager.Get().m_hitLayerMask.value ) )
 		{
-			Vector3 dir = hitPoint.point - m_selfTrans.position;
+			Vector3 dir = hit.point - m_selfTrans.position;
 			Vector3 hitPos = new Vector3(0.0f, 0.0f, dir.magnitude);
 			m_lineRdrer.SetPosition(1, hitPos);
 			this.m_hitInfo.transform.localPosition = hitPos;

@@ -407,10 +407,10 @@ public class KLocalizeManager : MonoBehaviour {
         SQLiteDB db = new SQLiteDB();
 
         //load from resources
-        TextAsset bdData = Resources.Load("LocalDB") as TextAsset;
+        TextAsset dbData = Resources.Load("LocalDB") as TextAsset;
         // The database is read from a bundled TextAsset through a memory stream, so no file needs
         // to exist on the device.
-        MemoryStream stream = new MemoryStream(bdData.bytes);
+        MemoryStream stream = new MemoryStream(dbData.bytes);
         db.OpenStream("LocalDB", stream);
 
         //search
