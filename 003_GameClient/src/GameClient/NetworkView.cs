@@ -27,9 +27,9 @@ public sealed class NetworkView : MonoBehaviour
         {
             // The message objects are shared instances from Utility, so each call overwrites the
             // previous type and arguments; nothing here should hold on to one after Emit.
-            KMsg msg1 = Utility.m_msg;
-            msg1.SetMsgType(funcName);
-            msg1.Emit(base.gameObject, true);
+            KMsg msg = Utility.m_msg;
+            msg.SetMsgType(funcName);
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 0)
         {
@@ -39,174 +39,174 @@ public sealed class NetworkView : MonoBehaviour
         }
         else if (parameters.Length == 1)
         {
-            KMsg1 msg2 = Utility.m_msg1;
-            msg2.SetMsgType(funcName);
-            msg2.m_arg1 = parameters[0];
-            msg2.Emit(base.gameObject, true);
+            KMsg1 msg = Utility.m_msg1;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 2)
         {
-            KMsg2 msg3 = Utility.m_msg2;
-            msg3.SetMsgType(funcName);
-            msg3.m_arg1 = parameters[0];
-            msg3.m_arg2 = parameters[1];
-            msg3.Emit(base.gameObject, true);
+            KMsg2 msg = Utility.m_msg2;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 3)
         {
-            KMsg3 msg4 = Utility.m_msg3;
-            msg4.SetMsgType(funcName);
-            msg4.m_arg1 = parameters[0];
-            msg4.m_arg2 = parameters[1];
-            msg4.m_arg3 = parameters[2];
-            msg4.Emit(base.gameObject, true);
+            KMsg3 msg = Utility.m_msg3;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 4)
         {
             // Unlike the other branches, this one sets the arguments before the type, so
             // SetMsgType must not clear earlier arguments for four-argument calls to work.
-            KMsg4 msg5 = Utility.m_msg4;
-            msg5.m_arg1 = parameters[0];
-            msg5.m_arg2 = parameters[1];
-            msg5.m_arg3 = parameters[2];
-            msg5.m_arg4 = parameters[3];
-            msg5.SetMsgType(funcName);
-            msg5.Emit(base.gameObject, true);
+            KMsg4 msg = Utility.m_msg4;
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.SetMsgType(funcName);
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 5)
         {
-            KMsg5 msg6 = Utility.m_msg5;
-            msg6.SetMsgType(funcName);
-            msg6.m_arg1 = parameters[0];
-            msg6.m_arg2 = parameters[1];
-            msg6.m_arg3 = parameters[2];
-            msg6.m_arg4 = parameters[3];
-            msg6.m_arg5 = parameters[4];
-            msg6.Emit(base.gameObject, true);
+            KMsg5 msg = Utility.m_msg5;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 6)
         {
-            KMsg6 msg7 = Utility.m_msg6;
-            msg7.SetMsgType(funcName);
-            msg7.m_arg1 = parameters[0];
-            msg7.m_arg2 = parameters[1];
-            msg7.m_arg3 = parameters[2];
-            msg7.m_arg4 = parameters[3];
-            msg7.m_arg5 = parameters[4];
-            msg7.m_arg6 = parameters[5];
-            msg7.Emit(base.gameObject, true);
+            KMsg6 msg = Utility.m_msg6;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.m_arg6 = parameters[5];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 7)
         {
-            KMsg7 msg8 = Utility.m_msg7;
-            msg8.SetMsgType(funcName);
-            msg8.m_arg1 = parameters[0];
-            msg8.m_arg2 = parameters[1];
-            msg8.m_arg3 = parameters[2];
-            msg8.m_arg4 = parameters[3];
-            msg8.m_arg5 = parameters[4];
-            msg8.m_arg6 = parameters[5];
-            msg8.m_arg7 = parameters[6];
-            msg8.Emit(base.gameObject, true);
+            KMsg7 msg = Utility.m_msg7;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.m_arg6 = parameters[5];
+            msg.m_arg7 = parameters[6];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 8)
         {
-            KMsg8 msg9 = Utility.m_msg8;
-            msg9.SetMsgType(funcName);
-            msg9.m_arg1 = parameters[0];
-            msg9.m_arg2 = parameters[1];
-            msg9.m_arg3 = parameters[2];
-            msg9.m_arg4 = parameters[3];
-            msg9.m_arg5 = parameters[4];
-            msg9.m_arg6 = parameters[5];
-            msg9.m_arg7 = parameters[6];
-            msg9.m_arg8 = parameters[7];
-            msg9.Emit(base.gameObject, true);
+            KMsg8 msg = Utility.m_msg8;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.m_arg6 = parameters[5];
+            msg.m_arg7 = parameters[6];
+            msg.m_arg8 = parameters[7];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 9)
         {
-            KMsg9 msg10 = Utility.m_msg9;
-            msg10.SetMsgType(funcName);
-            msg10.m_arg1 = parameters[0];
-            msg10.m_arg2 = parameters[1];
-            msg10.m_arg3 = parameters[2];
-            msg10.m_arg4 = parameters[3];
-            msg10.m_arg5 = parameters[4];
-            msg10.m_arg6 = parameters[5];
-            msg10.m_arg7 = parameters[6];
-            msg10.m_arg8 = parameters[7];
-            msg10.m_arg9 = parameters[8];
-            msg10.Emit(base.gameObject, true);
+            KMsg9 msg = Utility.m_msg9;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.m_arg6 = parameters[5];
+            msg.m_arg7 = parameters[6];
+            msg.m_arg8 = parameters[7];
+            msg.m_arg9 = parameters[8];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 10)
         {
-            KMsg10 msg11 = Utility.m_msg10;
-            msg11.SetMsgType(funcName);
-            msg11.m_arg1 = parameters[0];
-            msg11.m_arg2 = parameters[1];
-            msg11.m_arg3 = parameters[2];
-            msg11.m_arg4 = parameters[3];
-            msg11.m_arg5 = parameters[4];
-            msg11.m_arg6 = parameters[5];
-            msg11.m_arg7 = parameters[6];
-            msg11.m_arg8 = parameters[7];
-            msg11.m_arg9 = parameters[8];
-            msg11.m_arg10 = parameters[9];
-            msg11.Emit(base.gameObject, true);
+            KMsg10 msg = Utility.m_msg10;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.m_arg6 = parameters[5];
+            msg.m_arg7 = parameters[6];
+            msg.m_arg8 = parameters[7];
+            msg.m_arg9 = parameters[8];
+            msg.m_arg10 = parameters[9];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 11)
         {
-            KMsg11 msg12 = Utility.m_msg11;
-            msg12.SetMsgType(funcName);
-            msg12.m_arg1 = parameters[0];
-            msg12.m_arg2 = parameters[1];
-            msg12.m_arg3 = parameters[2];
-            msg12.m_arg4 = parameters[3];
-            msg12.m_arg5 = parameters[4];
-            msg12.m_arg6 = parameters[5];
-            msg12.m_arg7 = parameters[6];
-            msg12.m_arg8 = parameters[7];
-            msg12.m_arg9 = parameters[8];
-            msg12.m_arg10 = parameters[9];
-            msg12.m_arg11 = parameters[10];
-            msg12.Emit(base.gameObject, true);
+            KMsg11 msg = Utility.m_msg11;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.m_arg6 = parameters[5];
+            msg.m_arg7 = parameters[6];
+            msg.m_arg8 = parameters[7];
+            msg.m_arg9 = parameters[8];
+            msg.m_arg10 = parameters[9];
+            msg.m_arg11 = parameters[10];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 12)
         {
-            KMsg12 msg13 = Utility.m_msg12;
-            msg13.SetMsgType(funcName);
-            msg13.m_arg1 = parameters[0];
-            msg13.m_arg2 = parameters[1];
-            msg13.m_arg3 = parameters[2];
-            msg13.m_arg4 = parameters[3];
-            msg13.m_arg5 = parameters[4];
-            msg13.m_arg6 = parameters[5];
-            msg13.m_arg7 = parameters[6];
-            msg13.m_arg8 = parameters[7];
-            msg13.m_arg9 = parameters[8];
-            msg13.m_arg10 = parameters[9];
-            msg13.m_arg11 = parameters[10];
-            msg13.m_arg12 = parameters[11];
-            msg13.Emit(base.gameObject, true);
+            KMsg12 msg = Utility.m_msg12;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.m_arg6 = parameters[5];
+            msg.m_arg7 = parameters[6];
+            msg.m_arg8 = parameters[7];
+            msg.m_arg9 = parameters[8];
+            msg.m_arg10 = parameters[9];
+            msg.m_arg11 = parameters[10];
+            msg.m_arg12 = parameters[11];
+            msg.Emit(base.gameObject, true);
         }
         else if (parameters.Length == 13)
         {
-            KMsg13 msg14 = Utility.m_msg13;
-            msg14.SetMsgType(funcName);
-            msg14.m_arg1 = parameters[0];
-            msg14.m_arg2 = parameters[1];
-            msg14.m_arg3 = parameters[2];
-            msg14.m_arg4 = parameters[3];
-            msg14.m_arg5 = parameters[4];
-            msg14.m_arg6 = parameters[5];
-            msg14.m_arg7 = parameters[6];
-            msg14.m_arg8 = parameters[7];
-            msg14.m_arg9 = parameters[8];
-            msg14.m_arg10 = parameters[9];
-            msg14.m_arg11 = parameters[10];
-            msg14.m_arg12 = parameters[11];
-            msg14.m_arg13 = parameters[12];
-            msg14.Emit(base.gameObject, true);
+            KMsg13 msg = Utility.m_msg13;
+            msg.SetMsgType(funcName);
+            msg.m_arg1 = parameters[0];
+            msg.m_arg2 = parameters[1];
+            msg.m_arg3 = parameters[2];
+            msg.m_arg4 = parameters[3];
+            msg.m_arg5 = parameters[4];
+            msg.m_arg6 = parameters[5];
+            msg.m_arg7 = parameters[6];
+            msg.m_arg8 = parameters[7];
+            msg.m_arg9 = parameters[8];
+            msg.m_arg10 = parameters[9];
+            msg.m_arg11 = parameters[10];
+            msg.m_arg12 = parameters[11];
+            msg.m_arg13 = parameters[12];
+            msg.Emit(base.gameObject, true);
         }
         else
         {
@@ -222,10 +222,10 @@ public sealed class NetworkView : MonoBehaviour
     /// </summary>
     public static void FindAndExecute(NetworkViewID objID, string funcName, params object[] parameters)
     {
-        NetworkView view1 = NetworkView.Find(objID);
-        if (view1 != null)
+        NetworkView view = NetworkView.Find(objID);
+        if (view != null)
         {
-            view1.Execute(funcName, parameters);
+            view.Execute(funcName, parameters);
         }
         else
         {
