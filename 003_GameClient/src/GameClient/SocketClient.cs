@@ -538,7 +538,7 @@ namespace GameClient
                             // can log it. Dispatch below uses the raw bytes.
                             read = en.GetString(gcontent);
 
-                            Boolean flag = true;
+                            Boolean countsAsActivity = true;
 
                             // The type-72 replies below are all decoded as DBResponseMessage, and
                             // each is handed to its handler on a thread-pool thread.
@@ -651,7 +651,7 @@ namespace GameClient
                                 {
                                     if (stream != null) stream.Dispose();
                                 }
-                                flag = false; ;
+                                countsAsActivity = false; ;
                                 RecieveTimerTaskDelegate callback15 = new RecieveTimerTaskDelegate(NetworkInvoker.RecieveTimerTask);
                                 callback15.BeginInvoke(resp, null, null);
                             }
@@ -1738,7 +1738,7 @@ namespace GameClient
 
                             // Timer-task replies clear the flag, so they do not count as activity.
                             // A stream of only those replies still lets heartbeats go out.
-                            if (flag)
+                            if (countsAsActivity)
                             {
                                 lock (lockThis)
                                 {
