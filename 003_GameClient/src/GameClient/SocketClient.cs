@@ -447,7 +447,7 @@ namespace GameClient
 
                         // The queue has already been cleared by this point. So a combined batch
                         // shorter than 16 bytes (one header length) is discarded rather than sent.
-                        if (byteData != null && byteData.Length >= 16)
+                        if (byteData != null && byteData.Length >= HEADER_PACKET_LENGTH)
                         {
                             this.client.Send(byteData, SocketFlags.None);
                             byteData = null;
