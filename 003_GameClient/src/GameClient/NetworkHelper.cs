@@ -1785,16 +1785,16 @@ namespace GameClient
 			ElnoRa.Room room = new ElnoRa.Room();
 			room.guid=myguid;
 			
-			byte[] content = new byte[0];
-			byte[] head = null;
+			byte[] head = new byte[0];
+			byte[] content = null;
 			using (var stream = new MemoryStream())
 			{
 				var serializer = Utility.getRPCSerializer();
 				serializer.Serialize(stream, room);
-				head = stream.ToArray();
+				content = stream.ToArray();
 			}
-			Debug.Log("send data length:"+head.Length);
-			sendPackage(65,81,content,head);
+			Debug.Log("send data length:"+content.Length);
+			sendPackage(65,81,head,content);
 		}
 
 		//更新Host状态
@@ -1808,15 +1808,15 @@ namespace GameClient
 			{
 				room.otherguid.Add(Network.connections[i]);
 			}
-			byte[] content = new byte[0];
-			byte[] head = null;
+			byte[] head = new byte[0];
+			byte[] content = null;
 			using (var stream = new MemoryStream())
 			{
 				var serializer = Utility.getRPCSerializer();
 				serializer.Serialize(stream, room);
-				head = stream.ToArray();
+				content = stream.ToArray();
 			}
-			sendPackage(65,75,content,head);
+			sendPackage(65,75,head,content);
 		}
 
 		//请求Host列表
@@ -1825,16 +1825,16 @@ namespace GameClient
 			ElnoRa.Room room = new ElnoRa.Room();
 			room.guid=myguid;
 			
-			byte[] content = new byte[0];
-			byte[] head = null;
+			byte[] head = new byte[0];
+			byte[] content = null;
 			using (var stream = new MemoryStream())
 			{
 				var serializer = Utility.getRPCSerializer();
 				serializer.Serialize(stream, room);
-				head = stream.ToArray();
+				content = stream.ToArray();
 			}
 			
-			sendPackage(65,70,content,head);
+			sendPackage(65,70,head,content);
 		}
 		//Select one server
 		public static void RequestOneServer()
@@ -1842,16 +1842,16 @@ namespace GameClient
 			ElnoRa.Room room = new ElnoRa.Room();
 			room.guid=myguid;
 			room.roomname=string.Empty;
-			byte[] content = new byte[0];
-			byte[] head = null;
+			byte[] head = new byte[0];
+			byte[] content = null;
 			using (var stream = new MemoryStream())
 			{
 				var serializer = Utility.getRPCSerializer();
 				serializer.Serialize(stream, room);
-				head = stream.ToArray();
+				content = stream.ToArray();
 			}
 			
-			sendPackage(65,77,content,head);
+			sendPackage(65,77,head,content);
 		}
 		//取消当前的Host
 		public static void UnregisterHost()
@@ -1859,15 +1859,15 @@ namespace GameClient
 			ElnoRa.Room room = new ElnoRa.Room();
 			room.guid=myguid;
 			
-			byte[] content = new byte[0];
-			byte[] head = null;
+			byte[] head = new byte[0];
+			byte[] content = null;
 			using (var stream = new MemoryStream())
 			{
 				var serializer = Utility.getRPCSerializer();
 				serializer.Serialize(stream, room);
-				head = stream.ToArray();
+				content = stream.ToArray();
 			}
-			sendPackage(65,85,content,head);
+			sendPackage(65,85,head,content);
 		}
 		//Ping 操作
 		public static void PingPackage(int pkg_number)
