@@ -17,8 +17,8 @@ namespace GameClient
 			
 	        if (SocketClient.Self == null)
 	        {
-	            SocketClient tmpTask = SocketClient.GetInstance(hostIPs, port);
-	            return tmpTask.connectToServer();
+	            SocketClient client = SocketClient.GetInstance(hostIPs, port);
+	            return client.connectToServer();
 				
 	        }
 	        if (SocketClient.Self.threadAlive && SocketClient.Self.LastIPAddress.Equals(hostIPs)
@@ -29,8 +29,8 @@ namespace GameClient
 	        if (forceFlag)
 	        {
 	            Close();
-	            SocketClient tmpTask = SocketClient.GetInstance(hostIPs, port);
-	            return tmpTask.connectToServer();
+	            SocketClient client = SocketClient.GetInstance(hostIPs, port);
+	            return client.connectToServer();
 	        }
 	        return false;  
 	    }
@@ -1889,9 +1889,9 @@ namespace GameClient
 
 
 
-		private static void sendPackage(byte svn,byte type,byte[] header, byte[] content)
+		private static void sendPackage(byte channel,byte type,byte[] header, byte[] content)
 		{
-			byte[] pkg_head = DataTransfer.createHeader (svn, type, header.Length,content.Length);
+			byte[] pkg_head = DataTransfer.createHeader (channel, type, header.Length,content.Length);
 			byte[] sendPkg = new byte[pkg_head.Length + header.Length + content.Length];
 			pkg_head.CopyTo (sendPkg, 0);
 			header.CopyTo (sendPkg, pkg_head.Length);
