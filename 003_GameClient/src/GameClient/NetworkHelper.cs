@@ -495,7 +495,7 @@ namespace GameClient
 			if (Network.peerType == NetworkPeerType.Server || Network.peerType == NetworkPeerType.Client) {
 				
 				if(myguid!=target){
-					int _rpcmode=3;
+					int _rpcmode=RPCMode.Single;
 					string[] mytarget = new string[]{target};
 					byte[] content = null;
 					if (objs != null) {
@@ -517,12 +517,12 @@ namespace GameClient
 			if(Network.peerType==NetworkPeerType.Server)
 			{
 
-				if(rpcmode==0)
+				if(rpcmode==RPCMode.Server)
 				{
 					NetworkView.FindAndExecute(requestId,funcname,objs);
 				}
 				else
-					if(rpcmode==1)
+					if(rpcmode==RPCMode.Others)
 				{
 					if(Network.connections.Length>0)
 					{
@@ -537,7 +537,7 @@ namespace GameClient
 					}
 
 				}
-				else if(rpcmode==2)
+				else if(rpcmode==RPCMode.All)
 				{
 					byte[] content = null;
 					if(objs!=null)
@@ -562,7 +562,7 @@ namespace GameClient
 				{
 					TransmitMoreUserWithRPC(requestId.id,requestId.owner_guid, funcname,rpcmode,"I",content);
 				}
-				if (rpcmode==2) {
+				if (rpcmode==RPCMode.All) {
 					NetworkView.FindAndExecute (requestId, funcname, objs);
 				}
 			
