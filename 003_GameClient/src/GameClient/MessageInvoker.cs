@@ -386,18 +386,18 @@ namespace GameClient
 						if (Network.FindPlayer(source))
 						{
 
-							if(rpcmode == (int)RPCMode.OthersBuffered)
+							if(rpcmode == RPCMode.OthersBuffered)
 							{
 								object[] paraList = Utility.Read(message.param);
 								NetworkView.FindAndExecute(nviewid, func, paraList);
 							}
-							else if(rpcmode == (int)RPCMode.ServerBuffered)
+							else if(rpcmode == RPCMode.ServerBuffered)
 							{
 								object[] paraList = Utility.Read(message.param);
 								NetworkView.FindAndExecute(nviewid, func, paraList);
 							}
-							else if(rpcmode == (int)RPCMode.AllBuffered
-							|| 	   rpcmode == (int)RPCMode.All)
+							else if(rpcmode == RPCMode.AllBuffered
+							|| 	   rpcmode == RPCMode.All)
 							{
 								object[] paraList = Utility.Read(message.param);
 								NetworkView.FindAndExecute(nviewid, func, paraList);
