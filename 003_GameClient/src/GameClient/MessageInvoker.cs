@@ -357,11 +357,11 @@ namespace GameClient
 
 							//分配networkviewid
 							int viewID;
-							int viewOwner;
-							Network.AllocateClientID(out viewID, out viewOwner);
+							int viewIDEnd;
+							Network.AllocateClientID(out viewID, out viewIDEnd);
 
 							// j 注册包给客户端（待注册）修改为新协议方式，避免包黏连
-							NetworkHelper.TransmitMsgToUser(new[]{source}, "R", viewID, viewOwner);
+							NetworkHelper.TransmitMsgToUser(new[]{source}, "R", viewID, viewIDEnd);
 
 							// 发送注册成功事件
 							Network.OnPlayer_Connected(newPlayer);

@@ -147,12 +147,12 @@ namespace GameClient
         }
 
         /// <summary>
-        /// Host side: the id block [viewID, viewOwner) for a player that has just registered.
+        /// Host side: the id block [viewID, viewIDEnd) for a player that has just registered.
         /// </summary>
-        public static void AllocateClientID(out int viewID, out int viewOwner)
+        public static void AllocateClientID(out int viewID, out int viewIDEnd)
         {
             viewID = nextClientBlock * ID_BLOCK;
-            viewOwner = viewID + ID_BLOCK;
+            viewIDEnd = viewID + ID_BLOCK;
             nextClientBlock++;
         }
 
