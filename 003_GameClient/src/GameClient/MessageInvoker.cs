@@ -1407,10 +1407,10 @@ namespace GameClient
 			{
 				if (response.friendlist.Count > 0)
 				{
-					string friendid = response.friendlist[0].friendid as string;
-					string friendname = response.friendlist[0].friendname as string;
-					string treename = response.friendlist[0].treename as string;
-					string friendimg = response.friendlist[0].friendimg as string;
+					string friendid = response.friendlist[0].friendid;
+					string friendname = response.friendlist[0].friendname;
+					string treename = response.friendlist[0].treename;
+					string friendimg = response.friendlist[0].friendimg;
 					
 					int msgtype = response.friendlist[0].msgtype;
 				}
