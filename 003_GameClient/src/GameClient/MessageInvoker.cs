@@ -1017,7 +1017,7 @@ namespace GameClient
 		{
 			if (response.result.Equals("OK"))
 			{
-				int a = response.equipmentinfo.Count;			
+				int count = response.equipmentinfo.Count;			
 			}
 			else
 			{
