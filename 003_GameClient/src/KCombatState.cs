@@ -203,8 +203,8 @@ public class KCombatState : KGameState
         m_gameMgr.m_gameStatistic.m_avgPing = m_totalMS / _testIdx;
 
 
-        int pf = _testIdx - m_preIdx;
-        if (pf != 1)
+        int idxStep = _testIdx - m_preIdx;
+        if (idxStep != 1)
         {
             Debug.LogError("TestPing::  rpc idx error!!!");
         }
@@ -509,10 +509,10 @@ public class KCombatState : KGameState
         if (m_ePlayMode == EPlayMode.eSinglePlayerMode &&
             _pi.m_isAI == true)
         {
-            float smothTime = 60.0f;
+            float smoothTime = 60.0f;
             if (m_difficultyLevel > 0)
             {
-                smothTime = 180.0f;
+                smoothTime = 180.0f;
             }
 
             if (m_fac0OwnProduct != m_fac1OwnProduct)
@@ -525,7 +525,7 @@ public class KCombatState : KGameState
                     }
                     else
                     {
-                        simTimeMult = Mathf.Clamp(Time.timeSinceLevelLoad / smothTime, 1f, 60f);
+                        simTimeMult = Mathf.Clamp(Time.timeSinceLevelLoad / smoothTime, 1f, 60f);
                     }
                 }
                 else if (m_fac1OwnProduct > m_fac0OwnProduct)
@@ -536,7 +536,7 @@ public class KCombatState : KGameState
                     }
                     else
                     {
-                        simTimeMult = Mathf.Clamp(Time.timeSinceLevelLoad / smothTime, 1f, 60f);
+                        simTimeMult = Mathf.Clamp(Time.timeSinceLevelLoad / smoothTime, 1f, 60f);
                     }
                 }
             }
@@ -1954,11 +1954,11 @@ public class KCombatState : KGameState
 
     void OnPlayerConnectedToServer(NetworkPlayer _player)
     {
-        bool isAlowed = true;
+        bool isAllowed = true;
         if (m_startCombat == true)
         {
             Network.DisconnectForClient(_player.guid);
-            isAlowed = false;
+            isAllowed = false;
 
             Debug.Log("reject player connect - game is start !");
         }
@@ -1972,7 +1972,7 @@ public class KCombatState : KGameState
                     if (curTeamSize >= m_maxTeamSize)
                     {
                         Network.DisconnectForClient(_player.guid);
-                        isAlowed = false;
+                        isAllowed = false;
                         Debug.Log(string.Format("reject player connect - over {0} team size !", m_maxTeamSize));
                     }
                 }
@@ -1983,7 +1983,7 @@ public class KCombatState : KGameState
                     if (curTeamSize >= m_dbUserInfo.m_maxPlayer)
                     {
                         Network.DisconnectForClient(_player.guid);
-                        isAlowed = false;
+                        isAllowed = false;
                         Debug.Log(string.Format("reject player connect - over {0} player size !", m_dbUserInfo.m_maxPlayer));
                     }
                 }
@@ -1995,14 +1995,14 @@ public class KCombatState : KGameState
                     if (curTeamSize >= m_dbUserInfo.m_maxTeamSize)
                     {
                         Network.DisconnectForClient(_player.guid);
-                        isAlowed = false;
+                        isAllowed = false;
                         Debug.Log(string.Format("reject player connect - over {0} team size !", m_dbUserInfo.m_maxTeamSize));
                     }
                 }
                 break;
             }   
         }
-        if (isAlowed == false)
+        if (isAllowed == false)
         {
             return;
         }
