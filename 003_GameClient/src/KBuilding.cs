@@ -270,10 +270,10 @@ public class KBuilding: MonoBehaviour
 	/// </summary>
 	void OnNotifyTriggerEnter(Collider _otherCollider)
 	{
-        var otherGo = _otherCollider.transform.parent;
-		if (otherGo != null)
+        var otherTrans = _otherCollider.transform.parent;
+		if (otherTrans != null)
 		{
-            var otherBuilding = otherGo.GetComponent<KBuilding>();
+            var otherBuilding = otherTrans.GetComponent<KBuilding>();
 			if (otherBuilding != null)
             {
                 otherBuilding.ShowOverlapColor();
@@ -287,10 +287,10 @@ public class KBuilding: MonoBehaviour
 
 	void OnNotifyTriggerExit(Collider _otherCollider)
 	{
-        var otherGo = _otherCollider.transform.parent;
-		if (otherGo != null)
+        var otherTrans = _otherCollider.transform.parent;
+		if (otherTrans != null)
 		{
-            var otherBuild = otherGo.GetComponent<KBuilding>();
+            var otherBuild = otherTrans.GetComponent<KBuilding>();
 			if (otherBuild != null)
             {
                 otherBuild.HideBaseColor();
@@ -476,10 +476,10 @@ public class KBuilding: MonoBehaviour
 		// Clears the overlap highlight this building put on its neighbours.
 		for(int i = 0; i != m_colliders.Count; i++)
 		{
-			var otherGo = m_colliders[i].transform.parent;
-			if( otherGo != null )
+			var otherTrans = m_colliders[i].transform.parent;
+			if( otherTrans != null )
 			{
-				var otherBuilding = otherGo.GetComponent<KBuilding>();
+				var otherBuilding = otherTrans.GetComponent<KBuilding>();
 				if( otherBuilding != null )
 				{
 					otherBuilding.HideBaseColor();
