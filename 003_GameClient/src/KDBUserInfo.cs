@@ -1712,20 +1712,20 @@ public class KDBUserInfo : MonoBehaviour
 
     public KDBTacticalCard SynthesisTacCard(int _synthesisLevel)
     {
-        int _has = GetTacticalCardTypeNum(_synthesisLevel);
-        int _rand = UnityEngine.Random.Range(0, _has);
+        int _typeNum = GetTacticalCardTypeNum(_synthesisLevel);
+        int _rand = UnityEngine.Random.Range(0, _typeNum);
 
-        int _ret = 0;
+        int _idx = 0;
         foreach (KeyValuePair<string, KDBTacticalCard> _pair in this.m_mapDBTacCards)
         {
             if (_pair.Value.m_cardLevel == _synthesisLevel)
             {
-                if (_rand == _ret)
+                if (_rand == _idx)
                 {
                     _pair.Value.m_amount++;
                     return _pair.Value;
                 }
-                ++_ret;
+                ++_idx;
             }
         }
 
