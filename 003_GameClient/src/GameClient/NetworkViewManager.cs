@@ -17,9 +17,9 @@ internal class NetworkViewManager
 
     public NetworkView Find(NetworkViewID nvID)
     {
-        NetworkView view1 = null;
-        this.mDictionary.TryGetValue(nvID.id, out view1);
-        return view1;
+        NetworkView view = null;
+        this.mDictionary.TryGetValue(nvID.id, out view);
+        return view;
     }
 
     public void Put(NetworkViewID nvID, NetworkView nv)
