@@ -138,7 +138,7 @@ public class KAICommander : MonoBehaviour
 					}
 				}
 
-				int techLevel = 0;
+				int incomeDivisor = 0;
 				// The divisor depends on the opposing team's size: 7 or more divides by 1, 5 or 6
 				// by 2, 4 by 4, and under 4 gives nothing. For example, 120 income against 5
 				// players gives 60.
@@ -146,39 +146,39 @@ public class KAICommander : MonoBehaviour
 				{
 					if (combatState.m_fac1TeamSize >= 7)
 					{
-						techLevel = 1;
+						incomeDivisor = 1;
 					}
 					else if (combatState.m_fac1TeamSize >= 5)
 					{
-						techLevel = 2;
+						incomeDivisor = 2;
 					}
 					else if (combatState.m_fac1TeamSize >= 4)
 					{
-						techLevel = 4;
+						incomeDivisor = 4;
 					}
 				}
 				else if (m_facID == 1)
 				{
 					if (combatState.m_fac0TeamSize >= 7)
 					{
-						techLevel = 1;
+						incomeDivisor = 1;
 					}
 					else if (combatState.m_fac0TeamSize >= 5)
 					{
-						techLevel = 2;
+						incomeDivisor = 2;
 					}
 					else if (combatState.m_fac0TeamSize >= 4)
 					{
-						techLevel = 4;
+						incomeDivisor = 4;
 					}
 				}
-				if (techLevel == 0)
+				if (incomeDivisor == 0)
 				{
 					m_addMoney = 0;
 				}
 				else
 				{
-					m_addMoney /= techLevel;
+					m_addMoney /= incomeDivisor;
 				}
 				
 				for (int i = 0; i != m_aiMobilePI.Count; ++i)
@@ -331,7 +331,7 @@ public class KAICommander : MonoBehaviour
 	/// </summary>
 	bool AssignCaptureTask(KCmdUnitInfo _cui)
 	{
-		KCmdRBInfo halfCaptureCRI = null;
+		KCmdRBInfo nearestCRI = null;
 		float minDist = float.MaxValue;
 		for(int i = 0; i != m_cris.Length; ++i)
 		{
@@ -355,22 +355,22 @@ public class KAICommander : MonoBehaviour
 				// saves work on farther ones.
 				if (NavMesh.CalculatePath(_cui.m_unit.m_selfTrans.position, cri.m_rb.m_captureTrans.position, 65535, path))
 				{
-					halfCaptureCRI = cri;
+					nearestCRI = cri;
 					minDist = dist;
 				}
 			}
 		}
 
-		if (halfCaptureCRI == null)
+		if (nearestCRI == null)
 		{
 			return false;
 		}
 		else
 		{
 			_cui.m_eTaskType = KCmdUnitInfo.ETaskType.eCapture;
-			KMsg2 msg = new KMsg2("OnTaskCapture", _cui, halfCaptureCRI);
+			KMsg2 msg = new KMsg2("OnTaskCapture", _cui, nearestCRI);
 			msg.Emit(_cui.m_unit.gameObject);
-			halfCaptureCRI.m_assignUnit = _cui.m_unit;
+			nearestCRI.m_assignUnit = _cui.m_unit;
 
 			// Moving the unit to the end of the list puts the other units ahead of it in later
 			// searches.
@@ -380,7 +380,7 @@ public class KAICommander : MonoBehaviour
 			if (!_cui.m_unit.m_nv.isMine)
 			{
 				KCaptureInfo ci = new KCaptureInfo();
-				ci.m_rbi = halfCaptureCRI;
+				ci.m_rbi = nearestCRI;
 				ci.m_ui = _cui;
 				m_clientCI.Add(ci);
 			}
