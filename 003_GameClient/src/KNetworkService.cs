@@ -435,7 +435,7 @@ public class KNetworkService : MonoBehaviour {
             m_dbUserInfo.m_mapTechID.Add(dbTech.m_techID, dbTech);
         }
         //可升级的所有军阶等级
-        int ssi = 1;
+        int nextSlotNum = 1;
         foreach (ElnoRa.DBExperience _ep in _responseMsg.experiencelist) {
             KDBRank dbRank = new KDBRank();
             dbRank.m_rankID = _ep.experienceid;
@@ -445,9 +445,9 @@ public class KNetworkService : MonoBehaviour {
 
             //装甲槽
             dbRank.m_availableSlotNum = _ep.slotnum;
-            if (ssi == _ep.slotnum) {
-                m_dbUserInfo.m_rankSlot[ssi - 1] = dbRank.m_rankName;
-                ssi++;
+            if (nextSlotNum == _ep.slotnum) {
+                m_dbUserInfo.m_rankSlot[nextSlotNum - 1] = dbRank.m_rankName;
+                nextSlotNum++;
             }
 
             //升级到下一级的要求
@@ -731,17 +731,17 @@ public class KNetworkService : MonoBehaviour {
                 dbBD.m_remainingTime = _ab.seconds;
                 dbBD.m_costTime = _ab.totletime;
                 dbBD.m_curLevelIdx = _ab.levels;
-                KDBLevel ttbl = null;
-                if (!dbBD.m_dbBuildingTpl.m_mapLevel.TryGetValue(dbBD.m_curLevelIdx, out ttbl)) {
-                    ttbl = new KDBLevel();
-                    ttbl.m_levelIdx = dbBD.m_curLevelIdx;
-                    ttbl.m_levelID = _ab.treeid;
-                    ttbl.m_efficiency = _ab.protect;
-                    ttbl.m_costOre = _ab.oreadd;
-                    ttbl.m_costPower = _ab.poweradd;
-                    ttbl.m_costTime = _ab.costtime;
-                    ttbl.m_productTime = _ab.producttime;
-                    dbBD.m_dbBuildingTpl.m_mapLevel.Add(ttbl.m_levelIdx, ttbl);
+                KDBLevel dbLevel = null;
+                if (!dbBD.m_dbBuildingTpl.m_mapLevel.TryGetValue(dbBD.m_curLevelIdx, out dbLevel)) {
+                    dbLevel = new KDBLevel();
+                    dbLevel.m_levelIdx = dbBD.m_curLevelIdx;
+                    dbLevel.m_levelID = _ab.treeid;
+                    dbLevel.m_efficiency = _ab.protect;
+                    dbLevel.m_costOre = _ab.oreadd;
+                    dbLevel.m_costPower = _ab.poweradd;
+                    dbLevel.m_costTime = _ab.costtime;
+                    dbLevel.m_productTime = _ab.producttime;
+                    dbBD.m_dbBuildingTpl.m_mapLevel.Add(dbLevel.m_levelIdx, dbLevel);
                 }
 
                 switch (_ab.status) {
@@ -1074,20 +1074,20 @@ public class KNetworkService : MonoBehaviour {
     public KDBAttachment ParseAttachment(ElnoRa.DBMessageAttachment _attachment) {
         KDBAttachment dbAtt = new KDBAttachment();
         //类型
-        string str = _attachment.attachmenttype;
+        string typeCode = _attachment.attachmenttype;
         //数量
         dbAtt.m_count = _attachment.attachmentnum;
         //描述
         dbAtt.m_desc = _attachment.attachment;
 
-        if (str.Equals("O")) {
+        if (typeCode.Equals("O")) {
             dbAtt.m_attachmentType = "ore";
-        } else if (str.Equals("A")) {
+        } else if (typeCode.Equals("A")) {
             dbAtt.m_attachmentType = "ammo";
             dbAtt.m_ammoName = m_dbUserInfo.GetAmmoByID(_attachment.attachmentcode).m_ammoName;
-        } else if (str.Equals("C")) {
+        } else if (typeCode.Equals("C")) {
             dbAtt.m_attachmentType = "gold";
-        } else if (str.Equals("D")) {
+        } else if (typeCode.Equals("D")) {
             dbAtt.m_attachmentType = "exp2";
         }
 
@@ -1132,13 +1132,13 @@ public class KNetworkService : MonoBehaviour {
     }
     //收到伙伴广播的世界信息
     public void ReceiveWorldChat(string _userName, string _rank, string _text, string _vipID) {
-        int nextVIPLevel = m_dbUserInfo.GetVipLevel(_vipID);
+        int vipLevel = m_dbUserInfo.GetVipLevel(_vipID);
         if (_userName.Length == 0) {
-            m_dbUserInfo.AddWorldChat(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_AnonymousUser), _rank, _text, nextVIPLevel);
+            m_dbUserInfo.AddWorldChat(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_AnonymousUser), _rank, _text, vipLevel);
         } else {
             m_dbUserInfo.m_newWorldChatNum++;
             KGameManager.Get().m_entryState.m_worldChatNumHint.ShowMsgHint(m_dbUserInfo.m_newWorldChatNum);
-            m_dbUserInfo.AddWorldChat(_userName, _rank, _text, nextVIPLevel);
+            m_dbUserInfo.AddWorldChat(_userName, _rank, _text, vipLevel);
         }
     }
     //收到上线
