@@ -126,7 +126,7 @@ public class KNavCptAir : MonoBehaviour
 		Vector3 destForward = KAuxLib.GetHorizontal(destDir, Vector3.up);
 		// The sign of the cross product's y tells which side the destination lies on: positive
 		// means yaw with positive angle around up, and bank the other way.
-		Vector3 faceingCross = Vector3.Cross(selfForward,destForward);
+		Vector3 facingCross = Vector3.Cross(selfForward,destForward);
 		float angle = Vector3.Angle(selfForward, destForward);
 		m_angle = angle;
 
@@ -136,7 +136,7 @@ public class KNavCptAir : MonoBehaviour
             // facing the destination.
             if (angle > 5)
             {
-                if (faceingCross.y > 0)
+                if (facingCross.y > 0)
                 {
                     m_iMoveState |= EMoveState.eTurnUpCW;
                     m_iMoveState &= (~EMoveState.eTurnUpCCW);
@@ -169,7 +169,7 @@ public class KNavCptAir : MonoBehaviour
         {
             if (angle > 5)
             {
-                if (faceingCross.y > 0)
+                if (facingCross.y > 0)
                 {
                     m_iMoveState |= EMoveState.eTurnUpCW;
                     m_iMoveState &= (~EMoveState.eTurnUpCCW);

@@ -262,7 +262,7 @@ public class KNavCptAirHigh : KNavigationCpt
 
 		Vector3 selfForward = KAuxLib.GetHorizontal(m_navTrans.forward, Vector3.up);
 		Vector3 destForward = KAuxLib.GetHorizontal(destDir, Vector3.up);
-		Vector3 faceingCross = Vector3.Cross(selfForward,destForward);
+		Vector3 facingCross = Vector3.Cross(selfForward,destForward);
 		float angle = Vector3.Angle(selfForward, destForward);
 		m_angle = angle;
 
@@ -270,7 +270,7 @@ public class KNavCptAirHigh : KNavigationCpt
         {
             if (angle > 5)
             {
-                if (faceingCross.y > 0)
+                if (facingCross.y > 0)
                 {
                     m_iMoveState |= EMoveState.eTurnUpCW;
                     m_iMoveState &= (~EMoveState.eTurnUpCCW);
@@ -303,7 +303,7 @@ public class KNavCptAirHigh : KNavigationCpt
         {
             if (angle > 5)
             {
-                if (faceingCross.y > 0)
+                if (facingCross.y > 0)
                 {
                     m_iMoveState |= EMoveState.eTurnUpCW;
                     m_iMoveState &= (~EMoveState.eTurnUpCCW);

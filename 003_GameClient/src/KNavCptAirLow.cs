@@ -12,7 +12,7 @@ public class KNavCptAirLow : KNavigationCpt
     public float m_terrainFollowRot = 90.0f;
     public float m_sphereCastRadius = 1.0f;
     public float m_maxPitch = 15.0f;
-    private Vector3 m_climpVel = Vector3.zero;
+    private Vector3 m_climbVel = Vector3.zero;
 
     private bool m_isStop = true;
     private Vector3[] m_corners = null;
@@ -76,17 +76,17 @@ public class KNavCptAirLow : KNavigationCpt
             Vector3[] corners = path.corners;
             for (int i = 0; i != corners.Length; ++i)
             {
-                float tmpHeight = m_terrainFollowHeight;
+                float raiseHeight = m_terrainFollowHeight;
                 // An upward ray checks for overhead cover; a corner with a ceiling closer than the
                 // follow height is raised to 1.5 below it.
                 if (Physics.Raycast(new Ray(corners[i], Vector3.up), out hit, Mathf.Infinity, 1))
                 {
                     if (hit.distance < m_terrainFollowHeight)
                     {
-                        tmpHeight = hit.distance - 1.5f;
+                        raiseHeight = hit.distance - 1.5f;
                     }
                 }
-                corners[i] += Vector3.up * tmpHeight;
+                corners[i] += Vector3.up * raiseHeight;
             }
 
             // Relocation reads from the raised original array so each corner is offset from
@@ -148,11 +148,11 @@ public class KNavCptAirLow : KNavigationCpt
             Debug.DrawLine(m_navTrans.position, m_relocatePos, Color.red);
             Vector3 forwardLine = m_navTrans.forward;
             forwardLine.y = 0;
-            Vector3 vectorToTaget = m_relocatePos - m_navTrans.position;
-            float relocatePosY = vectorToTaget.y;
-            vectorToTaget.y = 0;
-            float angle = Vector3.Angle(forwardLine, vectorToTaget);
-            Vector3 cross = Vector3.Cross(forwardLine, vectorToTaget);
+            Vector3 vectorToTarget = m_relocatePos - m_navTrans.position;
+            float relocatePosY = vectorToTarget.y;
+            vectorToTarget.y = 0;
+            float angle = Vector3.Angle(forwardLine, vectorToTarget);
+            Vector3 cross = Vector3.Cross(forwardLine, vectorToTarget);
             // Turning is capped at this frame's step and never overshoots the remaining angle.
             float perFrameRot = m_terrainFollowRot * Time.deltaTime;
             if (perFrameRot > angle)       
@@ -160,15 +160,15 @@ public class KNavCptAirLow : KNavigationCpt
             m_navTrans.RotateAround(m_navTrans.position, cross, perFrameRot);
             // The climb rate is set so the height difference closes in the same time as the
             // horizontal distance.
-            float time = vectorToTaget.magnitude / m_terrainFollowSpd;
+            float time = vectorToTarget.magnitude / m_terrainFollowSpd;
 
             if(time == 0)
-                m_climpVel.y = 0;
+                m_climbVel.y = 0;
             else
-            m_climpVel.y = relocatePosY / time;
+            m_climbVel.y = relocatePosY / time;
             
 
-            Vector3 addPos = forwardLine.normalized * m_terrainFollowSpd * Time.deltaTime + m_climpVel * Time.deltaTime;
+            Vector3 addPos = forwardLine.normalized * m_terrainFollowSpd * Time.deltaTime + m_climbVel * Time.deltaTime;
             m_navTrans.position += addPos;
 
         }
