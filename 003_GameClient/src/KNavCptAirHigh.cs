@@ -129,7 +129,7 @@ public class KNavCptAirHigh : KNavigationCpt
         m_orgVelSpd.z *= 1 + _rate * 0.01f;
     }
 
-    public override bool SetDestination(Vector3 _destPos, int _flag = 1)
+    public override bool SetDestination(Vector3 _destPos, int _flag = (int)KWaypoint.EFlag.eCanOverride)
     {
         // Destination changes are refused while boosting.
         if (m_isInTeleportState)
@@ -243,7 +243,7 @@ public class KNavCptAirHigh : KNavigationCpt
                 if (m_waypoints[0].UseSpeedup())
                     BeginTeleport();
 
-                m_waypoints[0].m_flag |= 4;
+                m_waypoints[0].m_flag |= (int)KWaypoint.EFlag.eInMoving;
             }
             else if (IsCloseToDestPos())
             {

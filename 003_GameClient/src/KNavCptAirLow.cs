@@ -33,7 +33,7 @@ public class KNavCptAirLow : KNavigationCpt
             UpdatePos();
     }
 
-    public override bool SetDestination(Vector3 _destPos, int _flag = 1)
+    public override bool SetDestination(Vector3 _destPos, int _flag = (int)KWaypoint.EFlag.eCanOverride)
     {
         if (GeneratePath(_destPos))
             m_isStop = false;
