@@ -51,7 +51,7 @@ public class KNavCptLand : KNavigationCpt
         m_navAgent.angularSpeed = m_rotSpd;
 
         if (m_unit.m_dbUnit != null)
-            m_velSpd = (float)m_unit.m_dbUnit.m_speed;
+            m_velSpd = m_unit.m_dbUnit.m_speed;
     }
 
     /// <summary>

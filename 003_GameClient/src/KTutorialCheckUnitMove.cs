@@ -10,7 +10,7 @@ public class KTutorialCheckUnitMove : MonoBehaviour
 	/// </summary>
 	protected void OnTriggerEnter(Collider _otherCollider)
 	{
-		KUnitCollider unitCollider = _otherCollider.GetComponent<KUnitCollider>() as KUnitCollider;
+		KUnitCollider unitCollider = _otherCollider.GetComponent<KUnitCollider>();
 		if (unitCollider == null || unitCollider.m_unit != KGameManager.Get().m_combatState.m_localPI.m_unit)
 			return;
 

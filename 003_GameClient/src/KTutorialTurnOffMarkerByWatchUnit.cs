@@ -6,7 +6,7 @@ public class KTutorialTurnOffMarkerByWatchUnit : MonoBehaviour
 
 	protected void OnTriggerEnter(Collider _otherCollider)
 	{
-		KUnitCollider unitCollider = _otherCollider.GetComponent<KUnitCollider>() as KUnitCollider;
+		KUnitCollider unitCollider = _otherCollider.GetComponent<KUnitCollider>();
 		if (unitCollider == null)
 			return;
 		this.m_watchUnit = unitCollider.m_unit;
