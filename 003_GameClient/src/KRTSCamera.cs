@@ -105,8 +105,7 @@ public class KRTSCamera : MonoBehaviour {
                     // A Hermite curve with the start and target forwards as tangents bends the
                     // path instead of cutting straight across.
                     m_cam.transform.position = KAuxLib.HermiteCurve(m_oldPos, m_oldForward, m_targetTrans.position, m_targetTrans.forward, lerpTime);
-                    Quaternion rot = Quaternion.Lerp(m_oldRot, m_targetTrans.rotation, lerpTime);
-                    m_cam.transform.rotation = rot;
+                    m_cam.transform.rotation = Quaternion.Lerp(m_oldRot, m_targetTrans.rotation, lerpTime);
                 }
                 break;
             case EMoveState.eMoveToTop:
@@ -114,8 +113,7 @@ public class KRTSCamera : MonoBehaviour {
                 {
                     lerpTime = m_moveTopTimer.GetRate();
                     m_cam.transform.position = KAuxLib.HermiteCurve(m_oldPos, m_oldForward, m_targetTrans.position, m_targetTrans.forward, lerpTime);
-                    Quaternion rot = Quaternion.Lerp(m_oldRot, m_targetTrans.rotation, lerpTime);
-                    m_cam.transform.rotation = rot;
+                    m_cam.transform.rotation = Quaternion.Lerp(m_oldRot, m_targetTrans.rotation, lerpTime);
                 }
                 else
                 {
@@ -128,8 +126,7 @@ public class KRTSCamera : MonoBehaviour {
                 {
                     lerpTime = m_moveUnitTimer.GetRate();
                     m_cam.transform.position = KAuxLib.HermiteCurve(m_oldPos, m_oldForward, m_targetTrans.position, m_targetTrans.forward, lerpTime);
-                    Quaternion rot = Quaternion.Lerp(m_oldRot, m_targetTrans.rotation, lerpTime);
-                    m_cam.transform.rotation = rot;
+                    m_cam.transform.rotation = Quaternion.Lerp(m_oldRot, m_targetTrans.rotation, lerpTime);
                 }
                 else
                 {

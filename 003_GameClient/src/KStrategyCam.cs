@@ -144,8 +144,7 @@ public class KStrategyCam : MonoBehaviour
                         // leaves along the old view and arrives along the target's view.
                         m_selfTrans.position = KAuxLib.HermiteCurve( m_oldPos, m_oldForward, m_targetTrans.position, m_targetTrans.forward, rate );
 
-                        Quaternion q = Quaternion.Lerp( m_oldRot, m_targetTrans.rotation, rate );
-                        m_selfTrans.rotation = q;
+                        m_selfTrans.rotation = Quaternion.Lerp( m_oldRot, m_targetTrans.rotation, rate );
                     }
                     else
                     {
