@@ -5,8 +5,8 @@ public class KPrefabLibrary : MonoBehaviour {
 	public GameObject[] m_prefabs;
 	
 	public GameObject GetRandomPrefab() {
-		int r = Random.Range(0, m_prefabs.Length);
-		return m_prefabs[r];
+		int index = Random.Range(0, m_prefabs.Length);
+		return m_prefabs[index];
 	}
 	
 	public GameObject GetSpecificPrefab(int _idx) {

@@ -22,7 +22,7 @@ public class KRTSCamera : MonoBehaviour {
     public Transform m_camSelfTrans;
 
     float m_lookAtRadius = 30.0f;
-    float m_minlookAtRadius = 15.0f;
+    float m_minLookAtRadius = 15.0f;
     float m_maxLookAtRadius = 120.0f;
 
     float m_minCamAngle;
@@ -84,7 +84,7 @@ public class KRTSCamera : MonoBehaviour {
         m_watchTrans = _unit.m_selfTrans;
         // Binding resets the zoom to the closest radius, and a zero zoom step then recomputes
         // pitch and position without changing the radius.
-        m_lookAtRadius = m_minlookAtRadius;
+        m_lookAtRadius = m_minLookAtRadius;
         OnCamZoom(0.0f);
     }
     /// <summary>
@@ -143,11 +143,11 @@ public class KRTSCamera : MonoBehaviour {
                 {
                     if( m_followCamRot )
                     {
-                        Vector3 v = m_watchTrans.forward;
+                        Vector3 watchForward = m_watchTrans.forward;
                         // The forward is flattened so the rig only turns about the vertical axis
                         // and does not tip with slopes.
-                        v.y = 0.0f;
-                        m_selfTrans.forward = v;
+                        watchForward.y = 0.0f;
+                        m_selfTrans.forward = watchForward;
                     }
                     m_selfTrans.position = m_watchTrans.position + m_offset;
                 }
@@ -197,14 +197,14 @@ public class KRTSCamera : MonoBehaviour {
             return;
 
         m_lookAtRadius += _coef;
-        if (m_lookAtRadius < m_minlookAtRadius)
-            m_lookAtRadius = m_minlookAtRadius;
+        if (m_lookAtRadius < m_minLookAtRadius)
+            m_lookAtRadius = m_minLookAtRadius;
         else if (m_lookAtRadius > m_maxLookAtRadius)
             m_lookAtRadius = m_maxLookAtRadius;
 
         // Worked numbers with min 15, max 120 and min angle 0: radius 30 gives rate 0.125, Lerp
         // gives 3.75 and times 3 gives 11.25 degrees; from radius 55 upward the pitch caps at 30.
-        float rate = (m_lookAtRadius - m_minlookAtRadius) / m_maxLookAtRadius;
+        float rate = (m_lookAtRadius - m_minLookAtRadius) / m_maxLookAtRadius;
         float degree = Mathf.Lerp(m_minCamAngle, m_maxCamAngle, rate) * 3.0f;
         if (degree > m_maxCamAngle)
             degree = m_maxCamAngle;
@@ -229,10 +229,10 @@ public class KRTSCamera : MonoBehaviour {
         {
             m_lookAtRadius -= 80.0f * Time.deltaTime;
             
-            if (m_lookAtRadius < m_minlookAtRadius)
-                m_lookAtRadius = m_minlookAtRadius;
+            if (m_lookAtRadius < m_minLookAtRadius)
+                m_lookAtRadius = m_minLookAtRadius;
 
-            float rate = (m_lookAtRadius - m_minlookAtRadius) / m_maxLookAtRadius;
+            float rate = (m_lookAtRadius - m_minLookAtRadius) / m_maxLookAtRadius;
             float degree = Mathf.Lerp(m_minCamAngle, m_maxCamAngle, rate) * 3.0f;
             if (degree > m_maxCamAngle)
                 degree = m_maxCamAngle;
@@ -245,7 +245,7 @@ public class KRTSCamera : MonoBehaviour {
             if (m_lookAtRadius > m_maxLookAtRadius)
                 m_lookAtRadius = m_maxLookAtRadius;
 
-            float rate = (m_lookAtRadius - m_minlookAtRadius) / m_maxLookAtRadius;
+            float rate = (m_lookAtRadius - m_minLookAtRadius) / m_maxLookAtRadius;
             float degree = Mathf.Lerp(m_minCamAngle, m_maxCamAngle, rate) * 3.0f;
             if (degree > m_maxCamAngle)
                 degree = m_maxCamAngle;

@@ -24,15 +24,15 @@ public class KShake : MonoBehaviour
     }
 
     //check distance
-    Vector3 dpsPos = rtsCam.m_camSelfTrans.position - transform.position;
-    if (dpsPos.sqrMagnitude > m_shakeRadiusSq)
+    Vector3 camOffset = rtsCam.m_camSelfTrans.position - transform.position;
+    if (camOffset.sqrMagnitude > m_shakeRadiusSq)
     {
       return;
     }
 
     //ratio
-    float shakeRadioSq = 1.0f - dpsPos.sqrMagnitude / m_shakeRadiusSq;
+    float shakeRatio = 1.0f - camOffset.sqrMagnitude / m_shakeRadiusSq;
 
-		rtsCam.ShakeCam( m_numOfShake, shakeRadioSq * m_shakeAmount, shakeRadioSq * m_rotAmount, shakeRadioSq * m_dist, m_speed, m_decay );
+		rtsCam.ShakeCam( m_numOfShake, shakeRatio * m_shakeAmount, shakeRatio * m_rotAmount, shakeRatio * m_dist, m_speed, m_decay );
 	}
 }

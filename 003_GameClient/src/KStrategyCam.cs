@@ -128,8 +128,8 @@ public class KStrategyCam : MonoBehaviour
                                     // Uses this frame's delta, not the total, so rotation follows
                                     // finger speed.
                                     float deltaX = Input.touches[0].deltaPosition.x;
-                                    float newDelta = deltaX * KGameManager.GetGuiPlayerSetting().m_slideHCoef;
-                                    m_selfTrans.Rotate( Vector3.up, newDelta );
+                                    float rotAngle = deltaX * KGameManager.GetGuiPlayerSetting().m_slideHCoef;
+                                    m_selfTrans.Rotate( Vector3.up, rotAngle );
                                 }
                                 break;
                         }

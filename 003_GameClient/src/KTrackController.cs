@@ -80,28 +80,28 @@ public class KTrackController : MonoBehaviour
 
     if (m_eOffsetDir == EOffsetDir.eOffsetX)
     {
-      Vector2 tmp_x = m_mtl.GetTextureOffset("_MainTex");
-      tmp_x.x += length * m_trackCoef;
-      m_mtl.SetTextureOffset("_MainTex", tmp_x);
+      Vector2 texOffset = m_mtl.GetTextureOffset("_MainTex");
+      texOffset.x += length * m_trackCoef;
+      m_mtl.SetTextureOffset("_MainTex", texOffset);
 
       if (m_needScrollNormalMap)
       {
-        tmp_x = m_mtl.GetTextureOffset("_BumpMap");
-        tmp_x.x += length * m_trackCoef;
-        m_mtl.SetTextureOffset("_BumpMap", tmp_x);
+        texOffset = m_mtl.GetTextureOffset("_BumpMap");
+        texOffset.x += length * m_trackCoef;
+        m_mtl.SetTextureOffset("_BumpMap", texOffset);
       }
     }
     else if (m_eOffsetDir == EOffsetDir.eOffsetY)
     {
-      Vector2 tmp_y = m_mtl.GetTextureOffset("_MainTex");
-      tmp_y.y += length * m_trackCoef;
-      m_mtl.SetTextureOffset("_MainTex", tmp_y);
+      Vector2 texOffset = m_mtl.GetTextureOffset("_MainTex");
+      texOffset.y += length * m_trackCoef;
+      m_mtl.SetTextureOffset("_MainTex", texOffset);
 
       if (m_needScrollNormalMap)
       {
-        tmp_y = m_mtl.GetTextureOffset("_BumpMap");
-        tmp_y.y += length * m_trackCoef;
-        m_mtl.SetTextureOffset("_BumpMap", tmp_y);
+        texOffset = m_mtl.GetTextureOffset("_BumpMap");
+        texOffset.y += length * m_trackCoef;
+        m_mtl.SetTextureOffset("_BumpMap", texOffset);
       }
     }
 
