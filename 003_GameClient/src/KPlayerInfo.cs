@@ -287,8 +287,8 @@ public class KPlayerInfo : MonoBehaviour {
 				}
 			}
 					
-			string imageID = "DetornateBase" + m_facID.ToString();
-			m_nv.RPC("SyncDetornateBase", RPCMode.All, imageID, fac0Score, fac1Score);
+			string signal = "DetornateBase" + m_facID.ToString();
+			m_nv.RPC("SyncDetornateBase", RPCMode.All, signal, fac0Score, fac1Score);
 		}
 	}
 	

@@ -105,7 +105,7 @@ public class KResourceBuilding : MonoBehaviour
         KMessageManager.UnSubscribeMsg(m_rpcHideCaptureProgressBar);
         KMessageManager.UnSubscribeMsg(m_rpcSetOwnerFaction);
     }
-    bool IsValidUnit(KUnit _unit)
+    bool IsInvalidUnit(KUnit _unit)
     {
         // Returning true marks a unit for removal from the trigger list, which happens when it is
         // null or counting down to destruction.
@@ -129,10 +129,10 @@ public class KResourceBuilding : MonoBehaviour
             }
             else
             {
-                Vector3 v = KGameManager.Get().m_combatState.m_localPI.m_unit.m_selfTrans.position - m_captureTrans.position;
+                Vector3 localUnitOffset = KGameManager.Get().m_combatState.m_localPI.m_unit.m_selfTrans.position - m_captureTrans.position;
                 // 10000 is 100 squared: other factions see the UI only within 100 units of the
                 // capture point.
-                if (v.sqrMagnitude <= 10000.0f)
+                if (localUnitOffset.sqrMagnitude <= 10000.0f)
                 {
                     m_uiRB.gameObject.SetActive(true);
                 }
@@ -147,7 +147,7 @@ public class KResourceBuilding : MonoBehaviour
         {
             // Dropped and dying units are pruned before counting, so they neither hold nor contest
             // the point.
-            m_triggerUnitList.RemoveAll(IsValidUnit);
+            m_triggerUnitList.RemoveAll(IsInvalidUnit);
             switch (m_eState)
             {
                 case EState.eUnInit:
@@ -319,7 +319,7 @@ public class KResourceBuilding : MonoBehaviour
     }
 
     [RPC]
-    void SetOwnerFaction(int _facID)
+    void SetOwnerFaction(int _facLayer)
     {
         // The efficiency moves from the old owner's total to the new one's, so a repeated call
         // with the same faction leaves both totals unchanged.
@@ -332,16 +332,16 @@ public class KResourceBuilding : MonoBehaviour
             KGameManager.Get().m_combatState.m_fac1OwnProduct -= m_efficiency;
         }
 
-        if (_facID == 8)
+        if (_facLayer == 8)
         {
             KGameManager.Get().m_combatState.m_fac0OwnProduct += m_efficiency;
         }
-        if (_facID == 9)
+        if (_facLayer == 9)
         {
             KGameManager.Get().m_combatState.m_fac1OwnProduct += m_efficiency;
         }
 
-        m_ownFacLayer = _facID;
+        m_ownFacLayer = _facLayer;
         if (m_ownFacLayer == -1)
             return;
 
