@@ -15,15 +15,15 @@ public class KTutorialChangeNavLayer : MonoBehaviour
 			NavMeshAgent navMeshAgent = unit.GetComponent<NavMeshAgent>();
 			if (navMeshAgent != null)
 			{
-				int layer = 0;
+				int walkableMask = 0;
 				for(int i=0; i!=this.m_walkLayerName.Length; ++i)
 				{
 					int walkLayer = NavMesh.GetNavMeshLayerFromName(this.m_walkLayerName[i]);
 					// Each layer index becomes one bit. Masking with 0x1f keeps the shift in
 					// 0..31; for example, layers 0 and 3 give 0b1001 = 9.
-					layer |= 1 << (walkLayer & 0x1f);
+					walkableMask |= 1 << (walkLayer & 0x1f);
 				}
-				navMeshAgent.walkableMask = layer;
+				navMeshAgent.walkableMask = walkableMask;
 			}
 		}
 	}

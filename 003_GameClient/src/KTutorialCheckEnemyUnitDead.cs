@@ -18,12 +18,12 @@ public class KTutorialCheckEnemyUnitDead : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-		KUnit[] unit = GameObject.FindObjectsOfType(typeof(KUnit)) as KUnit[];
-		for(int i=0; i!=unit.Length; ++i)
+		KUnit[] units = GameObject.FindObjectsOfType(typeof(KUnit)) as KUnit[];
+		for(int i=0; i!=units.Length; ++i)
 		{
-			if (unit[i].m_pi.m_facID == this.m_facID && unit[i].m_prefabName == this.m_enemyPrefabName)
+			if (units[i].m_pi.m_facID == this.m_facID && units[i].m_prefabName == this.m_enemyPrefabName)
 			{
-				this.m_unitList.Add(unit[i]);
+				this.m_unitList.Add(units[i]);
 			}
 		}
 	}

@@ -42,37 +42,37 @@ public class KTutorialCombatLogic : MonoBehaviour
 		// The local player cannot buy units during this battle.
 		KGameManager.Get().m_combatState.m_localPI.m_canBuyUnit = false;
 
-		KUnit[] unit = GameObject.FindObjectsOfType(typeof(KUnit)) as KUnit[];
-		for(int i=0; i!=unit.Length; ++i)
+		KUnit[] units = GameObject.FindObjectsOfType(typeof(KUnit)) as KUnit[];
+		for(int i=0; i!=units.Length; ++i)
 		{
-			if (unit[i].m_pi.m_facID == 1)
+			if (units[i].m_pi.m_facID == 1)
 			{
-				if (unit[i].m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eDefensiveUnit)
+				if (units[i].m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eDefensiveUnit)
 				{
 					// Enemy cannons get 500 health and zero scatter on their first weapon's first
 					// ammo, so their shots do not spread.
-					unit[i].m_healthCpt.m_curHealth = 500;
-					unit[i].m_healthCpt.m_maxHealth = 500;
-					this.m_enemyCannonList.Add(unit[i]);
+					units[i].m_healthCpt.m_curHealth = 500;
+					units[i].m_healthCpt.m_maxHealth = 500;
+					this.m_enemyCannonList.Add(units[i]);
 					// Assumes each cannon's first weapon is a KLauncherLOS and has at least one
 					// ammo entry; anything else throws here.
-					KLauncherLOS lcher = (KLauncherLOS)unit[i].m_fireCtlSysCpt.m_weaponList[0];
-					lcher.m_ammoList[0].m_scatterCoef = 0;
+					KLauncherLOS launcher = (KLauncherLOS)units[i].m_fireCtlSysCpt.m_weaponList[0];
+					launcher.m_ammoList[0].m_scatterCoef = 0;
 				}
-				if (unit[i].m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eHQUnit)
+				if (units[i].m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eHQUnit)
 				{
-					this.m_enemyHQ = unit[i];
-					unit[i].m_healthCpt.m_curHealth = 1000;
-					unit[i].m_healthCpt.m_maxHealth = 1000;
+					this.m_enemyHQ = units[i];
+					units[i].m_healthCpt.m_curHealth = 1000;
+					units[i].m_healthCpt.m_maxHealth = 1000;
 				}
 			}
 			else
 			{
-				if (unit[i].m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eHQUnit)
+				if (units[i].m_pi.m_ePlayerRole == KPlayerInfo.EPlayerRole.eHQUnit)
 				{
 					// Non-enemy HQs get a huge health pool so the player's side cannot lose them.
-					unit[i].m_healthCpt.m_curHealth = 1000000;
-					unit[i].m_healthCpt.m_maxHealth = 1000000;
+					units[i].m_healthCpt.m_curHealth = 1000000;
+					units[i].m_healthCpt.m_maxHealth = 1000000;
 				}
 			}
 		}
@@ -90,10 +90,10 @@ public class KTutorialCombatLogic : MonoBehaviour
 			this.m_enemyCannonList[i].m_detectCpt.SetAimColliderLockFlag(false);
 		}
 		
-		KUnitCollider[] unitCollider = this.m_enemyHQ.GetComponentsInChildren<KUnitCollider>();
-		for(int i=0; i!=unitCollider.Length; ++i)
+		KUnitCollider[] unitColliders = this.m_enemyHQ.GetComponentsInChildren<KUnitCollider>();
+		for(int i=0; i!=unitColliders.Length; ++i)
 		{
-			unitCollider[i].m_canLock = false;
+			unitColliders[i].m_canLock = false;
 		}
 	}
 
@@ -107,10 +107,10 @@ public class KTutorialCombatLogic : MonoBehaviour
 
 	public void TurnOnEnemyHQLockFlag()
 	{
-		KUnitCollider[] unitCollider = this.m_enemyHQ.GetComponentsInChildren<KUnitCollider>();
-		for(int i=0; i!=unitCollider.Length; ++i)
+		KUnitCollider[] unitColliders = this.m_enemyHQ.GetComponentsInChildren<KUnitCollider>();
+		for(int i=0; i!=unitColliders.Length; ++i)
 		{
-			unitCollider[i].m_canLock = true;
+			unitColliders[i].m_canLock = true;
 		}
 	}
 }
