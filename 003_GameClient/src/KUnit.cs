@@ -103,15 +103,15 @@ public class KUnit : MonoBehaviour
   {
     // _mountFlag bits: 1 laser sight, 2 laser interceptor, 4 plasma stealth. Bits only set flags
     // here, never clear them.
-    if ((_mountFlag & 1) != 0)
+    if ((_mountFlag & (int)KDBUnit.EMountFlag.eMountLaserSightCpt) != 0)
     {
       m_mountLaserSight = true;
     }
-    if ((_mountFlag & 2) != 0)
+    if ((_mountFlag & (int)KDBUnit.EMountFlag.eMoustLaserInterceptorCpt) != 0)
     {
       m_mountLaserInterceptor = true;
     }
-    if ((_mountFlag & 4) != 0)
+    if ((_mountFlag & (int)KDBUnit.EMountFlag.eMountPlasmaStealthCpt) != 0)
     {
       m_mountPlasmaSteath = true;
     }
