@@ -2347,8 +2347,8 @@ public class KEntryState : KGameState
                 int attachmentCount = _responseMsg.packagetype[iAttachment].buildingtype;
                 for (int iMessage = 0; iMessage != attachmentCount; ++iMessage)
                 {
-                    KDBAttachment dbAttachMent = m_gameMgr.m_networkService.ParseAttachment(_responseMsg.packagetype[iAttachment].messageattachment[iMessage]);
-                    dbAttachmentList.Add(dbAttachMent);
+                    KDBAttachment dbAttachment = m_gameMgr.m_networkService.ParseAttachment(_responseMsg.packagetype[iAttachment].messageattachment[iMessage]);
+                    dbAttachmentList.Add(dbAttachment);
                 }
             }
             

@@ -222,10 +222,10 @@ public class KGuiBuildingUpgradePanel : MonoBehaviour
             if( curState == KDBBuilding.EState.eUpGrading )
             {
                 float costGold = m_building.m_dbBuilding.m_upgradeTimer.GetRemainingTime() / m_dbUserInfo.m_goldPerHour;
-                int costGoldIt = (int)costGold;
-                if( costGold > costGoldIt )
+                int intCostGold = (int)costGold;
+                if( costGold > intCostGold )
                 {
-                    cs.m_speedupCostGold = costGoldIt+1;
+                    cs.m_speedupCostGold = intCostGold+1;
                 }
                 m_speedupUpgradeCostGoldLabel.text = KLocalizeManager.GetLocalizeText("eTxt_SpeedupWithGold1") +
                                          cs.m_speedupCostGold.ToString() +

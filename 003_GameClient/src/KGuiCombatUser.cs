@@ -142,7 +142,7 @@ public class KGuiCombatUser : MonoBehaviour
         UpdateAmmoCount();
     }
 
-    KTimer m_upateTimer = new KTimer(0.1f);
+    KTimer m_updateTimer = new KTimer(0.1f);
 
     public  UILabel m_msgHintLabel1;
     public  UILabel m_msgHintLabel2;
@@ -178,7 +178,7 @@ public class KGuiCombatUser : MonoBehaviour
 
         
         
-        if (m_upateTimer.Update())
+        if (m_updateTimer.Update())
         {
             var unit = KGameManager.Get().m_combatState.m_localPI.m_unit;
             // An empty slider is shown both with no unit and with a unit in any state other than

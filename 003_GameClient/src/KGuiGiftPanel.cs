@@ -65,7 +65,7 @@ public class KGuiGiftPanel : MonoBehaviour
             case EServerResponse.eReceiveGift_OK:
                 {
                     KDBUserInfo dbUserInfo = KGameManager.Get().m_dbUserInfo;
-                    KHintService hintSevice = KGameManager.Get().m_hintService;
+                    KHintService hintService = KGameManager.Get().m_hintService;
                     // Rewards are applied only on eReceiveGift_OK, using the pack stored by
                     // ShowGiftPack, so that pack must not change while the request is pending.
                     for (int index = 0; index != m_curDBGiftPack.m_dbAttachmentList.Count; ++index)
@@ -77,12 +77,12 @@ public class KGuiGiftPanel : MonoBehaviour
                             // An attachment type not matched below is skipped silently, with no
                             // reward and no hint.
                             dbUserInfo.ModifyOre(dbAttachment.m_count);
-                            hintSevice.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_Ore) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
+                            hintService.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_Ore) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
                         }
                         else if (dbAttachment.m_attachmentType == "gold")
                         {
                             dbUserInfo.ModifyGold(dbAttachment.m_count);
-                            hintSevice.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_Gold) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
+                            hintService.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_Gold) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
                         }
                         else if (dbAttachment.m_attachmentType == "ammo")
                         {
@@ -90,17 +90,17 @@ public class KGuiGiftPanel : MonoBehaviour
                             // Adds through EncryptVar rather than writing the stored value
                             // directly.
                             dbAmmo.m_quantity.EncryptVar += dbAttachment.m_count;
-                            hintSevice.ShowHUDHint(dbAmmo.GetLocalizeText() + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
+                            hintService.ShowHUDHint(dbAmmo.GetLocalizeText() + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
                         }
                         else if (dbAttachment.m_attachmentType == "exp2")
                         {
                             dbUserInfo.m_exp2Num += dbAttachment.m_count;
-                            hintSevice.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_Exp2) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
+                            hintService.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_Exp2) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
                         }
                         else if (dbAttachment.m_attachmentType == "spCard")
                         {
                             dbUserInfo.m_spCardNum += dbAttachment.m_count;
-                            hintSevice.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_SpCard) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
+                            hintService.ShowHUDHint(KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eID_SpCard) + " +" + dbAttachment.m_count.ToString(), Color.yellow, 1.0f);
                         }
                     }
                     //----------------

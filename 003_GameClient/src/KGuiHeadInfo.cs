@@ -255,8 +255,8 @@ public class KGuiHeadInfo : KGui3DFollowTarget
             else
             {
                 float distance = (m_ownerUnit.m_selfTrans.position - KGameManager.Get().m_combatState.m_rtsCam.m_camTrans.position).magnitude;
-                float sacle = distance / 500.0f;
-                float s = Mathf.Lerp(1.5f, 0.5f, sacle);
+                float scale = distance / 500.0f;
+                float s = Mathf.Lerp(1.5f, 0.5f, scale);
                 m_scaleUI.localScale = new Vector3(s, s, 1.0f);
             }
             

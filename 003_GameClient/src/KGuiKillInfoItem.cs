@@ -12,8 +12,8 @@ public class KGuiKillInfoItem : MonoBehaviour
 
     private float m_ammoIconScale;
     private float m_fontScale;
-	private Vector3 m_orginAmmoIconPos;
-    private Vector3 m_orginKillerLabelPos;
+	private Vector3 m_originAmmoIconPos;
+    private Vector3 m_originKillerLabelPos;
 
     /// <summary>
     /// Starting positions and scales are saved so each layout starts from the prefab, not from the
@@ -23,8 +23,8 @@ public class KGuiKillInfoItem : MonoBehaviour
     {
         m_fontScale = m_deadLabel.transform.localScale.x;
         m_ammoIconScale = m_ammoIcon.transform.localScale.x;
-	    m_orginAmmoIconPos = m_ammoIcon.transform.localPosition;
-	    m_orginKillerLabelPos = m_killerLabel.transform.localPosition;
+	    m_originAmmoIconPos = m_ammoIcon.transform.localPosition;
+	    m_originKillerLabelPos = m_killerLabel.transform.localPosition;
     }
 
     public void ShowInfo(KKillInfoItem _kit)
@@ -47,10 +47,10 @@ public class KGuiKillInfoItem : MonoBehaviour
         // Printed width of the victim name times the label scale, e.g. 100 at 0.5 moves the icon
         // 50 left; the killer moves a further icon width plus 20.
         float deadLabelWidth = m_deadLabel.font.CalculatePrintedSize(_kit.m_deadName, false, UIFont.SymbolStyle.Colored).x * m_fontScale;
-        Vector3 temp = m_orginAmmoIconPos;
+        Vector3 temp = m_originAmmoIconPos;
         temp.x -= deadLabelWidth;
         m_ammoIcon.transform.localPosition = temp;
-        temp = m_orginKillerLabelPos;
+        temp = m_originKillerLabelPos;
         temp.x = temp.x - deadLabelWidth - m_ammoIconScale - 20.0f;
         m_killerLabel.transform.localPosition = temp;
     }

@@ -13,7 +13,7 @@ public class KGuiLotteryItem : MonoBehaviour
     public string m_prefix = "box";
     public int m_startIdx = 1;
     public int m_endIdx = 11;
-    private bool m_startAim = false;
+    private bool m_startAnim = false;
     public KTimer m_updateTimer = new KTimer(0.1f);
     public Collider m_clder;
 
@@ -21,7 +21,7 @@ public class KGuiLotteryItem : MonoBehaviour
     public void Reset()
     {
         m_curIdx = m_startIdx;
-        m_startAim = false;
+        m_startAnim = false;
         m_updateTimer.Reset();
         m_ammoIcon.gameObject.SetActive(false);
         // The closed box uses frame "0", which is separate from the animation range.
@@ -32,11 +32,11 @@ public class KGuiLotteryItem : MonoBehaviour
 	//==========================================================
     void Update()
     {
-        if (m_startAim)
+        if (m_startAnim)
         {
             if (m_curIdx > m_endIdx)
             {
-                m_startAim = false;
+                m_startAnim = false;
                 m_curIdx = 0;
                 return;
             }
@@ -50,7 +50,7 @@ public class KGuiLotteryItem : MonoBehaviour
 
                 if (m_curIdx == m_endIdx)
                 {
-                    m_startAim = false;
+                    m_startAnim = false;
                     // Reaching endIdx ends the animation and hands the result back to the panel
                     // once.
                     m_lotteryPanel.ShowLotteryResult();
@@ -64,7 +64,7 @@ public class KGuiLotteryItem : MonoBehaviour
     {
         // The panel starts this only after the server has answered, so ShowLotteryResult has data
         // ready.
-        m_startAim = true;
+        m_startAnim = true;
         m_curIdx = m_startIdx;
         m_bkIcon.spriteName = m_prefix + m_curIdx.ToString();
     }
