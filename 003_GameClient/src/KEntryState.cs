@@ -1103,8 +1103,8 @@ public class KEntryState : KGameState
         {
             string result = KLocalizeManager.GetLocalizeText("eUnlockUnitRequireRank");
             result = result.Replace("%1", m_curDBUnit.m_unitName);
-            string rRank = m_dbUserInfo.GetRankLocalizeID(m_curDBUnit.m_requireRankLevel);
-            m_hintService.ShowHUDHint(result + rRank, Color.yellow, 2.0f, false);
+            string requiredRank = m_dbUserInfo.GetRankLocalizeID(m_curDBUnit.m_requireRankLevel);
+            m_hintService.ShowHUDHint(result + requiredRank, Color.yellow, 2.0f, false);
         }
         else if (m_curDBUnit.m_eLockType == KDBUnit.ELockType.eNone)
         {
@@ -1802,17 +1802,17 @@ public class KEntryState : KGameState
 			// m_freeSpNum was just replaced by the server count, so the question shows fresh data.
 			if (m_dbUserInfo.m_freeSpNum > 0)
             {
-                string qst = KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_QuestSpCombat1) + m_dbUserInfo.m_freeSpNum.ToString() + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_QuestSpCombat2);
+                string question = KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_QuestSpCombat1) + m_dbUserInfo.m_freeSpNum.ToString() + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_QuestSpCombat2);
                 m_hintService.m_yesCallBack = "ConfirmOpenSinglePlayerPanel";
                 m_hintService.m_noCallBack = "CancelOpenSinglePlayerPanel";
-                m_hintService.ShowQuestion(qst);
+                m_hintService.ShowQuestion(question);
             }
             else if (m_dbUserInfo.m_spCardNum > 0)
             {
-                string qst = KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_QuestUseSpCard1) + m_dbUserInfo.m_spCardNum.ToString() + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_QuestUseSpCard2);
+                string question = KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_QuestUseSpCard1) + m_dbUserInfo.m_spCardNum.ToString() + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_QuestUseSpCard2);
                 m_hintService.m_yesCallBack = "ConfirmOpenSinglePlayerPanel";
                 m_hintService.m_noCallBack = "CancelOpenSinglePlayerPanel";
-                m_hintService.ShowQuestion(qst);
+                m_hintService.ShowQuestion(question);
             }
             else
             {

@@ -213,8 +213,8 @@ public class KGuiSinglePlayerPanel : MonoBehaviour
             {
                 // The int overload of Random.Range excludes its upper bound, so m_endRankIdx
                 // itself is never picked.
-                int idx = Random.Range(aiInfo.m_startRankIdx, aiInfo.m_endRankIdx);
-                m_friendAIList.Add(KGameManager.Get().m_dbUserInfo.GetRank(idx).m_rankName);
+                int rankIdx = Random.Range(aiInfo.m_startRankIdx, aiInfo.m_endRankIdx);
+                m_friendAIList.Add(KGameManager.Get().m_dbUserInfo.GetRank(rankIdx).m_rankName);
             }
         }
 
@@ -224,8 +224,8 @@ public class KGuiSinglePlayerPanel : MonoBehaviour
 
             for (int j = 0; j != aiInfo.m_num; ++j)
             {
-                int idx = Random.Range(aiInfo.m_startRankIdx, aiInfo.m_endRankIdx);
-                m_enemyAIList.Add(KGameManager.Get().m_dbUserInfo.GetRank(idx).m_rankName);
+                int rankIdx = Random.Range(aiInfo.m_startRankIdx, aiInfo.m_endRankIdx);
+                m_enemyAIList.Add(KGameManager.Get().m_dbUserInfo.GetRank(rankIdx).m_rankName);
             }
         }
 
@@ -258,15 +258,15 @@ public class KGuiSinglePlayerPanel : MonoBehaviour
         for (; friendIdx < m_friendAIList.Count; ++friendIdx)
         {
             // Offset by one because slot 0 holds the player.
-            int i = friendIdx + 1;
+            int slotIdx = friendIdx + 1;
 
-            m_friendList[i].m_aiDesc.enabled = false;
-            m_friendList[i].m_headIcon.enabled = true;
-            m_friendList[i].m_headIcon.spriteName = "headIcon1";
-            m_friendList[i].m_name.text = "BOT";
-            m_friendList[i].m_rankIcon.enabled = true;
-            m_friendList[i].m_rankIcon.spriteName = userInfo.GetRankSpriteID(m_friendAIList[friendIdx]);
-            m_friendList[i].m_rank.text = KLocalizeManager.GetLocalizeText("eRank_" + m_friendAIList[friendIdx]);
+            m_friendList[slotIdx].m_aiDesc.enabled = false;
+            m_friendList[slotIdx].m_headIcon.enabled = true;
+            m_friendList[slotIdx].m_headIcon.spriteName = "headIcon1";
+            m_friendList[slotIdx].m_name.text = "BOT";
+            m_friendList[slotIdx].m_rankIcon.enabled = true;
+            m_friendList[slotIdx].m_rankIcon.spriteName = userInfo.GetRankSpriteID(m_friendAIList[friendIdx]);
+            m_friendList[slotIdx].m_rank.text = KLocalizeManager.GetLocalizeText("eRank_" + m_friendAIList[friendIdx]);
         }
 
         for (; enemyIdx < m_enemyAIList.Count; ++enemyIdx)

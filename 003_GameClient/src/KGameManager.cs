@@ -140,9 +140,9 @@ public class KGameManager : MonoBehaviour
 
             // Prefab names must be unique across all libraries, not just within one, because every
             // prefab lands in one flat map keyed by GameObject name.
-            foreach (GameObject o in lib.m_prefabs)
+            foreach (GameObject prefab in lib.m_prefabs)
             {
-                m_mapPrefabs.Add(o.name, o);
+                m_mapPrefabs.Add(prefab.name, prefab);
             }
         }
          
@@ -207,14 +207,14 @@ public class KGameManager : MonoBehaviour
     /// </summary>
     public GameObject QueryPrefab(string _prefabName)
     {
-        GameObject obj = null;
-        if (m_mapPrefabs.TryGetValue(_prefabName, out obj) == false)
+        GameObject prefab = null;
+        if (m_mapPrefabs.TryGetValue(_prefabName, out prefab) == false)
         {
             Debug.LogWarning("KGameManager() - QueryPrefab() - " + _prefabName + "  failure!!!");
             return null;
         }
 
-        return obj;
+        return prefab;
     }
 
     /// <summary>

@@ -63,9 +63,9 @@ public class KGuiBuildingInfoPanel : MonoBehaviour
     public void InitPanel()
     {
         // Type names must be unique; a duplicate makes Dictionary.Add throw.
-        foreach ( var v in m_gbi )
+        foreach ( var buildingInfo in m_gbi )
         {
-            m_mapGBI.Add( v.m_buildingTypeName, v );
+            m_mapGBI.Add( buildingInfo.m_buildingTypeName, buildingInfo );
         }
     }
 

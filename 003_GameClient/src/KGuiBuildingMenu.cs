@@ -108,10 +108,10 @@ public class KGuiBuildingMenu : KGui3DFollowTarget
                     float angle = 360.0f / m_transList.Count;
                     for ( int i = 0; i != m_transList.Count; ++i )
                     {
-                        Vector3 tmp = Vector3.zero;
-                        tmp.x = m_radius * Mathf.Sin( angle * i * Mathf.PI / 180 );
-                        tmp.y = m_radius * Mathf.Cos( angle * i * Mathf.PI / 180 );
-                        m_transList[i].localPosition = tmp; 
+                        Vector3 finalPos = Vector3.zero;
+                        finalPos.x = m_radius * Mathf.Sin( angle * i * Mathf.PI / 180 );
+                        finalPos.y = m_radius * Mathf.Cos( angle * i * Mathf.PI / 180 );
+                        m_transList[i].localPosition = finalPos; 
                     }
 
                     // Once the timer fires the buttons snap to their final places and stay there
@@ -123,13 +123,13 @@ public class KGuiBuildingMenu : KGui3DFollowTarget
                     float angle = 360.0f / m_transList.Count;
                     for ( int i = 0; i != m_transList.Count; ++i )
                     {
-                        Vector3 tmp = Vector3.zero;
-                        tmp.x = m_radius * Mathf.Sin( angle * i * Mathf.PI / 180 );
-                        tmp.y = m_radius * Mathf.Cos( angle * i * Mathf.PI / 180 );
+                        Vector3 finalPos = Vector3.zero;
+                        finalPos.x = m_radius * Mathf.Sin( angle * i * Mathf.PI / 180 );
+                        finalPos.y = m_radius * Mathf.Cos( angle * i * Mathf.PI / 180 );
 
                         // Buttons move outward from the centre as the 0.1 second timer fills.
-                        Vector3 tmp2 = Vector3.Lerp( Vector3.zero, tmp, m_updateTimer.GetRate() );
-                        m_transList[i].localPosition = tmp2;
+                        Vector3 curPos = Vector3.Lerp( Vector3.zero, finalPos, m_updateTimer.GetRate() );
+                        m_transList[i].localPosition = curPos;
                     }
                 }
             }

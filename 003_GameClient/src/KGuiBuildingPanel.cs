@@ -66,13 +66,13 @@ public class KGuiBuildingPanel : MonoBehaviour
             m_alreadyBuildHQGO.SetActive( true );
             return;
         }
-        KDBLevel tmpDBLevel = _dbBuildingTpl.GetStartLevel();
+        KDBLevel startDBLevel = _dbBuildingTpl.GetStartLevel();
         // Ore is read through EncryptVar to compare the plain value.
-        if ( m_dbUserInfo.m_ore.EncryptVar < tmpDBLevel.m_costOre )
+        if ( m_dbUserInfo.m_ore.EncryptVar < startDBLevel.m_costOre )
         {
             m_notEnoughOreGO.SetActive( true );
         }
-        else if ( m_dbUserInfo.m_power < tmpDBLevel.m_costPower )
+        else if ( m_dbUserInfo.m_power < startDBLevel.m_costPower )
         {
             m_notEnoughPowerGO.SetActive( true );
         }

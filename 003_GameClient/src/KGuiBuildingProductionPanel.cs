@@ -89,40 +89,40 @@ public class KGuiBuildingProductionPanel : MonoBehaviour
     {
         for (int i = 0; i != m_guiProductItemInfoList.Length; ++i)
         {
-            KGuiProductItem kb = m_guiProductItemInfoList[i];
-            KDBAmmo dbAmmo = m_dbUserInfo.GetAmmo(kb.m_productName);
+            KGuiProductItem productItem = m_guiProductItemInfoList[i];
+            KDBAmmo dbAmmo = m_dbUserInfo.GetAmmo(productItem.m_productName);
 
             // The in-progress marker is shown only on the ammo whose record is the same object the
             // building is producing right now.
             if (m_building.m_dbBuilding.m_eState == KDBBuilding.EState.eProducingAmmo &&
                 dbAmmo == m_building.m_dbBuilding.m_curDBAmmo)
             {
-                kb.m_InProgressGO.SetActive(true);
+                productItem.m_InProgressGO.SetActive(true);
             }
             else
             {
-                kb.m_InProgressGO.SetActive(false);
+                productItem.m_InProgressGO.SetActive(false);
             }
-            kb.m_countLabel.text = dbAmmo.m_quantity.EncryptVar.ToString();
+            productItem.m_countLabel.text = dbAmmo.m_quantity.EncryptVar.ToString();
             // Ore cost scales with building level, e.g. cost 5 at efficiency 3 shows 15.
             int efficiency = m_building.m_dbBuilding.GetCurrentLevel().m_efficiency;
-            kb.m_oreConsumeLabel.text = (dbAmmo.m_costOre * efficiency).ToString();
+            productItem.m_oreConsumeLabel.text = (dbAmmo.m_costOre * efficiency).ToString();
             // An empty requirement means the ammo is always available; otherwise the icon is
             // dimmed until that technology is researched.
-            if (kb.m_requireTech.Length == 0)
+            if (productItem.m_requireTech.Length == 0)
             {
-                kb.m_ammoSprite.color = Color.white;
+                productItem.m_ammoSprite.color = Color.white;
             }
             else
             {
-                KDBTechnology dbTech = m_dbUserInfo.GetTechnology(kb.m_requireTech);
+                KDBTechnology dbTech = m_dbUserInfo.GetTechnology(productItem.m_requireTech);
                 if (dbTech.m_eResearchState != KDBTechnology.EResearchState.eAlreadyResearch)
                 {
-                    kb.m_ammoSprite.color = new Color(0.2f, 0.2f, 0.2f, 1);
+                    productItem.m_ammoSprite.color = new Color(0.2f, 0.2f, 0.2f, 1);
                 }
                 else
                 {
-                    kb.m_ammoSprite.color = Color.white;
+                    productItem.m_ammoSprite.color = Color.white;
                 }
             }
         }

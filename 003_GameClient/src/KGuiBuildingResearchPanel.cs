@@ -143,38 +143,38 @@ public class KGuiBuildingResearchPanel : MonoBehaviour
     {
         for (int i = 0; i != m_techInfoList.Length; ++i)
         {
-            KGuiTechInfo kb = m_techInfoList[i];
-            KDBTechnology dbTech = m_dbUserInfo.GetTechnology(kb.m_techName);
+            KGuiTechInfo techInfo = m_techInfoList[i];
+            KDBTechnology dbTech = m_dbUserInfo.GetTechnology(techInfo.m_techName);
             if (dbTech.m_eResearchState == KDBTechnology.EResearchState.eResearching)
             {
-                kb.m_InProgressGO.SetActive(true);
+                techInfo.m_InProgressGO.SetActive(true);
             }
             else
             {
-                kb.m_InProgressGO.SetActive(false);
+                techInfo.m_InProgressGO.SetActive(false);
             }
 
             if (dbTech.m_eResearchState == KDBTechnology.EResearchState.eAlreadyResearch)
             {
-                kb.m_techOKGO.SetActive(true);
+                techInfo.m_techOKGO.SetActive(true);
             }
             else
             {
-                kb.m_techOKGO.SetActive(false);
+                techInfo.m_techOKGO.SetActive(false);
             }
 
             // Techs above the player's rank level are greyed out and lose their outline.
             if (m_dbUserInfo.GetRank(m_dbUserInfo.m_rank).m_rankLevel < dbTech.m_requireLevel)
             {
-                kb.m_techNameLabel.effectStyle = UILabel.Effect.None;
-                kb.m_techNameLabel.color = Color.grey;
-                kb.m_techIconSprite.color = new Color(0.2f, 0.2f, 0.2f, 1);
+                techInfo.m_techNameLabel.effectStyle = UILabel.Effect.None;
+                techInfo.m_techNameLabel.color = Color.grey;
+                techInfo.m_techIconSprite.color = new Color(0.2f, 0.2f, 0.2f, 1);
             }
             else
             {
-                kb.m_techNameLabel.effectStyle = UILabel.Effect.Outline;
-                kb.m_techNameLabel.color = Color.white;
-                kb.m_techIconSprite.color = Color.white;
+                techInfo.m_techNameLabel.effectStyle = UILabel.Effect.Outline;
+                techInfo.m_techNameLabel.color = Color.white;
+                techInfo.m_techIconSprite.color = Color.white;
             }
         }
     }

@@ -363,54 +363,54 @@ public class KGuiCombatUser : MonoBehaviour
         KPlayerInfo[] players = KGameManager.Get().m_playerListTrans.GetComponentsInChildren<KPlayerInfo>();
         // Keys are sorted ascending, so the lowest score comes first.
         SortedDictionary<int, List<KPlayerInfo>> playerScore = new SortedDictionary<int, List<KPlayerInfo>>();
-        int num = 0;
+        int playerCnt = 0;
         for (int i = 0; i != players.Length; i++)
         {
-            KPlayerInfo p = players[i];
-            if (p.m_ePlayerRole != KPlayerInfo.EPlayerRole.eNone)
+            KPlayerInfo player = players[i];
+            if (player.m_ePlayerRole != KPlayerInfo.EPlayerRole.eNone)
             {
                 continue;
             }
 
             // Example: score 100, 3 kills, 1 death gives a key of 102.
-            int score = p.m_score.EncryptVar + p.m_killCnt - p.m_deadCnt;
-            List<KPlayerInfo> ps;
-            if (playerScore.TryGetValue(score, out ps))
+            int score = player.m_score.EncryptVar + player.m_killCnt - player.m_deadCnt;
+            List<KPlayerInfo> group;
+            if (playerScore.TryGetValue(score, out group))
             {
-                ps.Add(p);
-                num++;
+                group.Add(player);
+                playerCnt++;
             }
             else
             {
-                ps = new List<KPlayerInfo>();
-                ps.Add(p);
-                num++;
-                playerScore.Add(score, ps);
+                group = new List<KPlayerInfo>();
+                group.Add(player);
+                playerCnt++;
+                playerScore.Add(score, group);
             }
         }
 
-        int n = 0;
+        int visitedCnt = 0;
         // Rank counts distinct scores, not players. Tied players share one rank. Example: scores
         // {50, 80, 80} make 2 groups, so both 80s are rank 1 and the 50 is rank 2.
         int rank = playerScore.Count;
-        int pnum = 0;
-        foreach (var s in playerScore)
+        int groupIdx = 0;
+        foreach (var scoreEntry in playerScore)
         {
-            List<KPlayerInfo> p = s.Value;
-            foreach (var pi in p)
+            List<KPlayerInfo> group = scoreEntry.Value;
+            foreach (var pi in group)
             {
-                n++;
-                // The rank falls as pnum walks up from the lowest group, so the highest group gets
+                visitedCnt++;
+                // The rank falls as groupIdx walks up from the lowest group, so the highest group gets
                 // rank 1.
-                int r = rank - pnum;
+                int playerRank = rank - groupIdx;
                 if (pi == KGameManager.Get().m_combatState.m_localPI)
                 {
-                    m_rank.text = r.ToString();
+                    m_rank.text = playerRank.ToString();
                     // No label change if the local player is not among the ranked players.
                     return;
                 }
             }
-            pnum++;
+            groupIdx++;
         }
     }
 
@@ -784,13 +784,13 @@ public class KGuiCombatUser : MonoBehaviour
         KHintService hintService = KGameManager.Get().m_hintService;
         if (KGameManager.Get().m_dbUserInfo.m_gold.EncryptVar >= 2)
         {
-            string localStr1 = KLocalizeManager.GetLocalizeText("eQuestUseAIProxy");
+            string question = KLocalizeManager.GetLocalizeText("eQuestUseAIProxy");
             // The hint service calls BuyAIProxyYes or BuyAIProxyNo by name on this object, so
             // renaming those methods breaks the dialog.
             hintService.m_callBackGO = gameObject;
             hintService.m_yesCallBack = "BuyAIProxyYes";
             hintService.m_noCallBack = "BuyAIProxyNo";
-            hintService.ShowQuestion(localStr1);
+            hintService.ShowQuestion(question);
         }
         else
         {

@@ -173,8 +173,8 @@ public class KGuiFriendCombatPanel : MonoBehaviour
 			go.transform.localPosition	= pos;
 			go.transform.localScale		= Vector3.one;
 			go.name						= "RoomItem" + i;
-			KGuiRoomItem comp			= go.GetComponent<KGuiRoomItem>();
-			m_guiRIList.Add(comp);
+			KGuiRoomItem roomItem			= go.GetComponent<KGuiRoomItem>();
+			m_guiRIList.Add(roomItem);
 		}
 		
 		UpdateRoomList();
@@ -517,9 +517,9 @@ public class KGuiFriendCombatPanel : MonoBehaviour
 	void UpdateChatText()
 	{
 		int chatIdx		= 0;
-		foreach(string text in m_chatList)
+		foreach(string chat in m_chatList)
 		{
-			m_chatLabelList[chatIdx].text		= text;
+			m_chatLabelList[chatIdx].text		= chat;
 			chatIdx		+= 1;
 		}
 	}
@@ -670,8 +670,8 @@ public class KGuiFriendCombatPanel : MonoBehaviour
 		go.transform.localPosition	= pos;
 		go.transform.localScale		= Vector3.one;
 		go.name						= "RoomItem" + m_guiRIList.Count;
-		KGuiRoomItem comp			= go.GetComponent<KGuiRoomItem>();
-		m_guiRIList.Add(comp);
+		KGuiRoomItem roomItem			= go.GetComponent<KGuiRoomItem>();
+		m_guiRIList.Add(roomItem);
 
 		UpdateRoomList();
 	}

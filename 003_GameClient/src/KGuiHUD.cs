@@ -48,9 +48,9 @@ public class KGuiHUD : MonoBehaviour
     /// </summary>
     private void OnAddFactionFlag(int _facID, KUnit _unit)
     {
-        GameObject obj = (GameObject)Object.Instantiate(m_headInfoPrefab);
-        KGuiHeadInfo headInfo = obj.GetComponentInChildren<KGuiHeadInfo>();
-        Transform trans = obj.transform;
+        GameObject headInfoGO = (GameObject)Object.Instantiate(m_headInfoPrefab);
+        KGuiHeadInfo headInfo = headInfoGO.GetComponentInChildren<KGuiHeadInfo>();
+        Transform trans = headInfoGO.transform;
         // Parent first, then reset position and scale, so the widget takes the UI parent's space
         // and not its prefab values.
         trans.parent = m_uiUnitTrans;
@@ -63,15 +63,15 @@ public class KGuiHUD : MonoBehaviour
 
     private void OnCreateResourceBuildingUI(KResourceBuilding _rb)
     {
-        GameObject obj = (GameObject)Object.Instantiate(m_resourceBuildingInfoPrefab);
-        KGuiResourceBuilding guiRB = obj.GetComponent<KGuiResourceBuilding>();
+        GameObject widgetGO = (GameObject)Object.Instantiate(m_resourceBuildingInfoPrefab);
+        KGuiResourceBuilding guiRB = widgetGO.GetComponent<KGuiResourceBuilding>();
         guiRB.m_resBuildingName.text = KLocalizeManager.GetLocalizeText(_rb.m_name);
         guiRB.m_resProduction.text = "+$" + _rb.m_productionBonus.ToString();
         guiRB.m_followTargetTrans = _rb.m_uiTrans;
         guiRB.m_captureTimer.m_fInterval = _rb.m_captureTimer.m_fInterval;
         // The building keeps a reference to its widget so it can update it later.
         _rb.m_uiRB = guiRB;
-        Transform trans = obj.transform;
+        Transform trans = widgetGO.transform;
         trans.parent = m_uiResourceBuildingTrans;
         trans.localPosition = Vector3.zero;
         trans.localScale = Vector3.one;
@@ -92,10 +92,10 @@ public class KGuiHUD : MonoBehaviour
 
             if (createTeleportUI)
             {
-				obj = (GameObject)Object.Instantiate(m_teleportPrefab);
-                KGuiTeleport guiTeleport = obj.GetComponent<KGuiTeleport>();
+				widgetGO = (GameObject)Object.Instantiate(m_teleportPrefab);
+                KGuiTeleport guiTeleport = widgetGO.GetComponent<KGuiTeleport>();
                 guiTeleport.m_followTargetTrans = _rb.m_teleportTrans;
-                trans = obj.transform;
+                trans = widgetGO.transform;
 				trans.parent = m_uiTeleportTrans;
 				trans.localPosition = Vector3.zero;
 				trans.localScale = Vector3.one;

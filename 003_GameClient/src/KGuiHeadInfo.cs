@@ -256,8 +256,8 @@ public class KGuiHeadInfo : KGui3DFollowTarget
             {
                 float distance = (m_ownerUnit.m_selfTrans.position - KGameManager.Get().m_combatState.m_rtsCam.m_camTrans.position).magnitude;
                 float scale = distance / 500.0f;
-                float s = Mathf.Lerp(1.5f, 0.5f, scale);
-                m_scaleUI.localScale = new Vector3(s, s, 1.0f);
+                float uiScale = Mathf.Lerp(1.5f, 0.5f, scale);
+                m_scaleUI.localScale = new Vector3(uiScale, uiScale, 1.0f);
             }
             
         }

@@ -51,9 +51,9 @@ public class KGuiHitDir : MonoBehaviour
             m_selfTrans.localEulerAngles = new Vector3(0.0f, 0.0f, -angle);
             // Alpha follows the curve over the time elapsed since the hit.
             float alpha = m_curve.Evaluate((float)(m_timer.m_fElps));
-            Color c = m_icon.color;
-            c.a = alpha;
-            m_icon.color = c;
+            Color iconColor = m_icon.color;
+            iconColor.a = alpha;
+            m_icon.color = iconColor;
         }
 
     }

@@ -47,12 +47,12 @@ public class KGuiKillInfoItem : MonoBehaviour
         // Printed width of the victim name times the label scale, e.g. 100 at 0.5 moves the icon
         // 50 left; the killer moves a further icon width plus 20.
         float deadLabelWidth = m_deadLabel.font.CalculatePrintedSize(_kit.m_deadName, false, UIFont.SymbolStyle.Colored).x * m_fontScale;
-        Vector3 temp = m_originAmmoIconPos;
-        temp.x -= deadLabelWidth;
-        m_ammoIcon.transform.localPosition = temp;
-        temp = m_originKillerLabelPos;
-        temp.x = temp.x - deadLabelWidth - m_ammoIconScale - 20.0f;
-        m_killerLabel.transform.localPosition = temp;
+        Vector3 pos = m_originAmmoIconPos;
+        pos.x -= deadLabelWidth;
+        m_ammoIcon.transform.localPosition = pos;
+        pos = m_originKillerLabelPos;
+        pos.x = pos.x - deadLabelWidth - m_ammoIconScale - 20.0f;
+        m_killerLabel.transform.localPosition = pos;
     }
 
 }

@@ -81,14 +81,14 @@ public class KGuiKillInfoPanel : MonoBehaviour
     /// </summary>
     void UpwardKillInfoItem()
     {
-        KKillInfoItem temp = m_kiList[0];
+        KKillInfoItem oldestItem = m_kiList[0];
         for (int i = 1; i != m_kiList.Length; ++i)
         {
             m_kiList[i - 1] = m_kiList[i];
         }
 
-        m_kiList[m_kiList.Length - 1] = temp;
-        temp.m_isValid = false;
+        m_kiList[m_kiList.Length - 1] = oldestItem;
+        oldestItem.m_isValid = false;
         m_killInfoCnt--;
     }
 

@@ -114,22 +114,22 @@ public class KGuiLegionJoinPanel : MonoBehaviour
 		m_pageLabel.text = m_curPage.ToString() + " / " + m_maxPage.ToString();
 		// First entry of the page, e.g. page 3 with 5 slots starts at index 10.
 		int _idx = (m_curPage - 1)* m_pageItemCnt;
-		int k = 0;
+		int itemIdx = 0;
 		while (_idx != m_hireInfoList.Count)
 		{
-			if (k == m_pageItemCnt) break;
+			if (itemIdx == m_pageItemCnt) break;
 			
-			m_hireItemList[k].gameObject.SetActive(true);
-			m_hireItemList[k].UpdateHireItem(m_hireInfoList[_idx]);
+			m_hireItemList[itemIdx].gameObject.SetActive(true);
+			m_hireItemList[itemIdx].UpdateHireItem(m_hireInfoList[_idx]);
 
 			++_idx;
-			++k;
+			++itemIdx;
 		}
 
 		// Slots past the last entry on a short final page are hidden.
-		for (; k != m_pageItemCnt; ++k)
+		for (; itemIdx != m_pageItemCnt; ++itemIdx)
 		{
-			m_hireItemList[k].gameObject.SetActive(false);
+			m_hireItemList[itemIdx].gameObject.SetActive(false);
 		}
 	}
 
@@ -168,10 +168,10 @@ public class KGuiLegionJoinPanel : MonoBehaviour
 	{
 		// The message carries the slot index on the current page, not an index into the hire list.
 		m_selHireItem = m_hireItemList[_itemIdx];
-		KDBHireInfo di = m_selHireItem.m_dbHireInfo;
+		KDBHireInfo hireInfo = m_selHireItem.m_dbHireInfo;
 		// The busy hint stays up until ResponseApplyJoinLegion clears it.
 		KGameManager.Get().m_hintService.ShowBusy(true, KLocalizeManager.EMsgID.eWaitForSyncNetworkData);
-		GameClient.NetworkHelper.RequestHire(di.m_hireID, di.m_legionID);
+		GameClient.NetworkHelper.RequestHire(hireInfo.m_hireID, hireInfo.m_legionID);
 	}
 	//-------------------------------------------------------------------------
 	// 申请加入军团 - 服务器响应

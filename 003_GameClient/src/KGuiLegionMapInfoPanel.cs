@@ -47,10 +47,10 @@ public class KGuiLegionMapInfoPanel : MonoBehaviour
 
 		m_ownerLabel.text = _guiRI.m_ower.text;
 		m_mapNameLabel.text = _guiRI.m_regionName.text;
-		KDBRegion dr = _guiRI.m_dbRegion;
+		KDBRegion dbRegion = _guiRI.m_dbRegion;
 		KDBUserInfo myInfo = KGameManager.Get().m_dbUserInfo;
 		// Ownership is decided by comparing the player's guild name with the territory owner name.
-		if (myInfo.m_myLegion.m_name == dr.m_ower)
+		if (myInfo.m_myLegion.m_name == dbRegion.m_ower)
 		{
 			for (int i = 0; i != m_guiGuardAIList.Length; ++i)
 			{
@@ -71,8 +71,8 @@ public class KGuiLegionMapInfoPanel : MonoBehaviour
 		// Assumes the territory has a guard rank entry for every guard slot shown.
 		for (int i = 0; i != m_guiGuardAIList.Length; ++i)
 		{
-			m_guiGuardAIList[i].m_rankIcon.spriteName = myInfo.GetRankSpriteID(dr.m_hireAIRank[i].m_rankLevel);
-			m_guiGuardAIList[i].m_rankLabel.text = myInfo.GetRankLocalizeID(dr.m_hireAIRank[i].m_rankLevel);
+			m_guiGuardAIList[i].m_rankIcon.spriteName = myInfo.GetRankSpriteID(dbRegion.m_hireAIRank[i].m_rankLevel);
+			m_guiGuardAIList[i].m_rankLabel.text = myInfo.GetRankLocalizeID(dbRegion.m_hireAIRank[i].m_rankLevel);
 		}
 	}
 	

@@ -112,23 +112,23 @@ public class KGuiLegionMemberPanel : MonoBehaviour
 		if (_idx < 0) _idx = 0;
 
 
-		int k = 0;
+		int itemIdx = 0;
 		while (_idx != m_memberList.Count)
 		{
-			if (k == itemCnt) break;
+			if (itemIdx == itemCnt) break;
 
-			m_guiMemberItemList[k].gameObject.SetActive(true);
+			m_guiMemberItemList[itemIdx].gameObject.SetActive(true);
 			// Passes the index within the filtered list, so numbering follows search and sort
 			// order.
-			m_guiMemberItemList[k].UpdateMemberItem(_idx, m_memberList[_idx]);
+			m_guiMemberItemList[itemIdx].UpdateMemberItem(_idx, m_memberList[_idx]);
 			
 			++_idx;
-			++k;
+			++itemIdx;
 		}
 
-		for (; k != itemCnt; ++k)
+		for (; itemIdx != itemCnt; ++itemIdx)
 		{
-			m_guiMemberItemList[k].gameObject.SetActive(false);
+			m_guiMemberItemList[itemIdx].gameObject.SetActive(false);
 		}
 	}
 

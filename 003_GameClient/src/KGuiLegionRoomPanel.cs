@@ -406,9 +406,9 @@ public class KGuiLegionRoomPanel : MonoBehaviour
     {
         int idx = 0;
        
-        foreach (string text in m_chatList)
+        foreach (string chat in m_chatList)
         {
-            m_chatLabelList[idx].text = text;
+            m_chatLabelList[idx].text = chat;
             ++idx;
         }
     }

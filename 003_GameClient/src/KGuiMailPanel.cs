@@ -215,14 +215,14 @@ public class KGuiMailPanel : MonoBehaviour {
 		}
 		else
 		{
-			// Mails are stored oldest first; index j is the newest mail on this page, e.g. 17
-			// mails, page 1, gives j = 8 and rows show mails 8 down to 1.
-			int j = mailList.Count - 1 - _pageIdx * m_maxItemPerPage;
+			// Mails are stored oldest first; index newestIdx is the newest mail on this page, e.g. 17
+			// mails, page 1, gives newestIdx = 8 and rows show mails 8 down to 1.
+			int newestIdx = mailList.Count - 1 - _pageIdx * m_maxItemPerPage;
 			
 			int i = 0;
 			for(; i != m_maxItemPerPage; ++i)
 			{
-				int mailIdx = j - i;
+				int mailIdx = newestIdx - i;
 				// Stops at the oldest mail; remaining rows are blanked below.
 				if(mailIdx == -1)
 					break;

@@ -103,12 +103,12 @@ public class KGuiMessagePanel : MonoBehaviour {
 		{
 			// Lists newest first, same scheme as the mail panel; the shown number is the 1-based
 			// stored position.
-			int j = msgList.Count - 1 - _pageIdx * 10;
+			int newestIdx = msgList.Count - 1 - _pageIdx * 10;
 			
 			int i = 0;
 			for(; i != 10; ++i)
 			{
-				int msgIdx = j - i;
+				int msgIdx = newestIdx - i;
 				if(msgIdx == -1)
 					break;
 				KDBMsg dbMsg = msgList[msgIdx];
