@@ -2342,12 +2342,12 @@ public class KEntryState : KGameState
             // buildingtype is used as the number of attachments in each package. The inner loop
             // indexes messageattachment up to that count with !=, so the count must equal or be
             // less than the list length. A count of 0 adds nothing.
-            for (int iAttachment = 0; iAttachment < _responseMsg.packagetype.Count; ++iAttachment)
+            for (int iPackage = 0; iPackage < _responseMsg.packagetype.Count; ++iPackage)
             {
-                int attachmentCount = _responseMsg.packagetype[iAttachment].buildingtype;
-                for (int iMessage = 0; iMessage != attachmentCount; ++iMessage)
+                int attachmentCount = _responseMsg.packagetype[iPackage].buildingtype;
+                for (int iAttachment = 0; iAttachment != attachmentCount; ++iAttachment)
                 {
-                    KDBAttachment dbAttachment = m_gameMgr.m_networkService.ParseAttachment(_responseMsg.packagetype[iAttachment].messageattachment[iMessage]);
+                    KDBAttachment dbAttachment = m_gameMgr.m_networkService.ParseAttachment(_responseMsg.packagetype[iPackage].messageattachment[iAttachment]);
                     dbAttachmentList.Add(dbAttachment);
                 }
             }

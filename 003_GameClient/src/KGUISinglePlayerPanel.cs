@@ -89,11 +89,11 @@ public class KGuiSinglePlayerPanel : MonoBehaviour
 
             // Writes slot plus one into the map's 3-bit field. Example: map 2, slot 1 stores 2 at
             // bits 6 to 8, leaving other maps untouched.
-            int missionProgress = KAuxLib.SetBitSection(m_curSlotID + 1, progress, 3 * m_curMapID, 3);
+            int newProgress = KAuxLib.SetBitSection(m_curSlotID + 1, progress, 3 * m_curMapID, 3);
 
-            KGameManager.Get().m_dbUserInfo.m_singleProgress = missionProgress;
+            KGameManager.Get().m_dbUserInfo.m_singleProgress = newProgress;
 
-            GameClient.NetworkHelper.UpdateLevels(missionProgress);
+            GameClient.NetworkHelper.UpdateLevels(newProgress);
         }
     }
 

@@ -74,10 +74,10 @@ public class KGuiBuildingInfoPanel : MonoBehaviour
     /// </summary>
     public void BindingBuildingInfo( KBuilding _building )
     {
-        KDBBuilding _dbBuilding = _building.m_dbBuilding;
+        KDBBuilding dbBuilding = _building.m_dbBuilding;
 
         // Indexer throws if no entry was set up for this template's building name.
-        KGuiBuildingInfo bi = m_mapGBI[_dbBuilding.m_dbBuildingTpl.m_buildingName];
+        KGuiBuildingInfo bi = m_mapGBI[dbBuilding.m_dbBuildingTpl.m_buildingName];
 
         // 名称
         m_buildingName.text = KLocalizeManager.GetLocalizeText( bi.m_buildingName );
@@ -87,9 +87,9 @@ public class KGuiBuildingInfoPanel : MonoBehaviour
         m_buildingDesc.text = KLocalizeManager.GetLocalizeText( bi.m_buildingDesc );
 
         // 总等级
-        m_totalGrade.text = _dbBuilding.m_dbBuildingTpl.m_totalLevels.ToString();
+        m_totalGrade.text = dbBuilding.m_dbBuildingTpl.m_totalLevels.ToString();
         // 当前等级
-        m_curGrade.text = _dbBuilding.m_curLevelIdx.ToString();
+        m_curGrade.text = dbBuilding.m_curLevelIdx.ToString();
 
         m_building = _building;
 

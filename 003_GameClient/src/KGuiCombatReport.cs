@@ -141,9 +141,9 @@ public class KGuiCombatReport : MonoBehaviour
             }
             if (useExp2)
             {
-                int beforeAdd = 2 * expCalc;
-                m_exp.text = expCalc.ToString() + " X 2 = " + beforeAdd.ToString();
-                dbUserInfo.m_exp += beforeAdd;
+                int doubledExp = 2 * expCalc;
+                m_exp.text = expCalc.ToString() + " X 2 = " + doubledExp.ToString();
+                dbUserInfo.m_exp += doubledExp;
             }
             else
             {
@@ -191,9 +191,9 @@ public class KGuiCombatReport : MonoBehaviour
             if (useExp2)
             {
                 //duplicum
-                int beforeAdd = 2 * expCalc;
-                m_exp.text = expCalc.ToString() + " X 2 = " + beforeAdd.ToString();
-                dbUserInfo.m_exp += beforeAdd;
+                int doubledExp = 2 * expCalc;
+                m_exp.text = expCalc.ToString() + " X 2 = " + doubledExp.ToString();
+                dbUserInfo.m_exp += doubledExp;
             }
             else
             {
@@ -229,14 +229,14 @@ public class KGuiCombatReport : MonoBehaviour
             
             KDBTask dbTask = KGameManager.Get().m_dbUserInfo.GetFirstActiveTask();
 
-            int GameMode = Convert.ToInt32(KGameManager.Get().m_combatState.m_ePlayMode);
+            int gameMode = Convert.ToInt32(KGameManager.Get().m_combatState.m_ePlayMode);
             if (_isVictory == true && dbTask != null)
             {
-                GameClient.NetworkHelper.UpgradeUserForResult(GameMode, dbTask.m_taskTypeID, _ore, _exp, ammoConsumeList, _isVictory, _useExp2);
+                GameClient.NetworkHelper.UpgradeUserForResult(gameMode, dbTask.m_taskTypeID, _ore, _exp, ammoConsumeList, _isVictory, _useExp2);
             }
             else
             {
-                GameClient.NetworkHelper.UpgradeUserForResult(GameMode, string.Empty, _ore, _exp, ammoConsumeList, _isVictory, _useExp2);
+                GameClient.NetworkHelper.UpgradeUserForResult(gameMode, string.Empty, _ore, _exp, ammoConsumeList, _isVictory, _useExp2);
             }
         }
     }

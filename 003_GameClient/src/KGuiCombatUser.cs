@@ -215,9 +215,9 @@ public class KGuiCombatUser : MonoBehaviour
 					{
 						// The price is compared with the in-match money of the local player, not
 						// with the account gold.
-						int unitLoad = dbUnit.m_price;
+						int unitPrice = dbUnit.m_price;
 						int money = KGameManager.Get().m_combatState.m_localPI.m_money.EncryptVar;
-						if(unitLoad > money)
+						if(unitPrice > money)
 							kvp.Value.m_ePurchaseState = KGuiUnitBuyInfo.EPurchaseState.eNotEnoughMoney;
 						else
 						{

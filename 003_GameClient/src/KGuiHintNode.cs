@@ -82,11 +82,11 @@ public class KGuiHintNode : MonoBehaviour
 
 		for (int i = 0; i != this.m_beginMsgGOList.Length; i++)
 		{
-			KMsgGO_UI unit = this.m_beginMsgGOList[i];
-			unit.SendMsg();
-			if (unit.m_isUI)
+			KMsgGO_UI msgGO = this.m_beginMsgGOList[i];
+			msgGO.SendMsg();
+			if (msgGO.m_isUI)
 			{
-				this.m_gtp.WatchWidget(unit);
+				this.m_gtp.WatchWidget(msgGO);
 			}
 		}
 
@@ -135,11 +135,11 @@ public class KGuiHintNode : MonoBehaviour
 
 		for (int i = 0; i != this.m_endMsgGOList.Length; i++)
 		{
-			KMsgGO_UI unit = this.m_endMsgGOList[i];
-			unit.SendMsg();
-			if (unit.m_isUI)
+			KMsgGO_UI msgGO = this.m_endMsgGOList[i];
+			msgGO.SendMsg();
+			if (msgGO.m_isUI)
 			{
-				this.m_gtp.WatchWidget(unit);
+				this.m_gtp.WatchWidget(msgGO);
 			}
 		}
 

@@ -113,16 +113,16 @@ public class KGuiLegionJoinPanel : MonoBehaviour
 
 		m_pageLabel.text = m_curPage.ToString() + " / " + m_maxPage.ToString();
 		// First entry of the page, e.g. page 3 with 5 slots starts at index 10.
-		int _idx = (m_curPage - 1)* m_pageItemCnt;
+		int listIdx = (m_curPage - 1)* m_pageItemCnt;
 		int itemIdx = 0;
-		while (_idx != m_hireInfoList.Count)
+		while (listIdx != m_hireInfoList.Count)
 		{
 			if (itemIdx == m_pageItemCnt) break;
 			
 			m_hireItemList[itemIdx].gameObject.SetActive(true);
-			m_hireItemList[itemIdx].UpdateHireItem(m_hireInfoList[_idx]);
+			m_hireItemList[itemIdx].UpdateHireItem(m_hireInfoList[listIdx]);
 
-			++_idx;
+			++listIdx;
 			++itemIdx;
 		}
 

@@ -108,21 +108,21 @@ public class KGuiLegionMemberPanel : MonoBehaviour
 
 		m_pageLabel.text = m_curPage.ToString() + " / " + m_maxPage.ToString();
 		// Start index of the page, e.g. page 2 with 5 slots starts at 5.
-		int _idx = (m_curPage - 1)* itemCnt;
-		if (_idx < 0) _idx = 0;
+		int listIdx = (m_curPage - 1)* itemCnt;
+		if (listIdx < 0) listIdx = 0;
 
 
 		int itemIdx = 0;
-		while (_idx != m_memberList.Count)
+		while (listIdx != m_memberList.Count)
 		{
 			if (itemIdx == itemCnt) break;
 
 			m_guiMemberItemList[itemIdx].gameObject.SetActive(true);
 			// Passes the index within the filtered list, so numbering follows search and sort
 			// order.
-			m_guiMemberItemList[itemIdx].UpdateMemberItem(_idx, m_memberList[_idx]);
+			m_guiMemberItemList[itemIdx].UpdateMemberItem(listIdx, m_memberList[listIdx]);
 			
-			++_idx;
+			++listIdx;
 			++itemIdx;
 		}
 

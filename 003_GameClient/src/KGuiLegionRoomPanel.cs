@@ -256,29 +256,29 @@ public class KGuiLegionRoomPanel : MonoBehaviour
 			}
 		}
 
-		foreach(KPlayerInfo _pi in m_piList)
+		foreach(KPlayerInfo pi in m_piList)
 		{
-			if (_pi.m_eState != KPlayerInfo.EState.eInRoom)
+			if (pi.m_eState != KPlayerInfo.EState.eInRoom)
 			{
 				continue;
 			}
-            else if (_pi.m_facID == m_gameMgr.m_combatState.m_localPI.m_facID)
+            else if (pi.m_facID == m_gameMgr.m_combatState.m_localPI.m_facID)
             {
 				m_friendList[friendCnt].m_aiDesc.enabled = false;
-				m_friendList[friendCnt].m_headIcon.spriteName = "headIcon" + _pi.m_headIconIdx.ToString();
+				m_friendList[friendCnt].m_headIcon.spriteName = "headIcon" + pi.m_headIconIdx.ToString();
 				m_friendList[friendCnt].m_headIcon.enabled = true;
-				m_friendList[friendCnt].m_name.text = _pi.name;
+				m_friendList[friendCnt].m_name.text = pi.name;
 				m_friendList[friendCnt].m_rankIcon.enabled = true;
-                if (_pi.m_rank.Length > 0)
+                if (pi.m_rank.Length > 0)
 				{
-					m_friendList[friendCnt].m_rankIcon.spriteName = m_dbUserInfo.GetRankSpriteID(_pi);
-                    if (m_gameMgr.m_combatState.m_hostName == _pi.name)
+					m_friendList[friendCnt].m_rankIcon.spriteName = m_dbUserInfo.GetRankSpriteID(pi);
+                    if (m_gameMgr.m_combatState.m_hostName == pi.name)
 					{
-						m_friendList[friendCnt].m_rank.text = m_dbUserInfo.GetRankLocalizeID(_pi) + "  " + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_Host);
+						m_friendList[friendCnt].m_rank.text = m_dbUserInfo.GetRankLocalizeID(pi) + "  " + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_Host);
 					}
 					else
 					{
-						m_friendList[friendCnt].m_rank.text = m_dbUserInfo.GetRankLocalizeID(_pi);
+						m_friendList[friendCnt].m_rank.text = m_dbUserInfo.GetRankLocalizeID(pi);
 					}
 				}
 				++friendCnt;
@@ -286,20 +286,20 @@ public class KGuiLegionRoomPanel : MonoBehaviour
             else
 			{
 				m_enemyList[enemyCnt].m_aiDesc.enabled = false;
-				m_enemyList[enemyCnt].m_headIcon.spriteName = "headIcon" + _pi.m_headIconIdx.ToString();
+				m_enemyList[enemyCnt].m_headIcon.spriteName = "headIcon" + pi.m_headIconIdx.ToString();
 				m_enemyList[enemyCnt].m_headIcon.enabled = true;
-				m_enemyList[enemyCnt].m_name.text = _pi.name;
+				m_enemyList[enemyCnt].m_name.text = pi.name;
 				m_enemyList[enemyCnt].m_rankIcon.enabled = true;
-                if (_pi.m_rank.Length > 0)
+                if (pi.m_rank.Length > 0)
 				{
-					m_enemyList[enemyCnt].m_rankIcon.spriteName = m_dbUserInfo.GetRankSpriteID(_pi);
-                    if (m_gameMgr.m_combatState.m_hostName == _pi.name)
+					m_enemyList[enemyCnt].m_rankIcon.spriteName = m_dbUserInfo.GetRankSpriteID(pi);
+                    if (m_gameMgr.m_combatState.m_hostName == pi.name)
 					{
-						m_enemyList[enemyCnt].m_rank.text = m_dbUserInfo.GetRankLocalizeID(_pi) + "  " + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_Host);
+						m_enemyList[enemyCnt].m_rank.text = m_dbUserInfo.GetRankLocalizeID(pi) + "  " + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_Host);
 					}
 					else
 					{
-						m_enemyList[enemyCnt].m_rank.text = m_dbUserInfo.GetRankLocalizeID(_pi);
+						m_enemyList[enemyCnt].m_rank.text = m_dbUserInfo.GetRankLocalizeID(pi);
 					}
 				}
 				++enemyCnt;
