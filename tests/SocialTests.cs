@@ -260,6 +260,17 @@ public class SocialTests
 			using (OtherPlayer _demo2 = new OtherPlayer(g.m_server, "demo2"))
 			{
 				g.Do("click m_topPanel/Legion");
+				// Another legion's notice in the join list shows its military power and wealth.
+				using (OtherPlayer _veteran = new OtherPlayer(g.m_server, "veteran"))
+				{
+					_veteran.Send(GameServer.Server.RQ_CREATECORP, new RequestMessage { user = "Bears" });
+					Assert.Equal("OK", _veteran.Reply(DataTransfer.PK_SB_FOUNDATION).result);
+					_veteran.Send(GameServer.Server.RQ_PUBLICHIRE, new RequestMessage { treeid = 1, levels = 1, record = 10 });
+					Assert.Equal("OK", _veteran.Reply(DataTransfer.PK_SB_OPENTRECRUIT).result);
+				}
+				g.Do("click Intro/Join");
+				g.Until(() => g.Screen().Contains("Notice0/m_wealthLabel: \"190\"") && g.Screen().Contains("Notice0/m_militaryPowerLabel: \"0\""));
+				g.Do("click JoinLegion/Back");
 				g.Do("click Intro/Create");
 				g.Do("type CreateLegion/Name Wolves");
 				g.Do("click CreateLegion/Create");

@@ -36,6 +36,8 @@ public class KGuiLegionHireItem : MonoBehaviour
 		m_legionSizeLevelLabel.text = KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_Member) + ": " + m_dbHireInfo.m_legionSize.ToString()
 									+ " " + KLocalizeManager.GetLocalizeText(KLocalizeManager.EMsgID.eDesc_Level) + ": " + m_dbHireInfo.m_legionLevel.ToString();
 		m_regionCntLabel.text = m_dbHireInfo.m_regionCnt.ToString();
+		m_militaryPowerLabel.text = m_dbHireInfo.m_militaryPower.ToString();
+		m_wealthLabel.text = m_dbHireInfo.m_wealth.ToString();
 		m_scoreLabel.text = m_dbHireInfo.m_score.ToString();
 		m_reputationLabel.text = m_dbHireInfo.m_reputation.ToString();
 		
