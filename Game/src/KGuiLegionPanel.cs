@@ -95,6 +95,7 @@ public class KGuiLegionPanel : MonoBehaviour
 
         KMessageManager.UnSubscribeMsg(m_msgResponseQueryLegionInfo);
         KMessageManager.UnSubscribeMsg(m_msgResponseQueryHireInfoList);
+        KMessageManager.UnSubscribeMsg(m_msgOnCloseManagePanel);
 
         KMessageManager.UnSubscribeMsg(m_msgOnOpenMapInfoPanel);
         KMessageManager.UnSubscribeMsg(m_msgOnCloseMapInfoPanel);
