@@ -231,7 +231,6 @@ public class KLauncherLOS : KWeapon
 			{
 				return;
 			}
-			this.m_eWpnState = KWeapon.EWeaponState.eTrigger;
 			if (this.m_targetInfo.m_targetGO != null)
 			{
 				int ammoTargetType = (int)this.m_ammoList[this.m_curAmmoID].m_eTargetType;
@@ -243,6 +242,7 @@ public class KLauncherLOS : KWeapon
 					return;
 				}
 			}
+			this.m_eWpnState = KWeapon.EWeaponState.eTrigger;
 		}
 	}
 
