@@ -37,21 +37,20 @@ public class KNavCptLand : KNavigationCpt
     }
 
     /// <summary>
-    /// The agent receives the inspector speeds first, and m_velSpd is only then replaced from the
-    /// unit data, so the data speed takes effect on the next EndTeleport, OnBonusManeuverability or
-    /// vehicle-simulation frame.
+    /// The unit data's speed, where there is one, replaces the inspector speed before the agent
+    /// receives it.
     /// </summary>
     public override void OnInitUnitComponent(KUnit _unit)
     {
         base.OnInitUnitComponent(_unit);
 
+        if (m_unit.m_dbUnit != null)
+            m_velSpd = m_unit.m_dbUnit.m_speed;
+
         m_navAgent = m_unit.GetComponent<NavMeshAgent>();
         m_navAgent.speed = m_velSpd;
         m_navAgent.acceleration = m_accSpd;
         m_navAgent.angularSpeed = m_rotSpd;
-
-        if (m_unit.m_dbUnit != null)
-            m_velSpd = m_unit.m_dbUnit.m_speed;
     }
 
     /// <summary>
